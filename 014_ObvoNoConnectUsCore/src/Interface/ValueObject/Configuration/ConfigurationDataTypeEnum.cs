@@ -1,0 +1,9 @@
+namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.Configuration
+{
+    public enum ConfigurationDataTypeEnum
+    {
+        AllProjects = 0,
+        AllCurrentProject = 1,
+        SpecificCurrentProject = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace ObvoNo.ConnectUs.Core.Interface.ValueObject
+{
+    public enum ModuleTypeEnum
+    {
+        All = 0,
+
+        OnlyTransformation = 1
+    }
+}

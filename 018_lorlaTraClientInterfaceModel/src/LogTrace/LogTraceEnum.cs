@@ -1,0 +1,13 @@
+namespace lorlaTra.Client.Interface.Model.LogTrace
+{
+    /// <summary>
+    /// Values are explicit from 0, so keep them unchanged if the numbers are stored.
+    /// </summary>
+    public enum LogTraceEnum
+    {
+        LogStart = 0,
+        LogEnd = 1,
+        LogException = 2,
+        LogCustom = 3
+    }
+}

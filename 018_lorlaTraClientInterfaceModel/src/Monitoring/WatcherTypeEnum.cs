@@ -1,0 +1,11 @@
+namespace lorlaTra.Client.Interface.Model.Monitoring
+{
+    /// <summary>
+    /// Says whether a watcher targets a single file or a directory.
+    /// </summary>
+    public enum WatcherTypeEnum
+    {
+        File,
+        Directory
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+
+using ObvoNo.Map4Connect.Interface.ValueObject.Rule.Child;
+using ObvoNo.Map4Connect.Interface.ValueObject.Rule.Parent;
+
+namespace ObvoNo.Map4Connect.Functions.Manipulations.String.Returns.String
+{
+    /// <summary>
+    /// Function of TrimEnd that exists parameters informations
+    /// Create the TrimEnd Function for remove whitespaces from the ending of a string
+    /// The function have the name TrimEnd and have category of "String Manipulations"
+    /// </summary>
+    public class TrimEndFunction : FunctionMember
+    {
+        #region Properties
+        public override string Name
+        {
+            get
+            {
+                return "TrimEnd";
+            }
+        }
+
+        public override string Category
+        {
+            get
+            {
+                return "String Manipulations";
+            }
+        }
+
+        public override string OwnerName
+        {
+            get
+            {
+                return "ObvoNo - Map4Connect";
+            }
+        }
+        #endregion
+
+        public override void MakeSignature()
+        {
+            SignatureFunction f = new SignatureFunction
+            {
+                Description = "Remove whitespaces from the ending of a string",
+                ReturnDescription = "Returns the strings without spaces in the ending",
+                ReturnType = TypeEnum.STRING
+            };
+
+            f.AddParameter(new RuleParameterFunctionVO
+            {
+                Name = "Value",
+                Description = "Value to remove whitespaces from the ending",
+                Type = TypeEnum.STRING
+            });
+
+            base.AddNewSignature(f);
+        }
+
+        //Execute the TrimEnd in values
+        public override object Execute(object[] pars)
+        {
+            // A missing or null argument returns null rather than an empty string.
+            if (pars.Length == 0 || pars[0] == null)
+                return null;
+
+            // With no arguments, TrimEnd removes all trailing Unicode white space, including tabs
+            // and line breaks, not only spaces.
+            return Convert.ToString(pars[0]).TrimEnd();
+        }
+
+        //End the execution of the function
+        public override void Dispose()
+        {
+        }
+    }
+}

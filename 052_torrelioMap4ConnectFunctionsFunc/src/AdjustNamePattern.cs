@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using torrelio.Map4Connect.Functions.Helpers;
+using torrelio.Map4Connect.Functions.Interface;
+
+namespace torrelio.Map4Connect.Functions.Functions
+{
+    /// <summary>
+    /// Mapper function that builds a file name from a pattern of tokens, such as {date} or {guid},
+    /// and an optional XML document used by {xpath|...|}.
+    /// </summary>
+    public class AdjustNamePattern : FunctionMemberImpl
+    {
+        [ExcludeFromCodeCoverage]
+        public override string Name
+        {
+            get { return "AdjustNamePattern"; }
+        }
+
+        [ExcludeFromCodeCoverage]
+        public override string FunctionDescription
+        {
+            get { return "Cria um nome de arquivo especifico conforme o padrão de nome informado"; }
+        }
+
+        [ExcludeFromCodeCoverage]
+        public override string FunctionReturnDescription
+        {
+            get { return "Retorna o nome de arquivo"; }
+        }
+
+        [ExcludeFromCodeCoverage]
+        public override List<FunctionParameterInfo> FunctionParameterInfo
+        {
+            get
+            {
+                return new List<FunctionParameterInfo>
+                {
+                    new FunctionParameterInfo{ Name = "Padrão de Nome", Description ="Padrão de nome que será substituído, exemplo: {day}{month}{Year}{Guid}.xml \r\nPadrões utilizáveis: \r\n{date}, {year}, {month}, {day}, {time}, {guid}, {xpath|tag/subtag|}", Required = true },
+                    new FunctionParameterInfo{ Name = "Conteúdo XML", Description= "Conteúdo XML que será aplicado o XPath", Required = false}
+                };
+            }
+        }
+
+        /// <summary>
+        /// The XML argument is optional. When absent, null is passed, so the helper receives no XML
+        /// content.
+        /// </summary>
+        public override object Execute(object[] pars)
+        {
+            var patternName = Convert.ToString(pars[0]);
+            var xmlContent = pars.Length > 1 ? Convert.ToString(pars[1]) : null;
+            
+            var fileName = string.Empty;
+
+            // Any exception from the pattern helper propagates, because nothing here catches it.
+            fileName = FileNamePatternHelper.GetNameFilePattern(patternName, xmlContent);
+
+            return fileName;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Context
+{
+    /// <summary>
+    /// Each error value names the stage that failed: parsing the input, mapping, or parsing the
+    /// target.
+    /// </summary>
+    public enum ProcessMapperResultEnum
+    {
+        Success = 0,
+        ErrorParserInput = 1,
+        ErrorMapping = 2,
+        ErrorParserTarget = 3
+    }
+}

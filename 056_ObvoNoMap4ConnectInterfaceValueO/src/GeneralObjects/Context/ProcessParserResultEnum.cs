@@ -1,0 +1,12 @@
+namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Context
+{
+    /// <summary>
+    /// NotExecuted is -1 so it can be told apart from Success at 0.
+    /// </summary>
+    public enum ProcessParserResultEnum
+    {
+        NotExecuted = -1,
+        Success = 0,
+        Error = 1
+    }
+}
