@@ -34,7 +34,7 @@ namespace WriteCryptographyToTextFile
             foreach (string item in args)
                 parameters += item + " ";
 
-            return parameters;
+            return parameters.TrimEnd(' ');
         }
         private static string[] BuildParameterList(string parameters)
         {

@@ -63,6 +63,8 @@ namespace JalvaTec.REINF.Monitoramento.Infra.Data.Contexts
                 return new SqlConnection(connString);
             if (provider.Contains("Oracle"))
                 return new Oracle.ManagedDataAccess.Client.OracleConnection(connString);
+            if (provider.Contains("SQLite"))
+                return new System.Data.SQLite.SQLiteConnection(connString);
 
             throw new ArgumentException("Não foi possível identificar o 'providerName' configurado.");
         }

@@ -1,7 +1,6 @@
 using JalvaTec.REINF.Monitoramento.Domain.Users;
 using JalvaTec.REINF.Monitoramento.Infra.Crypto;
 using System.Linq;
-using JalvaTec.REINF.Monitoramento.Domain.Users.Specifications;
 using JalvaTec.REINF.Monitoramento.Domain;
 using JalvaTec.REINF.Monitoramento.Infra.Data.Contexts;
 
@@ -38,7 +37,8 @@ namespace JalvaTec.REINF.Monitoramento.Infra.Data.Initializer
                 Id = 1,
                 Name = "Admin",
                 Email = "admin@admin.com",
-                Password = defaultPassword.GenerateHash()
+                Password = defaultPassword.GenerateHash(),
+                Active = true
             };
 
             // The admin account is matched by email, not Id, so rerunning seeding updates the

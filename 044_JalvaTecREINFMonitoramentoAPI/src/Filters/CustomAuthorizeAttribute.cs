@@ -1,5 +1,4 @@
 using log4net;
-using JalvaTec.REINF.Monitoramento.Infra.Log4Net;
 using JalvaTec.REINF.Monitoramento.Infra;
 using System.Web.Http;
 using System.Web.Http.Controllers;

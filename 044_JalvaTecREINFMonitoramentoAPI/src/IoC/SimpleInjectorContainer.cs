@@ -13,7 +13,6 @@ using JalvaTec.REINF.Monitoramento.Infra.Data.Features.OwnerPermission;
 using JalvaTec.REINF.Monitoramento.Infra.Data.Features.Users;
 using SimpleInjector;
 using SimpleInjector.Integration.WebApi;
-using SimpleInjector.Lifestyles;
 using System.Web.Http;
 
 namespace JalvaTec.REINF.Monitoramento.API.IoC
@@ -24,7 +23,7 @@ namespace JalvaTec.REINF.Monitoramento.API.IoC
         {
             var container = new Container();
 
-            container.Options.DefaultScopedLifestyle = new AsyncScopedLifestyle();
+            container.Options.DefaultScopedLifestyle = new WebApiRequestLifestyle();
 
             RegisterServices(container);
 

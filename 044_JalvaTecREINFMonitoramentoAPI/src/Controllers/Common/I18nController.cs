@@ -19,7 +19,7 @@ namespace JalvaTec.REINF.Monitoramento.API.Controllers.Common
         public HttpResponseMessage Get([FromUri] string lang)
         {
             var response = Request.CreateResponse(HttpStatusCode.OK);
-            var stringsJsonPath = HttpContext.Current.Server.MapPath($"~\\Resources\\Strings.{lang}.json");
+            var stringsJsonPath = HttpContext.Current.Server.MapPath($"~/Resources/Strings.{lang}.json");
 
             var stringsFileContent = JObject.Parse(File.ReadAllText(stringsJsonPath));
 

@@ -1,8 +1,8 @@
 using System.Reflection;
 using System.Web.Http;
-using System.Web.OData;
-using System.Web.OData.Query;
-using System.Web.OData.Routing;
+using Microsoft.AspNet.OData;
+using Microsoft.AspNet.OData.Query;
+using Microsoft.AspNet.OData.Routing;
 using FluentValidation.Results;
 using log4net;
 using JalvaTec.REINF.Monitoramento.API.Controllers.Common;

@@ -144,7 +144,7 @@ namespace JalvaTec.REINF.Monitoramento.Application.Features.Users
             {
                 user.Password = newPasswordHash;
                 _repositoryUser.Update(user);
-                string mailTemplate = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), "Templates\\ChangePassword.txt");
+                string mailTemplate = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), "Templates", "ChangePassword.txt");
                 var readText = File.ReadAllLines(mailTemplate);
 
                 string mailMessage = (string.Join("", readText))
@@ -174,7 +174,7 @@ namespace JalvaTec.REINF.Monitoramento.Application.Features.Users
             user.Password = command.Password.GenerateHash();
             _repositoryUser.Update(user);
 
-            return user;
+            return Mapper.Map<User, UserDetailQuery>(user);
         }
     }
 }

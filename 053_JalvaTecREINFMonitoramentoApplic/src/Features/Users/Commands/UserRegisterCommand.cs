@@ -29,7 +29,7 @@ namespace JalvaTec.REINF.Monitoramento.Application.Features.Users.Commands
 
                 RuleFor(x => x.OwnerPermissions).NotNull()
                       .WithMessage("As permissões do usuário não foram ser informadas.");
-                RuleFor(x => x.OwnerPermissions).SetCollectionValidator(new OwnerPermissionsRegisterValidator());
+                RuleForEach(x => x.OwnerPermissions).SetValidator(new OwnerPermissionsRegisterValidator());
 
                 RuleFor(x => x.Password)
                     .MinimumLength(3).WithMessage("A senha deve conter mais que 3 caracteres.");

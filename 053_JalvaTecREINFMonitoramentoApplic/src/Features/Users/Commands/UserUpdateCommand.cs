@@ -29,7 +29,7 @@ namespace JalvaTec.REINF.Monitoramento.Application.Features.Users.Commands
                 RuleFor(x => x.OwnerPermissions).NotNull().WithMessage("As permissões do usuário não foram ser informadas.");
                 // Each entry in the list is checked by the nested validator below, and its errors
                 // are reported against that entry.
-                RuleFor(x => x.OwnerPermissions).SetCollectionValidator(new OwnerPermissionsUpdateValidator());
+                RuleForEach(x => x.OwnerPermissions).SetValidator(new OwnerPermissionsUpdateValidator());
             }
         }
         private class OwnerPermissionsUpdateValidator : AbstractValidator<OwnerPermissionsUpdate>

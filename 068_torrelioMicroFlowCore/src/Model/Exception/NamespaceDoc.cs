@@ -1,0 +1,9 @@
+namespace torrelio.MicroFlow.Model.Exception
+{
+    /// <summary>
+    /// Namespace das excecoes do MicroFlow (importado pelos componentes).
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

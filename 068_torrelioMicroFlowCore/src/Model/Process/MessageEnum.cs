@@ -1,0 +1,8 @@
+namespace torrelio.MicroFlow.Model.Process
+{
+    public enum MessageEnum
+    {
+        Sucesso,
+        Exception
+    }
+}
