@@ -19,6 +19,11 @@ namespace lorlaTra.Client.Interface.Model.Exceptions
         FileUnavailable = 413,
         ConnectorNotFoundException = 404,
         ConnectorNotResponse = 405,
+        // The same values under the names the client core (062) uses.
+        ConfigurationFileNotFound = ConfigurationNotFoundException,
+        ConfigurationDirectoryNotExists = DirectoryNotFoundException,
+        ProcessRestored = IsOk,
+        ConnectorSignalled = IsOk,
     }
 
     /// <summary>
@@ -31,6 +36,11 @@ namespace lorlaTra.Client.Interface.Model.Exceptions
         ComponentException = 3,
         FileException = 4,
         ConnectorNotFoundException = 5,
-        WebServiceCommunicationException = 6
+        WebServiceCommunicationException = 6,
+        UnknowException = 7,
+        LorlaTraException = 8,
+        // The same values under the names the client core (062) uses.
+        ConfigurationFileNotFound = ConfigurationNotFoundException,
+        ConfigurationDirectoryNotExists = DirectoryNotFoundException
     }
 }

@@ -8,6 +8,14 @@ namespace lorlaTra.Client.Interface.Model.LogTrace
         LogStart = 0,
         LogEnd = 1,
         LogException = 2,
-        LogCustom = 3
+        LogCustom = 3,
+        // The same values under the names the client core (062) uses.
+        StartingProcess = LogStart,
+        RECEIVE = LogStart,
+        FileProcessedSuccessfully = LogEnd,
+        SEND = LogEnd,
+        ErrorProcessingFile = LogException,
+        ERROR = LogException,
+        GeneratedFile = LogCustom
     }
 }

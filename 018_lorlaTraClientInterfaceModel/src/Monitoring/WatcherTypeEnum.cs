@@ -6,6 +6,7 @@ namespace lorlaTra.Client.Interface.Model.Monitoring
     public enum WatcherTypeEnum
     {
         File,
-        Directory
+        Directory,
+        EspecificFile = File
     }
 }

@@ -8,6 +8,10 @@ namespace lorlaTra.Client.Interface.Model.Output
         TXT,
         XML,
         FILENAME,
-        DIR
+        DIR,
+        // The same values under the names the client core (062) uses.
+        Txt = TXT,
+        Xml = XML,
+        DIRECTORY = DIR
     }
 }

@@ -6,6 +6,7 @@ namespace lorlaTra.Client.Interface.Model.XmlConfiguration
     public enum ClassTypeEnum
     {
         Agent,
-        Connector
+        Connector,
+        Configuration
     }
 }

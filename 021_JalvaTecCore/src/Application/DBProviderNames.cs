@@ -20,7 +20,21 @@ namespace JalvaTec.Core.Application
         Sqlite = 9,
         OracleManaged = 10,
         WebServiceDAO = 998,
-        None = 999
+        None = 999,
+        // The same values under the names the lorlaTra client (062, 006) uses.
+        dprFirebird = Firebird,
+        dprSQLServer = SqlServer,
+        dprOracleMS = OracleMS,
+        dprOracleInstantClient = Oracle,
+        dprDB2 = DB2,
+        dprInformix = Informix,
+        INFORMIX = Informix,
+        dprOracle11 = Oracle11,
+        dprPostgreSQL = Postgresq2,
+        dprMYSQL = MySql,
+        dprSQLite = Sqlite,
+        dprOracleManaged = OracleManaged,
+        NON_SQL = None
     }
     public class DBProviderNames
     {

@@ -10,11 +10,12 @@ namespace ObvoNo.Map4Connect.DAO.Model
     {
         public DbProviderTypeEnum DBProvider;
         public SqlServerDAO SqlServerDAO;
+        public PostgreSqlDAO PostgreSqlDAO;
         public bool IsTransactionContext;
         public int CommandTimeoutExecution;
 
         /// <summary>
-        /// Defaults to SqlServer, the only provider handled.
+        /// Defaults to SqlServer.
         /// </summary>
         public DAOContextVO()
         {

@@ -81,15 +81,17 @@ namespace ObvoNo.Map4Connect.DAO.Parent
                 DBProvider = dbProviderTypeEnum
             };
 
-            // Only SqlServer gets a DAO; any other provider leaves SqlServerDAO null.
+            // SqlServer and PostgreSQL get a DAO; any other provider leaves both null.
             if (dbProviderTypeEnum == DbProviderTypeEnum.SqlServer)
                 contextVO.SqlServerDAO = new SqlServerDAO(connectionString, contextVO.CommandTimeoutExecution, contextVO.IsTransactionContext);
+            else if (dbProviderTypeEnum == DbProviderTypeEnum.PostgreSQL)
+                contextVO.PostgreSqlDAO = new PostgreSqlDAO(connectionString, contextVO.CommandTimeoutExecution, contextVO.IsTransactionContext);
 
             return contextVO;
         }
 
         /// <summary>
-        /// Returns false when the name is unknown or the provider is not SqlServer.
+        /// Returns false when the name is unknown or the provider is neither SqlServer nor PostgreSQL.
         /// </summary>
         public bool SetContextConnectionString(string contextName, DbProviderTypeEnum dbProviderTypeEnum, string connectionString)
         {
@@ -98,6 +100,8 @@ namespace ObvoNo.Map4Connect.DAO.Parent
                 DAOContextVO contextVO = _contexts[contextName];
                 if (dbProviderTypeEnum == DbProviderTypeEnum.SqlServer)
                     return contextVO.SqlServerDAO.SetConnectionString(connectionString);
+                if (dbProviderTypeEnum == DbProviderTypeEnum.PostgreSQL)
+                    return contextVO.PostgreSqlDAO.SetConnectionString(connectionString);
             }
 
             return false;
@@ -117,6 +121,7 @@ namespace ObvoNo.Map4Connect.DAO.Parent
                     switch (contextVO.DBProvider)
                     {
                         case DbProviderTypeEnum.SqlServer: return contextVO.SqlServerDAO.ExecuteScalar(commandText, parameters);
+                        case DbProviderTypeEnum.PostgreSQL: return contextVO.PostgreSqlDAO.ExecuteScalar(commandText, parameters);
                     }
                 }
 
@@ -141,6 +146,7 @@ namespace ObvoNo.Map4Connect.DAO.Parent
                     switch (contextVO.DBProvider)
                     {
                         case DbProviderTypeEnum.SqlServer: contextVO.SqlServerDAO.ExecuteNonQuery(commandText, parameters); break;
+                        case DbProviderTypeEnum.PostgreSQL: contextVO.PostgreSqlDAO.ExecuteNonQuery(commandText, parameters); break;
                     }
                 }
             }
@@ -164,6 +170,7 @@ namespace ObvoNo.Map4Connect.DAO.Parent
                     switch (contextVO.DBProvider)
                     {
                         case DbProviderTypeEnum.SqlServer: return contextVO.SqlServerDAO.ExecuteReader(commandText, parameters);
+                        case DbProviderTypeEnum.PostgreSQL: return contextVO.PostgreSqlDAO.ExecuteReader(commandText, parameters);
                     }
                 }
 
@@ -185,6 +192,7 @@ namespace ObvoNo.Map4Connect.DAO.Parent
                     switch (contextVO.DBProvider)
                     {
                         case DbProviderTypeEnum.SqlServer: return contextVO.SqlServerDAO.ExecuteReaderThrow(commandText, parameters);
+                        case DbProviderTypeEnum.PostgreSQL: return contextVO.PostgreSqlDAO.ExecuteReaderThrow(commandText, parameters);
                     }
                 }
 
@@ -212,7 +220,9 @@ namespace ObvoNo.Map4Connect.DAO.Parent
             }
 
             DAOContextVO contextVO = _contexts[contextName];
-            // Returns false for any provider other than SqlServer, even when the context exists.
+            // Returns false for any provider other than SqlServer and PostgreSQL, even when the context exists.
+            if (dbProviderTypeEnum == DbProviderTypeEnum.PostgreSQL)
+                return contextVO.PostgreSqlDAO.OpenConnection(contextVO.IsTransactionContext);
             return dbProviderTypeEnum == DbProviderTypeEnum.SqlServer && contextVO.SqlServerDAO.OpenConnection(contextVO.IsTransactionContext);
         }
 
@@ -228,6 +238,7 @@ namespace ObvoNo.Map4Connect.DAO.Parent
                 switch (contextVO.DBProvider)
                 {
                     case DbProviderTypeEnum.SqlServer: contextVO.SqlServerDAO.CloseConnection(contextVO.IsTransactionContext); break;
+                    case DbProviderTypeEnum.PostgreSQL: contextVO.PostgreSqlDAO.CloseConnection(contextVO.IsTransactionContext); break;
                 }
             }
         }
@@ -240,6 +251,7 @@ namespace ObvoNo.Map4Connect.DAO.Parent
                 switch (contextVO.DBProvider)
                 {
                     case DbProviderTypeEnum.SqlServer: contextVO.SqlServerDAO.RollBackConnection(contextVO.IsTransactionContext); break;
+                    case DbProviderTypeEnum.PostgreSQL: contextVO.PostgreSqlDAO.RollBackConnection(contextVO.IsTransactionContext); break;
                 }
             }
         }

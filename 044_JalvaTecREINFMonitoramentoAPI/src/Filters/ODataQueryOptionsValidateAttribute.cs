@@ -17,7 +17,9 @@ namespace JalvaTec.REINF.Monitoramento.API.Filters
 {
     public class ODataQueryOptionsValidateAttribute : ActionFilterAttribute
     {
-        private bool invalidUrl { get; set; }
+        // Per request, not per attribute: Web API shares one attribute instance between requests.
+        [ThreadStatic]
+        private static bool invalidUrl;
 
         private ODataValidationSettings oDataValidationSettings;
 

@@ -3,12 +3,19 @@ using System;
 namespace torrelio.MicroFlow.Operations.Enum
 {
 	/// <summary>
-	/// The trailing underscores make these names usable as prefixes.
+	/// The member names are used as markers inside bag parameter names; the trailing underscores
+	/// make the first three usable as prefixes.
 	/// </summary>
 	public enum AttachmentsTypes
 	{
 		Anexo_,
 		Conteudo_,
-		Titulo_
+		Titulo_,
+		BagAttachement,
+		TitleAttachment,
+		XmlAttachment,
+		Message,
+		Subject,
+		Attachment
 	}
 }

@@ -4,9 +4,10 @@ namespace torrelio.MicroFlow.Operations.Parameter
 {
 	/// <summary>
 	/// Looks up a component input parameter whose name matches ParamRule exactly; the first match
-	/// wins among duplicates.
+	/// wins among duplicates. Internal so that it does not clash with Model.Process.BagParameter
+	/// in callers; ParamCreator finds it by name.
 	/// </summary>
-	public class BagParameter : IParamType
+	internal class BagParameter : IParamType
 	{
 		/// <summary>
 		/// Retorna o valor de um parametro de entrada do componente

@@ -8,6 +8,10 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.Configuration
         Undefinite = -1,
         File = 0,
         SqlServer = 1,
-        PostgreSQL = 2
+        PostgreSQL = 2,
+        // Older names of the members above (same values), for callers written against them.
+        Xml = File,
+        PostgreSql = PostgreSQL,
+        Npgsql = PostgreSQL
     }
 }

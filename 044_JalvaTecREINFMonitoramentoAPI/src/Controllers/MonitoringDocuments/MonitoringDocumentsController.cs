@@ -49,7 +49,7 @@ namespace JalvaTec.REINF.Monitoramento.API.Controllers.MonitoringDocuments
 		{
 			var query = _documentsService.GetById(id);
 			var owners = _ownerPermissionService.GetByUserId(UserId);
-			if (owners.Contains(query.Result.OwnerCNPJ))
+			if (query.IsFailure || owners.Contains(query.Result.OwnerCNPJ))
 				return HandleCallback(query);
 			return NotFound();
 		}
@@ -61,10 +61,12 @@ namespace JalvaTec.REINF.Monitoramento.API.Controllers.MonitoringDocuments
 			var query = _documentsService.GetById(id);
 
 			var owners = _ownerPermissionService.GetByUserId(UserId);
-			if (!owners.Contains(query.Result.OwnerCNPJ))
-				return null;
+			if (query.IsFailure || !owners.Contains(query.Result.OwnerCNPJ))
+				return Request.CreateResponse(HttpStatusCode.NotFound);
 
 			var strXml = getType(query.Result, documentType);
+			if (strXml == null)
+				return Request.CreateResponse(HttpStatusCode.NotFound);
 			byte[] bytes = Encoding.UTF8.GetBytes(strXml);
 			MemoryStream memoryStream = new MemoryStream(bytes);
 			var message = new HttpResponseMessage(HttpStatusCode.OK)
@@ -104,6 +106,8 @@ namespace JalvaTec.REINF.Monitoramento.API.Controllers.MonitoringDocuments
 			var query = _messagesService.GetAll();
 			var owners = _ownerPermissionService.GetByUserId(UserId);
 			var documents = _documentsService.GetAll().Where(x => owners.Contains(x.OwnerCNPJ));
+			var protocols = documents.Select(d => d.Protocol);
+			query = query.Where(m => protocols.Contains(m.Protocol));
 			return HandleQuery<Message, MessageQuery>(query, queryOptions);
 		}
 
@@ -130,9 +134,9 @@ namespace JalvaTec.REINF.Monitoramento.API.Controllers.MonitoringDocuments
 			{
 				var document = _documentsService.GetById(command.Id);
 				var owners = _ownerPermissionService.GetByUserId(UserId);
-				if (!owners.Contains(document.Result.OwnerCNPJ))
+				if (document.IsFailure || !owners.Contains(document.Result.OwnerCNPJ))
 				{
-					log.Error("Documento não permitido: " + document.Result.DocId);
+					log.Error("Documento não permitido: " + document.Result?.DocId);
 					return NotFound();
 				}
 			}
@@ -162,9 +166,9 @@ namespace JalvaTec.REINF.Monitoramento.API.Controllers.MonitoringDocuments
 			{
 				var document = _documentsService.GetById(command.Id);
 				var owners = _ownerPermissionService.GetByUserId(UserId);
-				if (!owners.Contains(document.Result.OwnerCNPJ))
+				if (document.IsFailure || !owners.Contains(document.Result.OwnerCNPJ))
 				{
-					log.Error("Documento não permitido: " + document.Result.DocId);
+					log.Error("Documento não permitido: " + document.Result?.DocId);
 					return NotFound();
 				}
 			}

@@ -1,3 +1,4 @@
+using JalvaTec.REINF.Monitoramento.API.Exceptions;
 using JalvaTec.REINF.Monitoramento.API.Filters;
 using JalvaTec.REINF.Monitoramento.Application.Features.Users;
 using JalvaTec.REINF.Monitoramento.Application.Features.Users.Commands;
@@ -24,7 +25,10 @@ namespace JalvaTec.REINF.Monitoramento.API.Controllers.Users
             if (!validationResult.IsValid)
                 return Content(HttpStatusCode.BadRequest, validationResult.Errors);
 
-            return Ok(_usersService.GeneratePasswordAndSendMail(ChangePassword));
+            var result = _usersService.GeneratePasswordAndSendMail(ChangePassword);
+            if (result.IsFailure)
+                return Content(HttpStatusCode.InternalServerError, ExceptionPayload.New(result.Failure));
+            return Ok(result.Result);
 
         }
 

@@ -9,6 +9,13 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Context
         Success = 0,
         ErrorParserInput = 1,
         ErrorMapping = 2,
-        ErrorParserTarget = 3
+        ErrorParserTarget = 3,
+        // Older names of the members above (same values), for callers written against them.
+        NotPassOfInputParser = ErrorParserInput,
+        MappingNotSuccess = ErrorMapping,
+        Error = ErrorMapping,
+        Exception = ErrorMapping,
+        Fail = ErrorParserTarget,
+        WarningsOfLastParser = ErrorParserTarget
     }
 }

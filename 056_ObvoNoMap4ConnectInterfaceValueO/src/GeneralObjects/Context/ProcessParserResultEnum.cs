@@ -7,6 +7,10 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Context
     {
         NotExecuted = -1,
         Success = 0,
-        Error = 1
+        Error = 1,
+        // Older names of the members above (same values), for callers written against them.
+        Successfully = Success,
+        SuccessParser = Success,
+        UnknownError = Error
     }
 }

@@ -29,7 +29,10 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Parent
         Boolean,
         Regex,
         Enumeration,
-        Decimal
+        Decimal,
+        // Older names of the members above (same values), for callers written against them.
+        Numeric = Integer,
+        Bool = Boolean
     }
 
     /// <summary>
@@ -58,7 +61,28 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Parent
         XPathLinkMapping,
         StaticValueMapping,
         RepeaterGroup,
-        None
+        None,
+        // Kinds that callers use and that have no member above.
+        Group,
+        UnboundedGroup,
+        OptionalUnboundedGroup,
+        Container,
+        Node,
+        NodeExpression,
+        // Older names of the members above (same values), for callers written against them.
+        Atributo = Attribute,
+        Escolha = Choice,
+        ChoiceElement = Choice,
+        Grupo = GroupTag,
+        GrupoSemOrdem = GroupWithoutOrder,
+        GroupWithoutOrderElement = GroupWithoutOrder,
+        Sequencia = Sequence,
+        LineElement = Line,
+        Text = Line,
+        FieldElement = Field,
+        Value = Field,
+        CharacterIgnoreGroupElement = CharacterIgnoreGroup,
+        RepeaterGroupElement = RepeaterGroup
     }
 
     /// <summary>
@@ -75,6 +99,15 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Parent
         TextPositional,
         SmartDbOutput,
         SmartDbInput,
-        Json
+        Json,
+        // Older names of the members above (same values), for callers written against them.
+        XMLSchema = Xml,
+        Delimited = TextDelimited,
+        DelimitedText = TextDelimited,
+        Txt = TextDelimited,
+        Fixed = TextDelimited,
+        Positional = TextPositional,
+        PositionalText = TextPositional,
+        Sequential = TextPositional
     }
 }

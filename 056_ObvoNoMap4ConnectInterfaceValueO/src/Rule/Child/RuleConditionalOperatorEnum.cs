@@ -51,7 +51,24 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.Rule.Child
         GreaterOrEqual = 17,
         LesserOrEqual = 18,
         Begin = 19,
-        End = 20
+        End = 20,
+        // Kinds that callers use and that have no member above.
+        RemoveInstance,
+        // Older names of the members above (same values), for callers written against them.
+        ReceiverElement = LocalVariable,
+        XpathElement = GlobalVariable,
+        ExtendsElement = InputElement,
+        TranslationElement = TargetElement,
+        IsOnlyText = StringValue,
+        IsOnlyNumeric = NumericValue,
+        AndOperator = And,
+        OrOperator = Or,
+        EqualOperator = Equal,
+        NotEqualOperator = NotEqual,
+        GreaterThanOperator = Greater,
+        LessThanOperator = Lesser,
+        GreaterThanOrEqualOperator = GreaterOrEqual,
+        LessThanOrEqualOperator = LesserOrEqual
     }
 
     /// <summary>
@@ -81,6 +98,28 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.Rule.Child
         List,
         Message,
         Guid,
-        Null
+        Null,
+        // Older names of the members above (same values), for callers written against them.
+        STRING = String,
+        trtString = String,
+        StringToConvert = String,
+        Any = Object,
+        CapturedValue = Object,
+        BOOLEAN = Boolean,
+        Bool = Boolean,
+        trtBool = Boolean,
+        CHARACTER = Char,
+        INTEGER = Int32,
+        Int = Int32,
+        Numeric = Decimal,
+        Date = DateTime,
+        DATE = DateTime,
+        Time = DateTime,
+        StringBuilderReference = StringBuilder,
+        Array = List,
+        ObjectList = List,
+        StringList = List,
+        DocumentMessageError = Message,
+        Void = Null
     }
 }

@@ -151,7 +151,7 @@ namespace ObvoNo.Map4Connect.DAO.Implementation.Parent.Mapper
     /// </returns>
     private IDictionary<string, string> PopulateMapperParameters(MapperTableVO mapperTable)
     {
-      var mapperParameters = new Dictionary<string, string>();
+      IDictionary<string, string> mapperParameters = new Dictionary<string, string>();
 
       // Id is sent only when it is positive, so an insert with Id 0 or -1 leaves the key out and
       // lets the database assign it.

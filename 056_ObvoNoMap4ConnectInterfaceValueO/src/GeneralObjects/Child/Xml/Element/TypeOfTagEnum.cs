@@ -9,6 +9,12 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Elem
         Normal = 0,
         WithAttributes = 1,
         ClosingTag = 2,
-        ClosingTagWithAttributes = 3
+        ClosingTagWithAttributes = 3,
+        // Older names of the members above (same values), for callers written against them.
+        NotSet = None,
+        TagWithContent = Normal,
+        TagWithContentWithAttribute = WithAttributes,
+        TagWithoutContentWithoutAttribute = ClosingTag,
+        TagWithoutContentWithAttribute = ClosingTagWithAttributes
     }
 }

@@ -7,6 +7,12 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
     {
         NotRequired = 0,
         IsRequired = 1,
-        Without = 2
+        Without = 2,
+        // Older names of the members above (same values), for callers written against them.
+        NotRequiredDeclarationXml = NotRequired,
+        NotVerifyOfIsPresent = NotRequired,
+        RequiredDeclarationXml = IsRequired,
+        WithoutDeclarationXml = Without,
+        WithoutAndNotRequired = Without
     }
 }

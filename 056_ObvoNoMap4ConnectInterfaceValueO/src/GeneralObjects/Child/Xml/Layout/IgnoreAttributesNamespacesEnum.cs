@@ -7,6 +7,11 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
     {
         None = 0,
         AllAttributes = 1,
-        OnlyNamespaces = 2
+        OnlyNamespaces = 2,
+        // Older names of the members above (same values), for callers written against them.
+        AllAttributesNamespace = AllAttributes,
+        RemoveNamespacesAndAllAttributes = AllAttributes,
+        OnlyDefaultAttributesNamespace = OnlyNamespaces,
+        RemoveOnlyNamespaces = OnlyNamespaces
     }
 }

@@ -1,0 +1,1 @@
+<%@ Application Inherits="JalvaTec.REINF.Monitoramento.API.Global" Language="C#" %>

@@ -1,0 +1,9 @@
+namespace torrelio.MicroFlow.Logging.Interface
+{
+    /// <summary>
+    /// Namespace das interfaces de log (importado pelos componentes).
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
