@@ -59,10 +59,10 @@ namespace ObvoNo.Map4Connect.API.Service
         {
           LicenseController.GlobalConfigurationFileName = GlobalConfigurationFileName;
 
-          // Any provider other than Xml reads projects from the database; with Xml the connection
+          // Any provider other than File reads projects from the database; with File the connection
           // string holds the path of an encrypted project file, and a missing file leaves the
           // project list empty.
-          if (_generalConfiguration.DbProviderType != DbProviderTypeEnum.Xml)
+          if (_generalConfiguration.DbProviderType != DbProviderTypeEnum.File)
           {
             LoadAvailableProjectsByDataBase();
           }

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using NServiceBus;
 using torrelio.MicroFlow.Component.InputMessageQueue.Model;
 using torrelio.MicroFlow.Core.Manager;
 using torrelio.MicroFlow.Model.Config;

@@ -21,12 +21,22 @@ namespace lorlaTra.Client.Data.DAO
         {
             // Parameters travel as one XML string; the connection string goes unchanged for the
             // remote side to open.
-            return _wsDAO.ExecuteQuery(provider, connectionString, query, SerializerHelper.XmlSerialize<DBParamsVO>(parameters, false, false));
+            return _wsDAO.ExecuteQuery(ToProxy(provider), connectionString, query, SerializerHelper.XmlSerialize<DBParamsVO>(parameters, false, false));
         }
 
         public object ExecuteNonQuery(DBProviderEnum provider, string connectionString, string query, DBParamsVO parameters)
         {
-            return _wsDAO.ExecuteNonQuery(provider, connectionString, query, SerializerHelper.XmlSerialize<DBParamsVO>(parameters, false, false));
+            return _wsDAO.ExecuteNonQuery(ToProxy(provider), connectionString, query, SerializerHelper.XmlSerialize<DBParamsVO>(parameters, false, false));
+        }
+
+        /// <summary>
+        /// The proxy's enum has the same names numbered in order, so WebServiceDAO and None differ in value.
+        /// </summary>
+        private static WSDB.DBProviderEnum ToProxy(DBProviderEnum provider)
+        {
+            if (provider == DBProviderEnum.WebServiceDAO) return WSDB.DBProviderEnum.WebServiceDAO;
+            if (provider == DBProviderEnum.None) return WSDB.DBProviderEnum.None;
+            return (WSDB.DBProviderEnum)(int)provider;
         }
     }
 }

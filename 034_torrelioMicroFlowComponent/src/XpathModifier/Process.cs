@@ -10,7 +10,7 @@ using torrelio.MicroFlow.Model.Process;
 
 namespace torrelio.MicroFlow.Component.XpathModifier
 {
-    public class Process : Model.Interface.IComponent
+    public class Process : torrelio.MicroFlow.Model.Interface.IComponent
     {
         [ExcludeFromCodeCoverageAttribute]
         public string GetComponentName()

@@ -21,8 +21,6 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.ListObject
         {
             #region Assinatura 1
 
-            // The declared parameter order differs from the order Execute reads, so rules that
-            // follow the signature names pass the index where the value is expected.
             var signatureFunction = new SignatureFunction
                 {
                     Description = "Returns the index of a specified value in the list (System.Collections.IList)",
@@ -54,8 +52,9 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.ListObject
         }
 
         /// <summary>
-        /// Despite the name, this replaces the item at the index with the given value and returns
-        /// that value, or null if nothing changed. Argument order is list, value, index.
+        /// Returns the index of the value in the list, searching from IndexPosition, or -1 when
+        /// it is not found; null when the arguments are missing. Argument order is list, index,
+        /// value.
         /// </summary>
         public override object Execute(object[] pars)
         {
@@ -67,17 +66,11 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.ListObject
                 {
                     if (pars[1] != null && pars[2] != null)
                     {
-                        var itemValue = pars[1];
-                        // The third argument is the index, even though the signature names the
-                        // second parameter IndexPosition and the third Value.
-                        var index = Convert.ToInt32(pars[2]);
-                        // Only the upper bound is checked. A negative index throws from the
-                        // indexer.
+                        var index = Convert.ToInt32(pars[1]);
+                        var itemValue = pars[2];
                         if (item1Collection.Count > index)
                         {
-                            // The list is changed in place and its length stays the same.
-                            item1Collection[index] = itemValue;
-                            returnValue = itemValue;
+                            returnValue = item1Collection.IndexOf(itemValue, index);
                         }
                     }
                 }

@@ -4,7 +4,9 @@ namespace ObvoNo.Map4Connect.Interface.Properties
     using System.Resources;
 
     /// <summary>
-    /// Strongly typed access to Resources.resx (XmlSchema validation messages keyed by the framework's resource id).
+    /// Strongly typed access to Resources.resx: XmlSchema validation messages keyed by what the framework's
+    /// exception carries (its resource id, or on Mono the message format itself). A key that is not there
+    /// comes back as it is.
     /// </summary>
     internal class Resources
     {
@@ -15,11 +17,23 @@ namespace ObvoNo.Map4Connect.Interface.Properties
             get
             {
                 if (resourceMan == null)
-                    resourceMan = new ResourceManager("ObvoNo.Map4Connect.Interface.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = new KeyFallbackResourceManager();
                 return resourceMan;
             }
         }
 
         internal static CultureInfo Culture { get; set; }
+
+        private sealed class KeyFallbackResourceManager : ResourceManager
+        {
+            public KeyFallbackResourceManager() : base("ObvoNo.Map4Connect.Interface.Properties.Resources", typeof(Resources).Assembly)
+            {
+            }
+
+            public override string GetString(string name)
+            {
+                return base.GetString(name, Culture) ?? name;
+            }
+        }
     }
 }

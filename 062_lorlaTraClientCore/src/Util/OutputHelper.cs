@@ -6,7 +6,7 @@ using System.Xml;
 using System.Reflection;
 using System.Text;
 using PSystem.Infinitri.Messaging.Mapping;
-using ObvoNo.Map4Connect.API.Mappers;
+
 using Ude;
 using lorlaTra.Client.Core.Controller;
 using lorlaTra.Client.Core.Controller.Logger;
@@ -112,7 +112,7 @@ namespace lorlaTra.Client.Core.Util
                 LogHelper.Error("Erro ao processar o arquivo '{0}'. StackTrace: '{1}'", identifier, ex.ToString());
                 // Uses _transportActionGuid from the last string-based routing call; this overload
                 // never sets it.
-                var unprocessedPath = AuthenticationHelper.WriteFileInUnprocessed(identifier, fileBytes, _transportActionGuid);
+                var unprocessedPath = AuthenticationHelper.WriteFileInUnprocessed(identifier, fileBytes, _transportActionGuid, new CredentialsVO());
                 LogHelper.Debug("Erro ao processar o arquivo: '{0}'. O arquivo será movido para a pasta: '{1}'", identifier, unprocessedPath);
             }
         }
@@ -209,7 +209,7 @@ namespace lorlaTra.Client.Core.Util
                                     LogHelper.Error("Erro ao processar o arquivo: '{0}'. StackTrace: {1}", fileExtract.Key, ex.ToString());
 
                                     var contentsExtract = RemoveBOM(encoding.GetString(fileExtract.Value));
-                                    var unprocessedPath = AuthenticationHelper.WriteFileInUnprocessed(fileExtract.Key, contentsExtract, _transportActionGuid);
+                                    var unprocessedPath = AuthenticationHelper.WriteFileInUnprocessed(fileExtract.Key, contentsExtract, _transportActionGuid, new CredentialsVO());
 
                                     LogHelper.Info("Erro ao processar o arquivo '{0}'. O arquivo será movido para a pasta: '{1}'", fileExtract.Key, unprocessedPath);
                                 }
@@ -231,7 +231,7 @@ namespace lorlaTra.Client.Core.Util
                 LogHelper.Error("Erro ao processar o arquivo '{0}'. StackTrace: '{1}'", identifier, ex.ToString());
                 // Any failure not caught deeper sends the whole (BOM-stripped) text to
                 // unprocessed.
-                var unprocessedPath = AuthenticationHelper.WriteFileInUnprocessed(identifier, contents, _transportActionGuid);
+                var unprocessedPath = AuthenticationHelper.WriteFileInUnprocessed(identifier, contents, _transportActionGuid, new CredentialsVO());
                 LogHelper.Debug("Erro ao processar o arquivo: '{0}'. O arquivo será movido para a pasta: '{1}'", identifier, unprocessedPath);
             }
         }
@@ -957,7 +957,7 @@ namespace lorlaTra.Client.Core.Util
                             {
                                 if (_sendUnprocessed)
                                 {
-                                    var unprocessedPath = AuthenticationHelper.SendFileToOutputUnprocessed(fileNameSender, fileInfo.Name, outputDirectory.Guid);
+                                    var unprocessedPath = AuthenticationHelper.SendFileToOutputUnprocessed(fileNameSender, fileInfo.Name, outputDirectory.Guid, LoadCredentials(outputDirectory));
                                     LogHelper.Info("Erro ao realizar a transformação do arquivo: '{0}', arquivo movido para pasta '{1}'", fileInfo.Name, unprocessedPath);
                                 }
                                 else
@@ -997,7 +997,7 @@ namespace lorlaTra.Client.Core.Util
                         LogHelper.Error("Erro ao processar o arquivo: '{0}'. StackTrace: {1}", fileInfo.FullName, ex.ToString());
                         // Moves the source path, not the work copy, to the output's unprocessed
                         // folder, and logs the ERROR trace.
-                        var unprocessedPath = AuthenticationHelper.SendFileToOutputUnprocessed(fileInfo.FullName, fileInfo.Name, outputDirectory.Guid);
+                        var unprocessedPath = AuthenticationHelper.SendFileToOutputUnprocessed(fileInfo.FullName, fileInfo.Name, outputDirectory.Guid, LoadCredentials(outputDirectory));
                         LogHelper.Info("Erro ao processar o arquivo: '{0}', arquivo movido para pasta '{1}'", fileInfo.Name, unprocessedPath);
 
                         logTraceData.MessageException = ex.Message;
@@ -1048,7 +1048,7 @@ namespace lorlaTra.Client.Core.Util
 
                     LogHelper.Debug("Erro ao processar o arquivo: '{0}'. Mensagem: {1}", fileInfo.FullName, ex.Message);
                     LogHelper.Error("Erro ao processar o arquivo: '{0}'. StackTrace: {1}", fileInfo.FullName, ex.ToString());
-                    var unprocessedPath = AuthenticationHelper.SendFileToOutputUnprocessed(fileInfo.FullName, fileInfo.Name, outputDirectory.Guid);
+                    var unprocessedPath = AuthenticationHelper.SendFileToOutputUnprocessed(fileInfo.FullName, fileInfo.Name, outputDirectory.Guid, LoadCredentials(outputDirectory));
                     LogHelper.Info("Erro ao processar o arquivo: '{0}', arquivo movido para pasta '{1}'", fileInfo.Name, unprocessedPath);
 
                 }

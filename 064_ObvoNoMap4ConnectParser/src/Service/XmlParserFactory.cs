@@ -101,6 +101,7 @@ namespace ObvoNo.Map4Connect.Parser.Service
         public XmlParserFactory(List<DataTypeVO> dataTypes, LogManager logManager)
         {
             _valuedTagsValidatorHelper = InstanceFactory.Instance.GetInstance<ValuedTagsValidatorHelper>();
+            _xmlSchemaValidator = new XmlSchemaValidator();
 
             ResetConfigurations(dataTypes);
             // The caller's LogManager is used so that logs from a nested parser go to the caller's
@@ -400,6 +401,7 @@ namespace ObvoNo.Map4Connect.Parser.Service
 
             // Each schema error is written as a separate Layout message.
             var errors = _xmlSchemaValidator.ValidateXml(xmlLayout.XmlShemaValidatorPath, document, xmlLayout.EncodingName);
+            _parserContext.ProcessParserResult = errors.Count == 0 ? ProcessParserResultEnum.Success : ProcessParserResultEnum.Error;
 
             if (errors.Count > 0)
             {

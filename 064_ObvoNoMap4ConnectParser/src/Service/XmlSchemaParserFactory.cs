@@ -137,8 +137,7 @@ namespace ObvoNo.Map4Connect.Parser.Service
 
             if (IsXmlSchemaValidatorProcess(xmlLayout))
             {
-                // The schema path is given the document as received, not the cleaned text;
-                // ProcessParserResult keeps its reset value of UnknownError on this path.
+                // The schema path is given the document as received, not the cleaned text.
                 ProcessByXmlSchemaValidator(xmlLayout, document);
             }
             else
@@ -575,6 +574,7 @@ namespace ObvoNo.Map4Connect.Parser.Service
         {
             _logManager.LogSchemaXmlParser(xmlLayout, xmlLayout.XmlShemaValidatorPath);
             var errors = _xmlSchemaValidator.ValidateXml(xmlLayout.XmlShemaValidatorPath, document, xmlLayout.EncodingName);
+            _parserContext.ProcessParserResult = errors.Count == 0 ? ProcessParserResultEnum.Success : ProcessParserResultEnum.Error;
             if (errors.Count > 0)
             {
                 foreach (var error in errors)

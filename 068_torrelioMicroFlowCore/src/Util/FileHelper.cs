@@ -11,13 +11,19 @@ namespace torrelio.MicroFlow.Util
     /// </summary>
     public static class FileHelper
     {
+        private static string _configDirectory;
+
         /// <summary>
-        /// Pasta Config do MicroFlow: ao lado da pasta da aplicacao (&lt;app&gt;/../Config).
+        /// Pasta Config do MicroFlow: ao lado da pasta da aplicacao (&lt;app&gt;/../Config), ou a
+        /// que o programa que hospeda o MicroFlow definir.
         /// </summary>
         public static string ConfigDirectory
         {
+            set { _configDirectory = value; }
             get
             {
+                if (_configDirectory != null)
+                    return _configDirectory;
                 var appDirectory = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                 return Path.Combine(Path.GetDirectoryName(appDirectory), "Config");
             }

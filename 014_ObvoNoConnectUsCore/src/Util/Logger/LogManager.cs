@@ -5,8 +5,9 @@ using ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.SmartDbInput;
 using ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.SmartDbInput.Layout;
 using ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.SmartDbInput.Others;
 using ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.SmartDbOutput.Element;
-using ObvoNo.ConnectUs.Core.Logger.Service;
+using ObvoNo.Map4Connect.Logger.Service;
 using System.Collections.Generic;
+using System.Linq;
 using System.Data.Common;
 using System.Text;
 

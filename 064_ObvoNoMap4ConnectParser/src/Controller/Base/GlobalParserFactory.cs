@@ -9,7 +9,6 @@ using ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Element;
 using ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Context;
 using ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Others;
 using ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Parent;
-using ObvoNo.Map4Connect.Interface.ValueObject.File.Map4Content.Parsing;
 
 namespace ObvoNo.Map4Connect.Parser.Controller.Base
 {

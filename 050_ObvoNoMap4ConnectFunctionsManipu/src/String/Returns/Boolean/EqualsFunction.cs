@@ -12,7 +12,7 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.String.Returns.Boolean
         #region Propriedades
         public override string Name
         {
-            get { return "Contains"; }
+            get { return "Equals"; }
         }
 
         public override string Category

@@ -1,6 +1,7 @@
 using log4net;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Parent;
 
 namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Context

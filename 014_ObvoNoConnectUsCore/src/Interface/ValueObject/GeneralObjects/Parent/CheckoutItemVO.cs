@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Parent

@@ -70,6 +70,8 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Parent
 
         PosRules = 32,
 
+        Global = 33,
+
         /// <summary>
         /// None uses 99 to stay clear of the contiguous element codes.
         /// </summary>

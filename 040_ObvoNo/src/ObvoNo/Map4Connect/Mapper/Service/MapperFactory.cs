@@ -327,8 +327,8 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 				resultParserContextVo = xmlParserFactory.ExecuteParser(currentLayout, currentDocument);
 				resultParserFactory = xmlParserFactory;
 			}
-			else if (currentLayout.LayoutType == LayoutTypeEnum.Sequential ||
-					 currentLayout.LayoutType == LayoutTypeEnum.Fixed)
+			else if (currentLayout.LayoutType == LayoutTypeEnum.TextPositional ||
+					 currentLayout.LayoutType == LayoutTypeEnum.TextDelimited)
 			{
 				var textParserFactory = new TextParserFactory(this._dataTypes);
 
@@ -848,7 +848,7 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 										// happens only when no group tag was created for them.
 										if (!groupTagCreated && currentTagElementXPathSplitedToFindInDocument.Length != 0)
 										{
-											foreach (var currentSplitedTagElementXPath in currentTagElementXPathSplitedToFindInDocument.Reverse()
+											foreach (var currentSplitedTagElementXPath in Enumerable.Reverse(currentTagElementXPathSplitedToFindInDocument)
 																														.Where(currentSplitedTagElementXPath => !string.Equals(currentSplitedTagElementXPath, grandChildElement.Name, StringComparison.Ordinal) &&
 																															!string.IsNullOrEmpty(currentSplitedTagElementXPath)))
 											{
@@ -1339,14 +1339,14 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 		}
 
 		/// <summary>
-		/// A delimiter is applied only for Fixed target layouts. When verified is true, the
+		/// A delimiter is applied only for delimited target layouts. When verified is true, the
 		/// extracted-key check is skipped.
 		/// </summary>
 		private StringBuilder ProcessTextElements(List<ElementVO> targetElements, StringBuilder targetDocument, int currentOcurrence = -1, bool verified = false)
 		{
 			char? delimiter = null;
 
-			if (_currentMapper.TargetLayout.LayoutType == LayoutTypeEnum.Fixed)
+			if (_currentMapper.TargetLayout.LayoutType == LayoutTypeEnum.TextDelimited)
 			{
 				delimiter = ((TextLayoutVO)_currentMapper.TargetLayout).Delimiter;
 			}

@@ -10,6 +10,11 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Globa
 
         Left = 2,
 
-        Nothing = 3
+        Nothing = 3,
+
+        // Older names of All (same value), for callers written against them.
+        Both = All,
+
+        BothSides = All
     }
 }

@@ -3,9 +3,12 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
+#if NEWTONSOFT_JSON_SCHEMA
+// The schema part needs Newtonsoft.Json.Schema (AGPL or paid), which is not used: it stays out of the build.
 using Newtonsoft.Json.Schema;
-using ObvoNo.ConnectUs.Core.Helper;
 using ObvoNo.ConnectUs.Core.Helper.JsonSchema;
+#endif
+using ObvoNo.ConnectUs.Core.Helper;
 using ObvoNo.ConnectUs.Core.Helper.Trans;
 using ObvoNo.ConnectUs.Core.Interface.Service;
 using ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Json.Element;
@@ -25,6 +28,7 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Json.
             AllowAdditionalProperties = true;
         }
 
+#if NEWTONSOFT_JSON_SCHEMA
         /// <summary>
         /// Shared by every layout; the custom validators check the "bool", "dateTime" and "decimal"
         /// formats that GetTypeConfiguration writes into the schema.
@@ -75,6 +79,8 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Json.
 
             return null;
         }
+
+#endif
 
         private void SetElement(JsonElementVO jsonObject, DataTypeVO[] types, StringBuilder body)
         {

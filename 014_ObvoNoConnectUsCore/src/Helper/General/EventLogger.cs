@@ -1,0 +1,25 @@
+using System;
+
+namespace ObvoNo.ConnectUs.Core.Helper.General
+{
+    /// <summary>
+    /// Error log of the helpers and value objects. The Windows event log is absent here, so the
+    /// entries go to the standard error stream, tagged with the source.
+    /// </summary>
+    public class EventLogger
+    {
+        public static readonly EventLogger DefaultInstance = new EventLogger("ConnectUs");
+
+        private readonly string _source;
+
+        public EventLogger(string source)
+        {
+            _source = string.IsNullOrEmpty(source) ? "ConnectUs" : source;
+        }
+
+        public void Error(string message)
+        {
+            Console.Error.WriteLine("{0:yyyy-MM-dd HH:mm:ss} ERROR [{1}] {2}", DateTime.Now, _source, message);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ObvoNo.ConnectUs.Core.Interface.Interface
+{
+    /// <summary>
+    /// Common base of the input and output parsers of a layout.
+    /// </summary>
+    public interface ILayoutParser
+    {
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Threading;
+
+namespace torrelio.MicroFlow.Host
+{
+    /// <summary>
+    /// torrelio.MicroFlow.Host.exe [pasta do MicroFlow]: a pasta tem Config/MicroFlowConfig.xml e
+    /// os arquivos de passos dos workflows (padrao: a pasta acima do programa). Executa ate Ctrl+C.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var appDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            var baseDirectory = args.Length > 0 ? args[0] : Path.GetDirectoryName(appDirectory.TrimEnd(Path.DirectorySeparatorChar));
+            var componentsDirectory = ConfigurationManager.AppSettings["ComponentsDirectory"];
+            if (string.IsNullOrEmpty(componentsDirectory))
+                componentsDirectory = appDirectory;
+
+            try
+            {
+                var host = new MicroFlowHost(baseDirectory, componentsDirectory);
+                host.Start().GetAwaiter().GetResult();
+                Console.WriteLine("MicroFlow: endpoint {0} iniciado (Config: {1}; fila: {2}). Ctrl+C para parar.",
+                    MicroFlowHost.EndpointName, Path.Combine(Path.GetFullPath(baseDirectory), "Config"), NServiceBus.MsmqTransport.StorageDirectory);
+
+                var stop = new ManualResetEvent(false);
+                Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+                stop.WaitOne();
+
+                host.Stop().GetAwaiter().GetResult();
+                Console.WriteLine("MicroFlow: endpoint parado.");
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("MicroFlow: {0}", ex);
+                return 1;
+            }
+        }
+    }
+}
