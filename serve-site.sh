@@ -6,7 +6,7 @@
 set -e
 base=/tmp/serve-site
 if [ "$1" = stop ]; then
-  for dir in "$base/${2:-*}"; do
+  for dir in $base/${2:-*}; do
     [ -d "$dir" ] || continue
     for pidfile in "$dir/nginx.pid" "$dir/fastcgi.pid"; do
       [ -f "$pidfile" ] && kill "$(cat "$pidfile")" 2>/dev/null || true

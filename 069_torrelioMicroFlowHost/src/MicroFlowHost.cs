@@ -95,6 +95,20 @@ namespace torrelio.MicroFlow.Host
             });
         }
 
+        /// <summary>
+        /// Enfileira o documento para o workflow do owner, como o Send do WebService; devolve o protocolo.
+        /// </summary>
+        public static async Task<Guid> Send(int owner, int workFlowKind, string document)
+        {
+            var configuration = CreateConfiguration();
+            configuration.SendOnly();
+            var endpoint = await Endpoint.Start(configuration).ConfigureAwait(false);
+            var message = new MicroFlowInputProcess { Protocol = Guid.NewGuid(), InsertDate = DateTime.Now, Owner = owner, WorkFlowKind = workFlowKind, Document = document };
+            await endpoint.Send(message).ConfigureAwait(false);
+            await endpoint.Stop().ConfigureAwait(false);
+            return message.Protocol;
+        }
+
         private static EndpointConfiguration CreateConfiguration()
         {
             var configuration = new EndpointConfiguration(EndpointName);

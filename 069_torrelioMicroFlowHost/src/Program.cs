@@ -8,11 +8,20 @@ namespace torrelio.MicroFlow.Host
     /// <summary>
     /// torrelio.MicroFlow.Host.exe [pasta do MicroFlow]: a pasta tem Config/MicroFlowConfig.xml e
     /// os arquivos de passos dos workflows (padrao: a pasta acima do programa). Executa ate Ctrl+C.
+    /// torrelio.MicroFlow.Host.exe send &lt;owner&gt; &lt;workflowKind&gt; &lt;arquivo&gt;: enfileira o documento
+    /// como o Send do WebService.
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
+            if (args.Length == 4 && args[0] == "send")
+            {
+                var protocol = MicroFlowHost.Send(int.Parse(args[1]), int.Parse(args[2]), File.ReadAllText(args[3])).GetAwaiter().GetResult();
+                Console.WriteLine(protocol);
+                return 0;
+            }
+
             var appDirectory = AppDomain.CurrentDomain.BaseDirectory;
             var baseDirectory = args.Length > 0 ? args[0] : Path.GetDirectoryName(appDirectory.TrimEnd(Path.DirectorySeparatorChar));
             var componentsDirectory = ConfigurationManager.AppSettings["ComponentsDirectory"];

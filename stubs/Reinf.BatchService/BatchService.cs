@@ -1,6 +1,6 @@
 // Stand-in for the REINF batch service, which can't be had here: on loopback it receives an event batch (POST),
-// gives it a protocoloEnvio, and answers the consult (GET .../{protocoloEnvio}) with the batch processed and the
-// Id of each of its events. Status codes as 023 reads them: 1 in process, 2 processed, 3 error, 9 batch not found.
+// gives it a protocoloEnvio, and answers the consult (GET .../{protocoloEnvio}) with the batch still in process for
+// the first consultsInProcessing consults, then processed with the Id of each of its events. Status codes as 023 reads them: 1 in process, 2 processed, 3 error, 9 batch not found.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -16,8 +16,15 @@ namespace Reinf.BatchService
     public class BatchService
     {
         private readonly ConcurrentDictionary<string, string[]> _batches = new ConcurrentDictionary<string, string[]>();
+        private readonly ConcurrentDictionary<string, int> _consults = new ConcurrentDictionary<string, int>();
         private readonly HttpListener _listener = new HttpListener();
+        private readonly int _consultsInProcessing;
         private int _lastProtocol;
+
+        public BatchService(int consultsInProcessing = 0)
+        {
+            _consultsInProcessing = consultsInProcessing;
+        }
 
         public void Start(int port)
         {
@@ -79,6 +86,8 @@ namespace Reinf.BatchService
             string[] eventIds;
             if (!_batches.TryGetValue(protocol, out eventIds))
                 return Answer(9, "Lote nao encontrado.", null, Occurrence("9", "Protocolo " + protocol + " desconhecido."));
+            if (_consults.AddOrUpdate(protocol, 1, (key, count) => count + 1) <= _consultsInProcessing)
+                return Answer(1, "Lote em processamento.", protocol, null);
             return Answer(2, "Lote processado.", protocol, null,
                 new XElement("retornoEventos", eventIds.Select(id => new XElement("evento", new XAttribute("Id", id ?? "")))));
         }

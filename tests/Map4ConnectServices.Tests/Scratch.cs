@@ -31,6 +31,7 @@ namespace Map4ConnectServices.Tests
             foreach (var e in els) { o.WriteLine(ind + e.GetType().Name + " " + e.Name + " " + e.ElementType + " xp=" + e.FullXPath + " seq=" + e.Sequence); var w = e as WithChildrenElementVO; if (w != null) Tree(w.Elements, ind + "  "); }
         }
 
+        static List<DataTypeVO> Types = new List<DataTypeVO> { new DataTypeVO { DataTypeGuid = "DT", Name = "Text", TypeValue = TypeValueEnum.String } };
         [Fact]
         public void Xml()
         {
@@ -39,7 +40,7 @@ namespace Map4ConnectServices.Tests
             var gen = new GenericImportXmlCreator().ProcessFromDocument(cfg);
             var layout = new XmlImporter().CreateXmlLayout(cfg, gen);
             Tree(layout.Elements);
-            var f = new XmlParserFactory(new List<DataTypeVO>());
+            var f = new XmlParserFactory(Types);
             Behind.Call(f, "ResetConfigurations", new object[] { null });
             Behind.Call(f, "ParserXmlLayout", layout, cfg.DocumentContent);
             Behind.Call(f, "SetAndValidateResultOfProcess", layout);
@@ -49,15 +50,15 @@ namespace Map4ConnectServices.Tests
         [Fact]
         public void Delim()
         {
-            var doc = "H;00001;ALPHA\r\nH;00002;BETA\r\n";
-            var cfg = new ConfigurationImporterVO { Name = "Hdr", TypeDocument = TypeDocumentEnum.TextDelimited, Demiliter = ';', DefaultDataTypeGuid = "DT", DocumentContent = doc };
+            var doc = "H;00001;ALPHA\r\nD;7;X\r\n";
+            var cfg = new ConfigurationImporterVO { Name = "Hdr", TypeDocument = TypeDocumentEnum.TextDelimited, Demiliter = ';', DefaultDataTypeGuid = "DT", DocumentContent = doc, InitializerLine = "", FinisherLine = "" };
             var gen = new GenericImportXmlCreator().ProcessFromDocument(cfg);
             var layout = new TextDelimitedImporter().CreateTextDelimitedLayout(cfg, gen);
             Tree(layout.Elements);
-            var f = new TextParserFactory(new List<DataTypeVO>());
+            var f = new TextParserFactory(Types);
             Behind.Call(f, "ResetConfigurations", new object[] { null });
             Behind.Call(f, "SetLayoutTypeName", layout);
-            Behind.Call(f, "ParserTxtLayout", layout, doc);
+            Behind.Call(f, "ParserTxtLayout", layout, "H;00001;ALPHA\r\nD;7;X\r\nD;8;Y\r\n");
             Behind.Call(f, "SetAndValidateResultOfProcess");
             Dump(Behind.Get<ParserContextVO>(f, "_parserContext"));
         }

@@ -36,9 +36,9 @@ namespace MicroFlowOutside.Tests
             if (found != null && found.HasPrivateKey)
                 return;
             var script = "set -e; d=$(mktemp -d); cd $d; " +
-                "openssl req -x509 -newkey rsa:2048 -nodes -keyout k.pem -out c.pem -days 3650 -subj '/CN=" + CertificateName + "'; " +
-                "openssl pkcs12 -export -in c.pem -inkey k.pem -out t.pfx -passout pass:test -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1; " +
-                "certmgr -add -c My c.pem; certmgr -importKey -c -p test My t.pfx; rm -rf $d";
+                "openssl req -x509 -newkey rsa:2048 -nodes -keyout k.pem -out c.crt -days 3650 -subj '/CN=" + CertificateName + "'; " +
+                "openssl pkcs12 -export -in c.crt -inkey k.pem -out t.pfx -passout pass:test -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1; " +
+                "certmgr -add -c My c.crt; certmgr -importKey -c -p test My t.pfx; rm -rf $d";
             using (var process = Process.Start(new ProcessStartInfo("bash", "-c \"" + script + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }))
             {
                 process.StandardOutput.ReadToEnd();

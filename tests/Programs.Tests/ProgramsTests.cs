@@ -68,6 +68,9 @@ namespace Programs.Tests
             {
                 try
                 {
+                    // The child is only named "sleep" once it has run exec; wait for that first.
+                    for (int i = 0; i < 50 && Process.GetProcessesByName("sleep").Length == 0; i++)
+                        System.Threading.Thread.Sleep(100);
                     Assert.Equal(1, RunMain(program, "sleep"));
                 }
                 finally

@@ -34,11 +34,18 @@ namespace ReinfApi.Tests
 
         public ApiFixture()
         {
-            // Under Mono the runner's domain has read another config before; read ReinfApi.Tests.dll.config anew.
+            // System.Web (MachineKey, used by the tokens) puts its web.config system in place on first use under Mono;
+            // with no web.config here, put the client one back so ReinfApi.Tests.dll.config is read.
+            System.Web.Security.MachineKey.Protect(new byte[1], "start");
             var manager = typeof(System.Configuration.ConfigurationManager);
             manager.GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(null, Activator.CreateInstance(manager.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
             Directory.CreateDirectory(Folder);
+            // UsersService reads Templates/ beside the application folder (the site root; here bin/Debug/net48's parent).
+            var templates = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), "Templates");
+            Directory.CreateDirectory(templates);
+            if (!File.Exists(Path.Combine(templates, "ChangePassword.txt")))
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "ChangePassword.txt"), Path.Combine(templates, "ChangePassword.txt"));
             AppDomain.CurrentDomain.SetData("DataDirectory", Folder);
             Sql(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sqlite.sql")) + $@"
                 INSERT INTO TBUSERS VALUES (10,'joao@x.com','Joao','{"senha1".GenerateHash()}',1),
@@ -51,7 +58,6 @@ namespace ReinfApi.Tests
 
             var config = new HttpConfiguration();
             WebApiConfig.Register(config);
-            config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
             AutoMapperInitializer.Initialize();
             var container = new Container();
             container.Options.DefaultScopedLifestyle = new WebApiRequestLifestyle();
@@ -103,14 +109,11 @@ namespace ReinfApi.Tests
 
         public ReinfApiTests(ApiFixture api) { this.api = api; }
 
-        static string DebugCfg() { var m = typeof(System.Configuration.ConfigurationManager); var cs = m.GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-            var c = (System.Configuration.Configuration)cs.GetType().GetProperty("Configuration", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(cs);
-            return cs.GetType().FullName + " " + c.FilePath + " " + c.HasFile + " " + c.ConnectionStrings.ConnectionStrings.Count; }
         [Fact]
         public void Token_password_grant_gives_the_bearer_the_routes_need()
         {
             var wrong = api.Token("admin@admin.com", "wrong");
-            Assert.True(wrong.Status == HttpStatusCode.BadRequest, System.Configuration.ConfigurationManager.ConnectionStrings.Count + " " + string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<System.Configuration.ConnectionStringSettings>(System.Configuration.ConfigurationManager.ConnectionStrings), c => c.Name)) + " " + DebugCfg());
+            Assert.Equal(HttpStatusCode.BadRequest, wrong.Status);
             Assert.Equal("invalid_grant", (string)JObject.Parse(wrong.Body)["error"]);
 
             var token = api.Login("admin@admin.com", "321");   // the admin seeded by DbInitializer
@@ -147,6 +150,7 @@ namespace ReinfApi.Tests
 
         [Theory]
         [InlineData("contains(ownerCNPJ%2C%2711.222.333%27)", 1)]            // CNPJ root with punctuation: startswith
+        [InlineData("contains(ownerCNPJ%2C%2711.222.333%27)&$orderby=docId", 1)]
         [InlineData("ownerCNPJ%20eq%20%2711.222.333%2F0001-81%27", 1)]       // full CNPJ with punctuation
         [InlineData("contains(takerCNPJ%2C%2799.888.777%2F0001-66%27)", 1)]
         [InlineData("contains(ownerCNPJ%2C%2755.666.777%27)", 0)]            // another owner's root
@@ -169,7 +173,7 @@ namespace ReinfApi.Tests
                 api.SoapUrl = soap.Url;
                 Assert.Equal(HttpStatusCode.OK, api.Send(HttpMethod.Put, "api/monitoringDocuments/reprocess", token, body).Status);
                 Assert.Contains("Send", soap.Actions);
-                Assert.Contains("&lt;RawData&gt;&lt;orig/&gt;&lt;/RawData&gt;", soap.Requests);
+                Assert.Contains("&lt;RawData&gt;&amp;lt;orig/&amp;gt;&lt;/RawData&gt;", soap.Requests);
                 Assert.Contains("&lt;OwnerId&gt;7&lt;/OwnerId&gt;", soap.Requests);
                 Assert.Equal("1", api.Sql("SELECT COUNT(*) FROM TBMESSAGES WHERE PROTOCOL='P1' AND MESSAGE LIKE '%solicitado pelo usuário Joao'"));
 

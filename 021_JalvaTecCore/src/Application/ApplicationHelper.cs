@@ -72,6 +72,10 @@ namespace JalvaTec.Core.Application
                     {
                         // Ignore these exception
                     }
+                    catch (BadImageFormatException)
+                    {
+                        // A native library beside the assemblies (e.g. SQLite.Interop.dll on Linux) holds no modules
+                    }
                     catch (Exception ex)
                     {
                         throw new ApplicationException("Erro na carga das configurações de contexto dos módulos", ex);

@@ -64,7 +64,7 @@ namespace torrelio.ReInf.Settings.Dao
         /// Parameters are bound by name, so their order in the list does not have to match the
         /// order of placeholders in the SQL text.
         /// </summary>
-        public DataSet SelectRegisters(string commandText, IEnumerable<OracleParameter> parameters)
+        public DataSet SelectRegisters(string commandText, IEnumerable<OracleParameter> parameters = null)
         {
             var cmd = new OracleCommand()
             {

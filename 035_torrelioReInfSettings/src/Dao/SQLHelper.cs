@@ -128,7 +128,7 @@ namespace torrelio.ReInf.Settings.Dao
         }
 
         // Retorna uma seleção de registros do banco
-        public DataSet SelectRegisters(string commandText, IEnumerable<SqlParameter> parameters)
+        public DataSet SelectRegisters(string commandText, IEnumerable<SqlParameter> parameters = null)
         {
             var cmd = new SqlCommand()
             {

@@ -41,8 +41,8 @@ namespace torrelio.ReInf.Settings.Utility
         /// provider string decides, and anything other than "SQLSERVER" counts as Oracle.
         /// </summary>
         public SendReturnType? GetSendTypeEnum(Owner owner) =>
-           owner.SendConfiguration == null ? null : owner.SendConfiguration?.DirectoryConfig != null ? SendReturnType.File :
-           owner.SendConfiguration.DatabaseConfig.Provider == "SQLSERVER" ? SendReturnType.SQLServer :
+           owner.SendConfiguration == null ? null : owner.SendConfiguration?.DirectoryConfig != null ? SendReturnType.Directory :
+           owner.SendConfiguration.DatabaseConfig.Provider == "SQLSERVER" ? SendReturnType.SqlServer :
            SendReturnType.Oracle;
 
         /// <summary>
@@ -52,8 +52,8 @@ namespace torrelio.ReInf.Settings.Utility
              GetReturnTypeEnum(owner) == null ? "-" : GetReturnTypeEnum(owner).Value.GetText();
 
         public SendReturnType? GetReturnTypeEnum(Owner owner) =>
-            owner.ReturnConfiguration == null ? null : owner.ReturnConfiguration?.DirectoryConfig != null ? SendReturnType.File :
-            owner.ReturnConfiguration.DatabaseConfig.Provider == "SQLSERVER" ? SendReturnType.SQLServer :
+            owner.ReturnConfiguration == null ? null : owner.ReturnConfiguration?.DirectoryConfig != null ? SendReturnType.Directory :
+            owner.ReturnConfiguration.DatabaseConfig.Provider == "SQLSERVER" ? SendReturnType.SqlServer :
             SendReturnType.Oracle;
 
 

@@ -373,7 +373,7 @@ namespace JalvaTec.REINF.Monitoramento.API.Filters
             {
                 if (filterValue.Contains("filter="))
                 {
-                    var filterValueModified = filterValue.Replace("filter=", "").Replace("%20or%20", "|");
+                    var filterValueModified = filterValue.Replace("filter=", "").TrimEnd('&').Replace("%20or%20", "|");
                     var filterValueModifiedSplit = filterValueModified.Split('|');
                     foreach(var filterValueModifiedSplitFor in filterValueModifiedSplit)
                     {

@@ -625,12 +625,6 @@ namespace lorlaTra.Client.Core.Util
                 if (sub.GetDirectories().Any())
                     SearchDirectories(sub.FullName, directories, ignoreRootFolder);
             }
-
-            // Runs at every level of the recursion, so each call removes whatever entry is at
-            // index 0 of the shared list. Because the root is never added, this removes
-            // subfolders.
-            if (ignoreRootFolder)
-                directories.RemoveAt(0);
         }
 
         /// <summary>

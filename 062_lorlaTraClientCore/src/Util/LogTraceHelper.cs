@@ -47,10 +47,10 @@ namespace lorlaTra.Client.Core.Util
 				switch (logTraceEnum)
 				{
 					case LogTraceEnum.StartingProcess:
-						WriteLogTraceDefault("Iniciando processamento do arquivo \"{0}\" para o destino \"{1}\"", logTraceData, valueKey);
+						WriteLogTraceDefault("Iniciando processamento do arquivo \"{0}\" para o destino \"{1}\"", logTraceData, valueKey, logTraceEnum);
 						break;
 					case LogTraceEnum.FileProcessedSuccessfully:
-						WriteLogTraceDefault("Arquivo \"{0}\" enviado com sucesso para o destino \"{1}\"", logTraceData, valueKey);
+						WriteLogTraceDefault("Arquivo \"{0}\" enviado com sucesso para o destino \"{1}\"", logTraceData, valueKey, logTraceEnum);
 						break;
 					case LogTraceEnum.ErrorProcessingFile:
 						WriteLogTraceException("Ocorreu um erro ao enviar o documento \"{0}\" para o destino \"{1}\". Erro: \"{2}\"", logTraceData.IdentifierFile, logTraceData.Destiny, messageLog, valueKey);
@@ -245,11 +245,10 @@ namespace lorlaTra.Client.Core.Util
 			LogHelper.Error(message);
 		}
 
-		private static void WriteLogTraceDefault(string logTraceConst, LogTraceData logTraceData, string identifier)
+		private static void WriteLogTraceDefault(string logTraceConst, LogTraceData logTraceData, string identifier, LogTraceEnum kind)
 		{
 			var message = string.Format(logTraceConst, logTraceData.IdentifierFile, logTraceData.Destiny);
-			// Always tagged StartingProcess, even when logging a success.
-			LogHelper.Trace(message, identifier, (int)LogTraceEnum.StartingProcess);
+			LogHelper.Trace(message, identifier, (int)kind);
 		}
 
 		private static void WriteLogTraceException(string logTraceConst, string identifierFile, string targetDirectory, string errorMessage, string identifier)

@@ -1229,10 +1229,7 @@ namespace lorlaTra.Client.Core.Util
                 if (validationDirectory.ValidationFilename.SplitName)
                 {
                     var splitedFileName = fileInfoName.Split(Convert.ToChar(validationDirectory.ValidationFilename.SplitDelimiter));
-                    // The guard lets SplitPosition equal the segment count, which then throws
-                    // IndexOutOfRange and is caught below; e.g. "A_B" split on '_' with position
-                    // 2.
-                    if (splitedFileName.Count() >= validationDirectory.ValidationFilename.SplitPosition)
+                    if (splitedFileName.Count() > validationDirectory.ValidationFilename.SplitPosition)
                         subDirectory = Path.Combine(subDirectory, splitedFileName[validationDirectory.ValidationFilename.SplitPosition]);
 
                     if(!string.IsNullOrEmpty(validationDirectory.ValidationFilename.StringFormat))
@@ -1754,9 +1751,7 @@ namespace lorlaTra.Client.Core.Util
 
             while (verifyingFiles)
             {
-                // Replace removes every occurrence of the extension text in the name, e.g.
-                // "x.xml.xml" becomes "x", not "x.xml".
-                var newFileName = string.Format("{0} - {1}{2}", fileInfo.Name.Replace(fileInfo.Extension, ""), fileVersion, fileInfo.Extension);
+                var newFileName = string.Format("{0} - {1}{2}", Path.GetFileNameWithoutExtension(fileInfo.Name), fileVersion, fileInfo.Extension);
                 var newFileNameSender = Path.Combine(fileInfo.DirectoryName, newFileName);
                 if (!AuthenticationHelper.FileExists(credentials, newFileNameSender))
                     verifyingFiles = false;

@@ -25,6 +25,12 @@ namespace Oracle.ManagedDataAccess.Client
             OracleDbType = type;
         }
 
+        public OracleParameter(string parameterName, object value)
+        {
+            ParameterName = parameterName;
+            Value = value;
+        }
+
         public OracleDbType OracleDbType
         {
             get { return _oracleDbType ?? OracleDbType.Varchar2; }

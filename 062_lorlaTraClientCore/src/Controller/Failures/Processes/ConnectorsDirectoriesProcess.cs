@@ -159,8 +159,7 @@ namespace lorlaTra.Client.Core.Controller.Failures.Processes
                 connector.FailuresConfiguration = new FailuresConfiguration();
             }
 
-            // Zero attempts becomes 3 and zero delay becomes 30000 ms (30 s); any value of 0 or
-            // more gives a 180 s log interval.
+            // Zero attempts becomes 3, zero delay 30000 ms (30 s) and a zero log interval 180 s.
             var failureValueObject = new FailureVO
                                          {
                                              AttemptsNumber =
@@ -172,9 +171,9 @@ namespace lorlaTra.Client.Core.Controller.Failures.Processes
                                                      ? 30000
                                                      : Convert.ToInt32(connector.FailuresConfiguration.TimeBetweenAttemps),
                                              TimeBetweenLogs =
-                                                 Convert.ToInt32(connector.FailuresConfiguration.TimeBetweenLogs) >= 0
+                                                 Convert.ToInt32(connector.FailuresConfiguration.TimeBetweenLogs) == 0
                                                      ? new TimeSpan(0, 0, 0, 0, 180000)
-                                                     : new TimeSpan(0, 0, 0, 60000, 0),
+                                                     : new TimeSpan(0, 0, 0, 0, Convert.ToInt32(connector.FailuresConfiguration.TimeBetweenLogs)),
                                              Data = (object[])agent
                                          };
             return failureValueObject;

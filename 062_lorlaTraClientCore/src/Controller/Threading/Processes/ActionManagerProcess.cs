@@ -60,7 +60,7 @@ namespace lorlaTra.Client.Core.Controller.Threading.Processes
                         .Append(";")
                         .Append(exceptionDetails.Guid)
                         .Append(";")
-                        .Append(System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"))
+                        .Append(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))
                         .Append(";")
                         .Append("0")
                         .Append(";")
@@ -140,6 +140,7 @@ namespace lorlaTra.Client.Core.Controller.Threading.Processes
                                 // The failure thread picks the action up on its next pass and
                                 // writes a signal when it recovers.
                                 transportAction.InRecovering = true;
+                                WriteSignal(ex.ExceptionDetails);
                             }
                             catch (Exception ex)
                             {

@@ -52,7 +52,7 @@ namespace lorlaTra.Client.Core.Controller.Threading.Processes
                     .Append(";")
                     .Append(guid)
                     .Append(";")
-                    .Append(System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"))
+                    .Append(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))
                     .Append(";")
                     .Append("1")
                     .Append(";")

@@ -138,9 +138,9 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Json.
         {
             JsonValueElementVO jvo = (JsonValueElementVO)base.DataCopy();
 
-            // These two lines reset this instance's cache and counter, not the copy's.
-            _dataType = null;
-            _sequentialValue = 0;
+            // The copy starts with an empty data type cache and counter, like the other copies.
+            jvo._dataType = null;
+            jvo._sequentialValue = 0;
 
             return jvo;
         }

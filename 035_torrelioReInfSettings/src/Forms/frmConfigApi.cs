@@ -1,0 +1,104 @@
+using System;
+using System.Drawing;
+using System.Net;
+using System.Windows.Forms;
+using torrelio.ReInf.Settings.Model;
+using torrelio.ReInf.Settings.Service;
+using torrelio.ReInf.Settings.Utility;
+
+namespace torrelio.ReInf.Settings.Forms
+{
+    /// <summary>
+    /// Configuracao da API de usuarios: URLs do servidor de token e da API, e-mail e senha do
+    /// usuario que pede o token. Salvar grava as chaves no .config do programa e pede um token para
+    /// conferir os dados.
+    /// </summary>
+    public class frmConfigApi : Form
+    {
+        private readonly ReinfWebApiData _reinfWebApiData;
+        private readonly TextBox _txtAuthBaseApi = new TextBox { Width = 320 };
+        private readonly TextBox _txtUserBaseApi = new TextBox { Width = 320 };
+        private readonly TextBox _txtEmail = new TextBox { Width = 320 };
+        private readonly TextBox _txtPassword = new TextBox { Width = 320, PasswordChar = '*' };
+
+        public frmConfigApi(ReinfWebApiData reinfWebApiData)
+        {
+            _reinfWebApiData = reinfWebApiData;
+            Text = "Configurações da API";
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            AutoSize = true;
+            AutoSizeMode = AutoSizeMode.GrowAndShrink;
+
+            _txtAuthBaseApi.Text = reinfWebApiData.AuthBaseApi;
+            _txtUserBaseApi.Text = reinfWebApiData.UserBaseApi;
+            _txtEmail.Text = reinfWebApiData.Email;
+            _txtPassword.Text = reinfWebApiData.Password;
+
+            var table = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Padding = new Padding(10) };
+            AddRow(table, "URL do token", _txtAuthBaseApi);
+            AddRow(table, "URL da API de usuários", _txtUserBaseApi);
+            AddRow(table, "E-mail", _txtEmail);
+            AddRow(table, "Senha", _txtPassword);
+
+            var btnSave = new Button { Text = "Salvar" };
+            var btnCancel = new Button { Text = "Cancelar", DialogResult = DialogResult.Cancel };
+            btnSave.Click += btnSave_Click;
+            var buttons = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Fill };
+            buttons.Controls.Add(btnCancel);
+            buttons.Controls.Add(btnSave);
+            table.Controls.Add(buttons, 1, table.RowCount++);
+            Controls.Add(table);
+            AcceptButton = btnSave;
+            CancelButton = btnCancel;
+        }
+
+        private static void AddRow(TableLayoutPanel table, string label, Control control)
+        {
+            table.Controls.Add(new Label { Text = label, AutoSize = true, Anchor = AnchorStyles.Left }, 0, table.RowCount);
+            table.Controls.Add(control, 1, table.RowCount++);
+        }
+
+        private void btnSave_Click(object sender, EventArgs e)
+        {
+            if (string.IsNullOrEmpty(_txtAuthBaseApi.Text) || string.IsNullOrEmpty(_txtUserBaseApi.Text) || string.IsNullOrEmpty(_txtPassword.Text))
+            {
+                MessageBox.Show("Todos os campos são obrigatórios.", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+
+            if (!Util.Instance.IsValidEmailAdress(_txtEmail.Text))
+            {
+                MessageBox.Show("E-mail inválido.", "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+
+            // As URLs base terminam em "/", pois "token" e "api/users" sao relativos a elas.
+            _reinfWebApiData.AuthBaseApi = _txtAuthBaseApi.Text.TrimEnd('/') + "/";
+            _reinfWebApiData.UserBaseApi = _txtUserBaseApi.Text.TrimEnd('/') + "/";
+            _reinfWebApiData.Email = _txtEmail.Text;
+            _reinfWebApiData.Password = _txtPassword.Text;
+            ConfigUtil.Instance.SetValueToAppConfig(_reinfWebApiData);
+
+            try
+            {
+                WebApiService.Instance.GetToken();
+                if (WebApiService.Instance.AuthStatusCode != HttpStatusCode.OK)
+                    MessageBox.Show(string.Format("O servidor de token respondeu {0}. Confira o e-mail e a senha.", WebApiService.Instance.AuthStatusCode), "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(string.Format("Não foi possível contatar o servidor de token: {0}", ex.GetBaseException().Message), "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+
+            DialogResult = DialogResult.OK;
+        }
+
+        public ReinfWebApiData GetResult()
+        {
+            return _reinfWebApiData;
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using JalvaTec.Core.Application;
+using lorlaTra.Client.Data.DAO;
+using lorlaTra.Client.Data.Model;
+using lorlaTra.Client.Data.Model.DBComplex;
+using Xunit;
+
+namespace LorlaTra.Tests
+{
+    // L3: 006 DAOs on SQLite; the ADO DAO comes from an object context built from the modules' XML (L4).
+    public class DataAccessTests : IDisposable
+    {
+        private readonly string _db = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
+
+        public void Dispose()
+        {
+            File.Delete(_db);
+        }
+
+        [Fact]
+        public void AdoDaoFromModuleContextRunsTypedCommands()
+        {
+            var bin = Path.GetDirectoryName(typeof(DBComponentDAOImpl).Assembly.Location);
+            var context = ApplicationContextManager.CreateContext("DAOTEST", new ApplicationContextData
+            {
+                DBProviderKind = DBProviderEnum.dprSQLite,
+                ConnectionString = "Data Source=" + _db + ";Version=3;",
+                ConfigurationLocations = new List<string>(ApplicationHelper.GetAllResources(new[] { bin }))
+            });
+            var dao = (IDBComponentDAO)context.GetObject("DBComponentDAO");
+
+            dao.ExecuteNonQuery("CREATE TABLE doc (id INTEGER, name TEXT, issued DATETIME)", new Dictionary<string, object>());
+            dao.ExecuteNonQuery("INSERT INTO doc VALUES (@id, @name, @issued)", new Dictionary<string, ParameterDBVO>
+            {
+                { "@id", new ParameterDBVO { Value = "1" } },
+                { "@name", new ParameterDBVO { Value = "\uFEFFnota" } },
+                { "@issued", new ParameterDBVO { Value = "0001-01-01", ParamType = "DATETIME" } },
+                { "@unused", new ParameterDBVO { Value = "x" } }
+            });
+            var parameters = new DBParamsVO();
+            parameters.DBParams.Add(new DBParamVO("@id", "2") { DbTypeEnum = DbType.Int32 });
+            parameters.DBParams.Add(new DBParamVO("@name", "DBNull"));
+            dao.ExecuteNonQuery("INSERT INTO doc (id, name) VALUES (@id, @name)", parameters, DBProviderEnum.dprSQLite);
+
+            Assert.Equal(2L, dao.ExecuteScalar("SELECT COUNT(*) FROM doc", null));
+            var query = new DBParamsVO();
+            query.DBParams.Add(new DBParamVO("@id", "1") { DbTypeEnum = DbType.Int32 });
+            DataRow row = dao.ExecuteQuery("SELECT name, issued FROM doc WHERE id = @id", query).Tables[0].Rows[0];
+            Assert.Equal("nota", row["name"]);          // BOM removed
+            Assert.Equal(DBNull.Value, row["issued"]);  // a zero date is stored as NULL
+            Assert.Equal(DBNull.Value, dao.ExecuteScalar("SELECT name FROM doc WHERE id = 2", null));
+            Assert.False(dao.VerifyIsToExecute("SELECT 1 FROM doc WHERE id = @id", new[] { new SpecialParameterVO { ParameterName = "@id", ParameterValue = "1" } }));
+            Assert.True(dao.VerifyIsToExecute("SELECT 1 FROM doc WHERE id = @id", new[] { new SpecialParameterVO { ParameterName = "@id", ParameterValue = "9" } }));
+            Assert.Equal("2", dao.ReturnCurrentId("SELECT id FROM doc ORDER BY id"));
+        }
+
+        [Fact]
+        public void SQLiteDaoRunsCommandsOnAFile()
+        {
+            var none = new DBParamsVO();
+            DBComponentDAOSQLiteImpl.ExecuteNonQuery("CREATE TABLE item (code TEXT, qty INTEGER)", none, _db);
+            var insert = new DBParamsVO();
+            insert.DBParams.Add(new DBParamVO("@code", "A1"));
+            insert.DBParams.Add(new DBParamVO("@qty", "3"));
+            DBComponentDAOSQLiteImpl.ExecuteNonQuery("INSERT INTO item VALUES (@code, @qty)", insert, _db);
+
+            Assert.Equal(1L, DBComponentDAOSQLiteImpl.ExecuteScalarQuery("SELECT COUNT(*) FROM item", none, _db));
+            DataTable table = DBComponentDAOSQLiteImpl.ExecuteQuery("SELECT code, qty FROM item", null, _db).Tables[0];
+            Assert.Equal("A1", table.Rows[0]["code"]);
+            Assert.Equal("3", table.Rows[0]["qty"]);
+        }
+    }
+}

@@ -1,0 +1,194 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using torrelio.MicroFlow.Core.Manager;
+using Xunit;
+
+namespace MicroFlowHost.Tests
+{
+    /// <summary>
+    /// Each component's job, as a workflow run by the host: document in through the endpoint,
+    /// component settings from the step file, result out through FILEWRITER.
+    /// </summary>
+    [Collection("host")]
+    public class ComponentJobTests
+    {
+        private readonly HostFixture _f;
+
+        public ComponentJobTests(HostFixture fixture)
+        {
+            _f = fixture;
+        }
+
+        [Fact]
+        public void XPathSplitBagParametersStringFormat_OneResultPerNode()
+        {
+            _f.Steps(1,
+                "<Component Kind=\"1\" Name=\"XPATHSPLIT\" Next=\"2\"><XpathSplitVO><XPath>//Nota</XPath></XpathSplitVO></Component>" +
+                "<Component Kind=\"2\" Name=\"BAGPARAMETERS\" Next=\"3\"><BagParametersVO><BagParameterInfo><Name>N</Name><Type>XPATH</Type><Rule>//N</Rule></BagParameterInfo></BagParametersVO></Component>" +
+                "<Component Kind=\"3\" Name=\"STRINGFORMAT\" Next=\"4\"><StringFormatVO><Content>Nota {N} de {0}</Content><FormatParams><Field><ParamType>INPUTPROCESS</ParamType><ParamRule>OwnerName</ParamRule></Field></FormatParams></StringFormatVO></Component>" +
+                _f.Writer(4, "out1"));
+            _f.Send(1, "<Notas><Nota><N>1</N></Nota><Nota><N>2</N></Nota></Notas>");
+            Assert.Equal(new[] { "Nota 1 de Teste", "Nota 2 de Teste" }, _f.Results("out1", 2));
+        }
+
+        [Fact]
+        public void CompressAndDecrypt()
+        {
+            _f.Steps(2, "<Component Kind=\"1\" Name=\"COMPRESS\" Next=\"2\"><CompressVO /></Component>" + _f.Writer(2, "out2"));
+            _f.Send(2, "texto á comprimir");
+            var gzip = new GZipStream(new MemoryStream(Convert.FromBase64String(_f.Results("out2", 1).Single())), CompressionMode.Decompress);
+            Assert.Equal("texto á comprimir", new StreamReader(gzip, Encoding.UTF8).ReadToEnd());
+
+            const string key = "0123456789abcdef";
+            var rijndael = new RijndaelManaged();
+            var plain = Encoding.UTF8.GetBytes("<Segredo>42</Segredo>");
+            var cipher = rijndael.CreateEncryptor(Encoding.UTF8.GetBytes(key), Encoding.UTF8.GetBytes("C#&UjO){QwzFcsPs")).TransformFinalBlock(plain, 0, plain.Length);
+            _f.Steps(3, $"<Component Kind=\"1\" Name=\"DECRYPT\" Next=\"2\"><DecryptVO><DecryptInfo><Rule>INPUTDOCUMENT</Rule><Key>{key}</Key></DecryptInfo></DecryptVO></Component>" + _f.Writer(2, "out3"));
+            _f.Send(3, Convert.ToBase64String(cipher));
+            Assert.Equal("<Segredo>42</Segredo>", _f.Results("out3", 1).Single());
+        }
+
+        [Fact]
+        public void CompareAndXPathValidator_FailedRuleTakesErrorRoute()
+        {
+            _f.Steps(4, "<Component Kind=\"1\" Name=\"XPATHVALIDATOR\" Next=\"2\" OnError=\"3\"><XPathValidatorVO><XPath>//S</XPath><Rule>=</Rule><Value>ok</Value></XPathValidatorVO></Component>" +
+                _f.Writer(2, "out4ok") + _f.Writer(3, "out4err"));
+            _f.Send(4, "<S>ok</S>");
+            _f.Send(4, "<S>ruim</S>");
+            Assert.Equal(new[] { "<S>ok</S>" }, _f.Results("out4ok", 1));
+            Assert.Equal(new[] { "<S>ruim</S>" }, _f.Results("out4err", 1));
+
+            _f.Steps(5, "<Component Kind=\"1\" Name=\"COMPARE\" Next=\"2\" OnError=\"3\"><CompareVO><Rule>GREATER</Rule><Value>10</Value></CompareVO></Component>" +
+                _f.Writer(2, "out5ok") + _f.Writer(3, "out5err"));
+            _f.Send(5, "11");
+            _f.Send(5, "9");
+            Assert.Equal(new[] { "11" }, _f.Results("out5ok", 1));
+            Assert.Equal(new[] { "9" }, _f.Results("out5err", 1));
+        }
+
+        [Fact]
+        public void XPathModifier_SetsTheValue()
+        {
+            _f.Steps(6, "<Component Kind=\"1\" Name=\"XPATHMODIFIER\" Next=\"2\"><XpathModifierVO>" +
+                "<XpathModifierInfo><Xpath>//A</Xpath><Rule>SET</Rule><Value>novo</Value></XpathModifierInfo></XpathModifierVO></Component>" + _f.Writer(2, "out6"));
+            _f.Send(6, "<R><A>velho</A><B>b</B></R>");
+            var result = _f.Results("out6", 1).Single();
+            Assert.Contains("<A>novo</A>", result);
+            Assert.Contains("<B>b</B>", result);
+        }
+
+        [Fact]
+        public void XsdValidator_InvalidDocumentGoesToErrorRouteWithMessages()
+        {
+            var xsd = Path.Combine(_f.Folder("xsd"), "r.xsd");
+            File.WriteAllText(xsd, "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" targetNamespace=\"urn:r\" elementFormDefault=\"qualified\">" +
+                "<xs:element name=\"R\"><xs:complexType><xs:sequence><xs:element name=\"N\" type=\"xs:int\" /></xs:sequence></xs:complexType></xs:element></xs:schema>");
+            _f.Steps(7, $"<Component Kind=\"1\" Name=\"XSDVALIDATOR\" Next=\"2\" OnError=\"3\"><XSDValidatorVO><XSDPath>{xsd}</XSDPath><XmlNamespace>urn:r</XmlNamespace></XSDValidatorVO></Component>" +
+                _f.Writer(2, "out7ok") + _f.Writer(3, "out7err"));
+            _f.Send(7, "<R xmlns=\"urn:r\"><N>1</N></R>");
+            _f.Send(7, "<R xmlns=\"urn:r\"><N>x</N></R>");
+            Assert.Equal(new[] { "<R xmlns=\"urn:r\"><N>1</N></R>" }, _f.Results("out7ok", 1));
+            Assert.Contains("N", _f.Results("out7err", 1).Single());
+        }
+
+        [Fact]
+        public void FileReader_ReadsTheFileAndNamesIt()
+        {
+            var input = _f.Folder("in8");
+            File.WriteAllText(Path.Combine(input, "a.txt"), "conteudo");
+            _f.Steps(8, $"<Component Kind=\"1\" Name=\"FILEREADER\" Next=\"2\"><FileReaderVO><Directory>{input}</Directory><SearchPattern>*.txt</SearchPattern></FileReaderVO></Component>" +
+                "<Component Kind=\"2\" Name=\"STRINGFORMAT\" Next=\"3\"><StringFormatVO><Content>{FILENAME}={0}</Content><FormatParams><Field><ParamType>ORIGINALDOCUMENT</ParamType></Field></FormatParams></StringFormatVO></Component>" +
+                _f.Writer(3, "out8"));
+            _f.Send(8, "inicio");
+            Assert.Equal(new[] { "a.txt=conteudo" }, _f.Results("out8", 1));
+        }
+
+        [Fact]
+        public void SleepDelaysAndForkFeedsEveryNextStep()
+        {
+            _f.Steps(9, "<Component Kind=\"1\" Name=\"SLEEP\" Next=\"2\"><SleepVO><Seconds>3</Seconds></SleepVO></Component>" +
+                "<Component Kind=\"2\" Name=\"FORK\" Next=\"3 4\" />" + _f.Writer(3, "out9a") + _f.Writer(4, "out9b"));
+            var watch = Stopwatch.StartNew();
+            _f.Send(9, "doc");
+            Assert.Equal(new[] { "doc" }, _f.Results("out9a", 1));
+            Assert.Equal(new[] { "doc" }, _f.Results("out9b", 1));
+            Assert.True(watch.Elapsed >= TimeSpan.FromSeconds(3));
+        }
+
+        [Fact]
+        public void BagExtractor_OneDocumentPerChosenParameter()
+        {
+            _f.Steps(10, "<Component Kind=\"1\" Name=\"BAGPARAMETERS\" Next=\"2\"><BagParametersVO>" +
+                "<BagParameterInfo><Name>NF_1</Name><Type>STATIC</Type><Rule>a</Rule></BagParameterInfo>" +
+                "<BagParameterInfo><Name>NF_2</Name><Type>STATIC</Type><Rule>b</Rule></BagParameterInfo>" +
+                "<BagParameterInfo><Name>OUTRO</Name><Type>STATIC</Type><Rule>c</Rule></BagParameterInfo></BagParametersVO></Component>" +
+                "<Component Kind=\"2\" Name=\"BAGEXTRACTOR\" Next=\"3\"><BagExtractorVO><BagNameValidation>NF_</BagNameValidation><BagNameRule>CONTAINS</BagNameRule><OperatorCondition>-</OperatorCondition></BagExtractorVO></Component>" +
+                _f.Writer(3, "out10"));
+            _f.Send(10, "doc");
+            var results = _f.Results("out10", 2);
+            Assert.Equal(2, results.Length);
+            Assert.Contains("<Name>NF_1</Name>", results[0]);
+            Assert.Contains("<Value>b</Value>", results[1]);
+        }
+
+        [Fact]
+        public void LogFile_WritesTheDocumentToTheOwnerLog()
+        {
+            _f.Steps(11, "<Component Kind=\"1\" Name=\"LOGFILE\" Next=\"2\"><LogFileVO><LogLevel>WARN</LogLevel></LogFileVO></Component>" + _f.Writer(2, "out11"));
+            _f.Send(11, "documento-para-o-log");
+            Assert.Equal(new[] { "documento-para-o-log" }, _f.Results("out11", 1));
+            Assert.Contains("WARN", File.ReadAllLines(Path.Combine(_f.Dir, "Log", "Teste.log")).Last(l => l.Contains("documento-para-o-log")));
+        }
+
+        [Fact]
+        public void SQLite_QueryWithProcessParameters_AndFailingQueryRetriesThenErrorRoute()
+        {
+            var db = Path.Combine(_f.Folder("db"), "mf.db");
+            _f.Steps(12, $"<Component Kind=\"1\" Name=\"SQLITE\" Next=\"2\"><SQLiteVO><ConnectionString>Data Source={db}</ConnectionString>" +
+                "<Query>CREATE TABLE IF NOT EXISTS T (Doc TEXT, Owner INT); INSERT INTO T VALUES (@PROCESSDOCUMENT, @PROCESSOWNERID); SELECT Doc, Owner FROM T</Query>" +
+                "<CommandType>DATASET</CommandType></SQLiteVO></Component>" + _f.Writer(2, "out12"));
+            _f.Send(12, "linha");
+            var result = _f.Results("out12", 1).Single();
+            Assert.Contains("<Name>Doc</Name>", result);
+            Assert.Contains("<Value>linha</Value>", result);
+            Assert.Contains("<Value>1</Value>", result);
+
+            _f.Steps(13, $"<Component Kind=\"1\" Name=\"SQLITE\" Next=\"2\" OnError=\"3\" Attempts=\"2\"><SQLiteVO><ConnectionString>Data Source={db}</ConnectionString>" +
+                "<Query>SELECT * FROM NaoExiste</Query></SQLiteVO></Component>" + _f.Writer(2, "out13ok") + _f.Writer(3, "out13err"));
+            _f.Send(13, "falha");
+            Assert.Equal(new[] { "falha" }, _f.Results("out13err", 1));
+            Assert.Empty(Directory.GetFiles(_f.Folder("out13ok")));
+            Assert.Equal(2, File.ReadAllLines(Path.Combine(_f.Dir, "Log", "microflow.log")).Count(l => l.Contains("[wf13][1-SQLITE] Erro")));
+        }
+
+        [Fact]
+        public void EditMicroFlowConfigThenRestartEndpoints_ReloadsTheSavedConfig()
+        {
+            _f.Steps(14, "<Component Kind=\"1\" Name=\"EDITMICROFLOWCONFIG\" Next=\"2\"><EditMicroFlowConfigVO><EditMicroFlowConfigInfos><EditMicroFlowConfigInfo>" +
+                "<Action>EDITVALUE</Action><XpathToSearch>//ConfigParameter[Name='P']/Value</XpathToSearch><NewValue>novo</NewValue>" +
+                "</EditMicroFlowConfigInfo></EditMicroFlowConfigInfos></EditMicroFlowConfigVO></Component>" +
+                "<Component Kind=\"2\" Name=\"RESTARTENDPOINTSTHREADS\" Next=\"3\"><RestartEndpointsThreadsVO /></Component>" + _f.Writer(3, "out14"));
+            _f.Send(14, "doc");
+            Assert.Equal(new[] { "Threads dos Endpoinsts reiniciadas com sucesso" }, _f.Results("out14", 1));
+            var watch = Stopwatch.StartNew();
+            while (ApplicationManager.Config.Owners[0].ConfigParameters[0].Value != "novo" && watch.Elapsed < TimeSpan.FromSeconds(20))
+                System.Threading.Thread.Sleep(100);
+            Assert.Equal("novo", ApplicationManager.Config.Owners[0].ConfigParameters[0].Value);
+            Assert.Contains("<Value>novo</Value>", File.ReadAllText(Path.Combine(_f.Dir, "Config", "MicroFlowConfig.xml")));
+        }
+
+        [Fact]
+        public void InputMessageQueue_StartsTheOtherWorkflowWithTheDocument()
+        {
+            _f.Steps(15, "<Component Kind=\"1\" Name=\"INPUTMESSAGEQUEUE\"><InputMessageQueueVO><OwnerId>0</OwnerId><WorkFlowKind>16</WorkFlowKind></InputMessageQueueVO></Component>");
+            _f.Steps(16, "<Component Kind=\"1\" Name=\"FORK\" Next=\"2\" />" + _f.Writer(2, "out16"));
+            _f.Send(15, "encadeado");
+            Assert.Equal(new[] { "encadeado" }, _f.Results("out16", 1));
+        }
+    }
+}
