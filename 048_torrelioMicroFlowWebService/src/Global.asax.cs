@@ -9,7 +9,7 @@ namespace torrelio.MicroFlow.WebService
     public class Global : System.Web.HttpApplication
     {
         public static IEndpointInstance EndpointInstance;
-        private LogHelper _log;
+        private static LogHelper _log;
         protected void Application_Start(object sender, EventArgs e)
         {
             if (!Directory.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App_Data")))

@@ -4,6 +4,7 @@ using torrelio.MicroFlow.Model.Config;
 using torrelio.MicroFlow.Model.Process;
 using torrelio.MicroFlow.Util;
 using torrelio.MicroFlow.Agent.Core.Config;
+using NServiceBus;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -52,7 +53,7 @@ namespace torrelio.MicroFlow.WebService
                     protocol, inputMessage.OwnerId, inputMessage.Kind);
 
                 //envio para fila do Nservicebus
-                Global.EndpointInstance.Send(document);
+                Global.EndpointInstance.Send(document).GetAwaiter().GetResult();
 
                 _log.Info("[Send] - Mensagem enfileirada com sucesso | Protocolo: {0}", protocol);
 

@@ -165,7 +165,7 @@ namespace DevExpress.XtraEditors
         public RepositoryItemCheckEdit Properties { get; private set; }
     }
 
-    // A row of radio buttons, one per item; the first item is selected once the items are set.
+    // Radio buttons, one per item, in a row (Flow layout) or a column; the first item is selected once the items are set.
     public class RadioGroup : Panel
     {
         private readonly FlowLayoutPanel _panel = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
@@ -204,12 +204,18 @@ namespace DevExpress.XtraEditors
             }
         }
 
+        protected override void OnCreateControl()
+        {
+            _panel.FlowDirection = Properties.ItemsLayout == RadioGroupItemsLayout.Flow ? FlowDirection.LeftToRight : FlowDirection.TopDown;
+            base.OnCreateControl();
+        }
+
         private void BuildItems()
         {
             _panel.Controls.Clear();
             foreach (var item in Properties.Items)
             {
-                var radio = new RadioButton { Text = item.Description, AutoSize = true, Margin = new Padding(3, 3, 12, 0) };
+                var radio = new RadioButton { Text = item.Description, AutoSize = true, Margin = new Padding(2, 2, 6, 0) };
                 var index = _panel.Controls.Count;
                 radio.CheckedChanged += (s, e) =>
                 {
@@ -250,6 +256,13 @@ namespace DevExpress.XtraEditors
 
     public class PanelControl : Panel, ISupportInitialize
     {
+        // Lays out a control added at run time, so Mono shows the scroll bars of a scrolling child.
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            e.Control.PerformLayout();
+        }
+
         public new BorderStyles BorderStyle
         {
             get { return base.BorderStyle == System.Windows.Forms.BorderStyle.None ? BorderStyles.NoBorder : BorderStyles.Default; }

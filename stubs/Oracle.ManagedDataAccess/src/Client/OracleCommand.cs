@@ -71,6 +71,8 @@ namespace Oracle.ManagedDataAccess.Client
             };
             foreach (var p in _parameters.Items)
                 command.Parameters.Add(p.ToNpgsql());
+            if (PlSqlBlock.IsBlock(CommandText))
+                command.CommandText = PlSqlBlock.ToPostgreSql(CommandText, command.Parameters);
             return command;
         }
 

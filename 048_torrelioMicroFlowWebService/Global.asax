@@ -1,0 +1,1 @@
+<%@ Application Inherits="torrelio.MicroFlow.WebService.Global" Language="C#" %>
