@@ -2,7 +2,6 @@ using System;
 using lorlaTra.Mapper.Functions.MidasWS;
 using lorlaTra.Client.Core.Util;
 using lorlaTra.Client.Core.Controller.Logger;
-using lorlaTra.Client.Data.Constant;
 using ObvoNo.Map4Connect.Interface.ValueObject.Rule.Child;
 using ObvoNo.Map4Connect.Interface.ValueObject.Rule.Parent;
 

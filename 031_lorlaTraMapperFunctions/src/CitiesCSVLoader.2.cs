@@ -5,7 +5,7 @@ namespace lorlaTra.Mapper.Functions
     /// <summary>
     /// Static holder with no members, so it loads nothing and has no callers to break.
     /// </summary>
-    public static class CitiesCSVLoader
+    public static partial class CitiesCSVLoader
     {
     }
 }

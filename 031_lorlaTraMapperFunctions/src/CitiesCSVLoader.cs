@@ -12,7 +12,7 @@ namespace lorlaTra.Mapper.Functions
         /// ToDictionary throw.
         /// </summary>
         private static readonly Lazy<Dictionary<int, CityDetail>> LazyCitiesStore =
-            new Lazy<Dictionary<int, CityDetail>>(() => Resources.CitiesCodeNameStateTable.AsEnumerable().ToDictionary(key => Convert.ToInt32(key[38]), value => new CityDetail(value)));
+            new Lazy<Dictionary<int, CityDetail>>(() => Resources.CitiesCodeNameStateTable.AsEnumerable().ToDictionary(key => Convert.ToInt32(key["CodeIBGE"]), value => new CityDetail(value)));
 
         public static CityDetail GetCityByIBGE(int ibgeCode)
         {

@@ -76,7 +76,7 @@ namespace lorlaTra.Mapper.Functions
                         try
                         {
                             string xmlConfigParameters = File.ReadAllText(pathFullConfigParameters);
-                            ConfigParameters configParameters = SerializerHelper.XmlDeserialize<ConfigParameters>(xmlConfigParameters);
+                            var configParameters = SerializerHelper.XmlDeserialize<lorlaTra.Client.Interface.Model.XmlConfiguration.ConfigParameters>(xmlConfigParameters);
                             ParameterVO parameterFound = configParameters.Parameter.FirstOrDefault(x => x.Name == valueSearch);
                             // A missing name makes parameterFound null; the resulting exception is
                             // caught below and yields "".

@@ -13,7 +13,7 @@ namespace lorlaTra.Mapper.Functions
     /// Holds one municipality row, keyed by its IBGE code, with the treasury code, name and state
     /// used by the lookup below.
     /// </summary>
-    public class CityDetail
+    public partial class CityDetail
     {
         public string CityName { get; set; }
         public string UF { get; set; }

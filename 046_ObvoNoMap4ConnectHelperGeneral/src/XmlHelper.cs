@@ -149,15 +149,13 @@ namespace ObvoNo.Map4Connect.Helper.General
             {
                 case IgnoreAttributesNamespacesEnum.RemoveOnlyNamespaces:
                     
-                    // The flag name is reversed here: true also strips every attribute, false
-                    // removes namespaces only.
-                    document = RemoveAttributesNamespacesOfDocument(document, true).ToString();
+                    document = RemoveAttributesNamespacesOfDocument(document, false).ToString();
 
                     break;
 
                 case IgnoreAttributesNamespacesEnum.RemoveNamespacesAndAllAttributes:
 
-                    document = RemoveAttributesNamespacesOfDocument(document, false).ToString();
+                    document = RemoveAttributesNamespacesOfDocument(document, true).ToString();
 
                     break;                
             }

@@ -27,9 +27,9 @@ namespace lorlaTra.Client.Host
             {
                 throw new EDocsApplicationException(new ExceptionDetailsVO
                 {
-                    Type = ExceptionEnums.DirectoryNotFoundException,
-                    Code = (int)ExceptionCodeEnum.DirectoryNotFoundException,
-                    Message = string.Format(ExceptionMessage.DirectoryNotFound, input.DirectoryName),
+                    Type = ExceptionEnums.ComponentException,
+                    Code = (int)ExceptionCodeEnum.FileException,
+                    Message = string.Format(ExceptionMessage.ComponentException, transportAction.ClassName, ex.Message),
                     Description = ex,
                     Guid = transportAction.Id.ToString()
                 });

@@ -1,8 +1,8 @@
-// Stand-in for the torrelio.Heartbeat client and its heartbeat server (neither is in the repo): there is no
-// server to report to, so messages and counters are written to System.Diagnostics.Trace, and the
-// synchronizations registered by key are kept for a server that never calls them.
+// Stand-in for the torrelio.Heartbeat client (the same heartbeat client as torrelio.HB, under the namespace the
+// lorlaTra client 062 uses) and its monitoring server, which can't be had: what it is sent is written to the
+// log4net logger "torrelio.HB"; synchronizations registered by key are kept for a server that never calls them.
 using System.Collections.Generic;
-using System.Diagnostics;
+using log4net;
 using torrelio.Heartbeat.Core.Model;
 
 namespace torrelio.Heartbeat.Core.Model
@@ -25,6 +25,7 @@ namespace torrelio.Heartbeat
     public class Heartbeat
     {
         private static readonly Heartbeat _instance = new Heartbeat();
+        private static readonly ILog Log = LogManager.GetLogger(typeof(Heartbeat).Assembly, "torrelio.HB");
         private readonly Dictionary<string, ISynchronize> _synchronizations = new Dictionary<string, ISynchronize>();
         private string _source = string.Empty;
 
@@ -36,7 +37,7 @@ namespace torrelio.Heartbeat
         public void Initialize(string application, string name, string version, string description, string customer)
         {
             _source = string.Format("{0}/{1} ({2})", application, name, customer);
-            Trace.WriteLine(string.Format("Heartbeat {0}: started. {1}", _source, description));
+            Log.Info(string.Format("Heartbeat {0}: started. {1}", _source, description));
         }
 
         public void AddSynchronization(ISynchronize synchronize, string key)
@@ -47,12 +48,12 @@ namespace torrelio.Heartbeat
 
         public void SendMessage(string message, MessageSeverity severity)
         {
-            Trace.WriteLine(string.Format("Heartbeat {0} [{1}]: {2}", _source, severity, message));
+            Log.Info(string.Format("Heartbeat {0} message [{1}]: {2}", _source, severity, message));
         }
 
         public void SendCounter(string counter)
         {
-            Trace.WriteLine(string.Format("Heartbeat {0} counter: {1}", _source, counter));
+            Log.Info(string.Format("Heartbeat {0} counter: {1}", _source, counter));
         }
     }
 }

@@ -72,5 +72,25 @@ namespace LorlaTra.Tests
             Assert.Equal("A1", table.Rows[0]["code"]);
             Assert.Equal("3", table.Rows[0]["qty"]);
         }
+
+        [Fact]
+        public void WebServiceDaoRunsCommandsThroughTheService()
+        {
+            DBComponentDAOSQLiteImpl.ExecuteNonQuery("CREATE TABLE item (code TEXT, qty INTEGER)", new DBParamsVO(), _db);
+            string url = "http://127.0.0.1:" + new Random().Next(20000, 40000) + "/";
+            using (new DAOWebService.DAOServer(url))
+            {
+                var dao = new DBComponentDAOWebService(url + "dao.asmx");
+                var insert = new DBParamsVO();
+                insert.DBParams.Add(new DBParamVO("@code", "B2"));
+                insert.DBParams.Add(new DBParamVO("@qty", "7"));
+                Assert.Equal(1, dao.ExecuteNonQuery(DBProviderEnum.dprSQLite, "Data Source=" + _db, "INSERT INTO item VALUES (@code, @qty)", insert));
+
+                var query = new DBParamsVO();
+                query.DBParams.Add(new DBParamVO("@code", "B2"));
+                DataRow row = dao.ExecuteQuery(DBProviderEnum.dprSQLite, "Data Source=" + _db, "SELECT qty FROM item WHERE code = @code", query).Tables[0].Rows[0];
+                Assert.Equal(7L, row["qty"]);
+            }
+        }
     }
 }

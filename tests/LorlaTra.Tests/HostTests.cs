@@ -76,16 +76,24 @@ namespace LorlaTra.Tests
             string routed = Path.Combine(output, "a_" + DateTime.Now.ToString("yyyyMMdd") + ".xml");
             string unprocessed = Path.Combine(connector, "Data", "WorkFolder", outputId, "Unprocessed", DateTime.Now.ToString("dd-MM-yy"), "c.xml");
             string transfer = Path.Combine(_root, "Agent", "Transfer");
-            RunHost(Path.Combine(connector, "Bin"), "connector",
-                () => File.Exists(routed) && File.Exists(unprocessed) && Directory.Exists(transfer) && Directory.GetFiles(transfer, "*.err").Any());
+            string blocker = Path.Combine(_root, "blocker");
+            RunHost(Path.Combine(connector, "Bin"), "connector", () =>
+            {
+                var signals = Directory.Exists(transfer) ? Directory.GetFiles(transfer, "*.err") : new string[0];
+                if (signals.Length == 1 && File.Exists(blocker))
+                    File.Delete(blocker);   // the failing action recovers on a later pass
+                return File.Exists(routed) && File.Exists(unprocessed) && signals.Length == 2;
+            });
 
             Assert.Contains("<doc>42</doc>", File.ReadAllText(routed));
             Assert.Single(Directory.GetFiles(output));                       // b.xml fails the output's regex
             Assert.Equal("<nota><n>broken", File.ReadAllText(unprocessed));  // the XSLT could not read it
-            string signal = File.ReadAllText(Directory.GetFiles(transfer, "*.err").Single());
-            Assert.Contains(";7a1f3c2e-0000-4000-8000-000000000005;", signal);
-            Assert.Contains(";0;402;", signal);
-            Assert.Matches(@";\d{4}-\d\d-\d\d \d\d:\d\d:\d\d;", signal);
+            var signals = Directory.GetFiles(transfer, "*.err").Select(File.ReadAllText).ToList();
+            Assert.Equal(2, signals.Count);
+            Assert.All(signals, signal => Assert.Contains(";7a1f3c2e-0000-4000-8000-000000000005;", signal));
+            Assert.Single(signals, signal => signal.Contains(";0;403;"));   // failed
+            Assert.Single(signals, signal => signal.Contains(";1;100;"));   // restored
+            Assert.All(signals, signal => Assert.Contains(";" + DateTime.Now.ToString("yyyy-MM-dd HH:"), signal));
             Assert.Contains("Arquivo: 'a.xml' será enviado", File.ReadAllText(Path.Combine(connector, "Log", "logdefault.txt")));
         }
 

@@ -27,7 +27,7 @@ namespace Map4ConnectServices.Tests
         {
             var items = CheckSyntax("%beginRuleContent;\nif(I.Order/Sku == 'A1')\nbegin\nT.Out/Code = Concat('Y', I.Order/Sku);\nend\nelse\nbegin\nT.Out/Code = 'X';\nend\n%endRuleContent;");
             Assert.Equal(new[] { RuleItemKindEnum.If, RuleItemKindEnum.Begin, RuleItemKindEnum.TargetElement, RuleItemKindEnum.End,
-                RuleItemKindEnum.Else, RuleItemKindEnum.Begin, RuleItemKindEnum.TargetElement, RuleItemKindEnum.End }, items.Select(i => i.RuleItemKind));
+                RuleItemKindEnum.Else, RuleItemKindEnum.Begin, RuleItemKindEnum.TargetElement, RuleItemKindEnum.End }, items.Select(i => i.RuleItemKind).ToArray());
 
             var error = Assert.Throws<RuleLoaderException>(() => CheckSyntax("%beginRuleContent;\nT.Out/Code = 'X';\nif(I.A == 'x'\nbegin\nend\n%endRuleContent;"));
             Assert.Equal(2, error.CurrentLineNumber);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using torrelio.MicroFlow.Model.Database;
 using torrelio.MicroFlow.Model.Process;
 using Xunit;
 
@@ -13,7 +14,7 @@ namespace MicroFlowOutside.Tests
             $"<Server><EmailServer>127.0.0.1</EmailServer><Authentication>0</Authentication><EnableSsl>false</EnableSsl><Protocol>0</Protocol><Port>{port}</Port></Server>" +
             $"<SaveEMLContent>true</SaveEMLContent></{root}>";
 
-        private static ComponentBag Send(MailServer server, string title, string attachmentName, string attachment)
+        private static List<MicroFlowProcess> Send(MailServer server, string title, string attachmentName, string attachment)
         {
             var config = "<EmailSenderVO><Title>Sem titulo</Title><SenderCredentials><User>microflow@teste.local</User><Password>x</Password></SenderCredentials>" +
                 $"<Server><EmailServer>127.0.0.1</EmailServer><TimeOut>10000</TimeOut><EnableSsl>false</EnableSsl><Port>{server.SmtpPort}</Port></Server>" +
@@ -24,7 +25,7 @@ namespace MicroFlowOutside.Tests
                 new BagParameter { Name = "BagAttachement", Value = "Corpo do e-mail" },
                 new BagParameter { Name = "XmlAttachment" + attachmentName, Value = attachment }
             };
-            return Steps.Run(new torrelio.MicroFlow.Component.EmailSender.Process(), config, "<evento/>", parameters);
+            return Steps.Run(1, "EMAILSENDER", config, "<evento/>", parameters);
         }
 
         [Fact]
@@ -32,10 +33,10 @@ namespace MicroFlowOutside.Tests
         {
             using (var server = new MailServer())
             {
-                var bag = Send(server, "Lote R-2010", "nota.xml", "<nota>1</nota>");
+                var sent = Assert.Single(Send(server, "Lote R-2010", "nota.xml", "<nota>1</nota>"));
 
-                Assert.False(bag.HasErrors, bag.Exception?.ToString());
-                Assert.Equal("E-mail Enviado com sucesso", bag.OutputProcess.Document);
+                Assert.Equal(2, sent.Kind);
+                Assert.Equal("E-mail Enviado com sucesso", sent.Document);
                 var mail = Assert.Single(server.Mailbox);
                 Assert.Contains("Subject: Lote R-2010", mail);
                 Assert.Contains("XmlAttachmentnota.xml", mail);
@@ -50,13 +51,13 @@ namespace MicroFlowOutside.Tests
                 Send(server, "Primeiro", "nota.xml", "<nota>1</nota>");
                 Send(server, "Segundo", "nota.xml", "<nota>2</nota>");
 
-                var bag = Steps.Run(new torrelio.MicroFlow.Component.EmailReceiver.Process(), ReaderConfig("EmailReceiverVO", server.Pop3Port, 1), "");
+                var read = Assert.Single(Steps.Run(2, "EMAILRECEIVER", ReaderConfig("EmailReceiverVO", server.Pop3Port, 1), ""));
 
-                Assert.False(bag.HasErrors, bag.Exception?.ToString());
-                Assert.Equal("Email lido", bag.OutputProcess.Document);
-                Assert.Equal("Primeiro", bag.Parameters.Single(p => p.Name == "Subject").Value);
-                Assert.Contains("Corpo do e-mail", bag.Parameters.Single(p => p.Name == "Message").Value);
-                Assert.Equal("<nota>1</nota>", bag.Parameters.Single(p => p.Name == "AttachmentXmlAttachmentnota.xml").Value);
+                Assert.Equal(2, read.Kind);
+                Assert.Equal("Email lido", read.Document);
+                Assert.Equal("Primeiro", read.Parameters.Single(p => p.Name == "Subject").Value);
+                Assert.Contains("Corpo do e-mail", read.Parameters.Single(p => p.Name == "Message").Value);
+                Assert.Equal("<nota>1</nota>", read.Parameters.Single(p => p.Name == "AttachmentXmlAttachmentnota.xml").Value);
                 Assert.Contains("Segundo", Assert.Single(server.Mailbox));
             }
         }
@@ -70,15 +71,14 @@ namespace MicroFlowOutside.Tests
                 Send(server, "Segundo", "leia.txt", "texto");
                 Send(server, "Terceiro", "nota.xml", "<nota>3</nota>");
 
-                var bag = Steps.Run(new torrelio.MicroFlow.Component.EmailReader.Process(), ReaderConfig("EmailReaderVO", server.Pop3Port, 2), "");
+                var mails = Steps.Run(3, "EMAILREADER", ReaderConfig("EmailReaderVO", server.Pop3Port, 2), "");
 
-                Assert.False(bag.HasErrors, bag.Exception?.ToString());
-                Assert.Equal(2, bag.OutputProcess.Documents.Count);
-                Assert.Contains("<Title>Primeiro</Title>", bag.OutputProcess.Documents[0]);
-                Assert.Contains("<Name>XmlAttachmentnota.xml</Name>", bag.OutputProcess.Documents[0]);
-                Assert.Contains("<Sender>microflow@teste.local</Sender>", bag.OutputProcess.Documents[0]);
+                Assert.Equal(2, mails.Count(m => m.Kind == 2));
+                Assert.Contains("<Title>Primeiro</Title>", mails[0].Document);
+                Assert.Contains("<Name>XmlAttachmentnota.xml</Name>", mails[0].Document);
+                Assert.Contains("<Sender>microflow@teste.local</Sender>", mails[0].Document);
                 // The .txt attachment is outside SearchPattern, so it is left out.
-                Assert.DoesNotContain("<Attachment>", bag.OutputProcess.Documents[1]);
+                Assert.DoesNotContain("<Attachment>", mails[1].Document);
                 Assert.Contains("Terceiro", Assert.Single(server.Mailbox));
             }
         }
@@ -90,10 +90,9 @@ namespace MicroFlowOutside.Tests
             using (var server = new MailServer())
                 port = server.Pop3Port;
 
-            var bag = Steps.Run(new torrelio.MicroFlow.Component.EmailReader.Process(), ReaderConfig("EmailReaderVO", port, 1), "");
+            var failed = Assert.Single(Steps.Run(4, "EMAILREADER", ReaderConfig("EmailReaderVO", port, 1), ""));
 
-            Assert.True(bag.HasErrors);
-            Assert.IsAssignableFrom<System.Net.Sockets.SocketException>(bag.Exception);
+            Assert.Equal(3, failed.Kind);
         }
     }
 }

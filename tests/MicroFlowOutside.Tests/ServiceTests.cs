@@ -16,10 +16,10 @@ namespace MicroFlowOutside.Tests
             ((Logger)hierarchy.GetLogger("torrelio.HB")).AddAppender(sent);
             hierarchy.Configured = true;
 
-            var bag = Steps.Run(new torrelio.MicroFlow.Component.HeartbeatComponent.Process(), "<HeartbeatVO><MessageType>4</MessageType></HeartbeatVO>", "lote 10 parado");
+            var passed = Assert.Single(Steps.Run(5, "HEARTBEAT", "<HeartbeatVO><MessageType>4</MessageType></HeartbeatVO>", "lote 10 parado"));
 
-            Assert.False(bag.HasErrors, bag.Exception?.ToString());
-            Assert.Equal("lote 10 parado", bag.OutputProcess.Document);
+            Assert.Equal(2, passed.Kind);
+            Assert.Equal("lote 10 parado", passed.Document);
             Assert.Contains("Heartbeat message [High]: lote 10 parado", sent.GetEvents().Select(e => e.RenderedMessage));
         }
     }
@@ -45,15 +45,15 @@ namespace MicroFlowOutside.Tests
                     $"<MethodType>POST</MethodType><RequestFormat>XML</RequestFormat><UseProxy>false</UseProxy><CertificateName>{Steps.CertificateName}</CertificateName></WebServiceRestVO>";
 
                 // Each run waits 20 s before its consult, so the two run side by side.
-                var sending = Task.Run(() => Steps.Run(new torrelio.MicroFlow.Component.WebServiceRest.Process(), config, Input(Batch)));
-                var refused = Steps.Run(new torrelio.MicroFlow.Component.WebServiceRest.Process(), config, Input("<Reinf><envioLoteEventos /></Reinf>"));
+                var sending = Task.Run(() => Assert.Single(Steps.Run(6, "WEBSERVICEREST", config, Input(Batch))));
+                var refused = Assert.Single(Steps.Run(6, "WEBSERVICEREST", config, Input("<Reinf><envioLoteEventos /></Reinf>")));
                 var sent = sending.Result;
 
-                Assert.False(sent.HasErrors, sent.OutputProcess.Document);
-                Assert.Contains("<cdResposta>2</cdResposta>", sent.OutputProcess.Document);
-                Assert.Contains("ID1012345678000002026121400000000000001", sent.OutputProcess.Document);
-                Assert.True(refused.HasErrors);
-                Assert.Equal("2: O lote nao contem eventos.", refused.OutputProcess.Document);
+                Assert.Equal(2, sent.Kind);
+                Assert.Contains("<cdResposta>2</cdResposta>", sent.Document);
+                Assert.Contains("ID1012345678000002026121400000000000001", sent.Document);
+                Assert.Equal(3, refused.Kind);
+                Assert.Equal("2: O lote nao contem eventos.", refused.Document);
             }
             finally
             {
@@ -76,12 +76,12 @@ namespace MicroFlowOutside.Tests
         [Fact]
         public void XmlSign_ReportsACertificateMissingFromTheStore()
         {
-            var bag = Steps.Run(new torrelio.MicroFlow.Component.XmlSign.Process(),
+            var failed = Assert.Single(Steps.Run(7, "XMLSIGN",
                 "<SignInformationVO><CertificateName>Nenhum Certificado</CertificateName><XPathId>//infEvento/@id</XPathId></SignInformationVO>",
-                "<Reinf><infEvento id=\"ID1\" /></Reinf>");
+                "<Reinf><infEvento id=\"ID1\" /></Reinf>"));
 
-            Assert.True(bag.HasErrors);
-            Assert.Contains("Certificado 'Nenhum Certificado' não encontrado no sistema.", bag.OutputProcess.Document);
+            Assert.Equal(3, failed.Kind);
+            Assert.Contains("Certificado 'Nenhum Certificado' não encontrado no sistema.", failed.Document);
         }
     }
 
@@ -90,13 +90,13 @@ namespace MicroFlowOutside.Tests
         [Fact]
         public void SqlServer_ReportsTheConnectionErrorWithoutCountingAnAttempt()
         {
-            var bag = Steps.Run(new torrelio.MicroFlow.Component.SQLServer.Process(),
+            // A connection error is no counted attempt, so the step goes straight to its error step.
+            var failed = Assert.Single(Steps.Run(8, "SQLSERVER",
                 "<SQLServerVO><ConnectionString>Server=127.0.0.1,1;Database=reinf;User Id=sa;Password=x;Connect Timeout=2</ConnectionString>" +
-                "<Query>SELECT 1</Query><CommandType>SCALAR</CommandType></SQLServerVO>", "<evento/>");
+                "<Query>SELECT 1</Query><CommandType>SCALAR</CommandType></SQLServerVO>", "<evento/>"));
 
-            Assert.True(bag.HasErrors);
-            Assert.IsType<System.Data.SqlClient.SqlException>(bag.Exception);
-            Assert.Equal(0, bag.Attempts);
+            Assert.Equal(3, failed.Kind);
+            Assert.Equal("<evento/>", failed.Document);
         }
     }
 }

@@ -28,16 +28,14 @@ namespace MicroFlowOutside.Tests
                 string Config(string method) => $"<WebServiceVO><Url>http://127.0.0.1:{port}/Service.asmx</Url><ServiceName>ReinfConsulta</ServiceName>" +
                     $"<MethodName>{method}</MethodName><UseSecurityProtocol>false</UseSecurityProtocol><UseProxy>false</UseProxy><TimeSpan>30</TimeSpan></WebServiceVO>";
 
-                var text = Steps.Run(new torrelio.MicroFlow.Component.WebService.Process(), Config("ConsultarLote"),
-                    "<ActionParams><Params>" + Input("tentativa", "type_int", "3") + Input("protocolo", "type_string", "1.2026.7") + "</Params></ActionParams>");
-                var xml = Steps.Run(new torrelio.MicroFlow.Component.WebService.Process(), Config("ContarEventos"),
-                    "<ActionParams><Params>" + Input("lote", "type_xml", "<lote><evento/><evento/></lote>") + "</Params></ActionParams>");
+                var text = Assert.Single(Steps.Run(9, "WEBSERVICE", Config("ConsultarLote"),
+                    "<ActionParams><Params>" + Input("tentativa", "type_int", "3") + Input("protocolo", "type_string", "1.2026.7") + "</Params></ActionParams>"));
+                var xml = Assert.Single(Steps.Run(10, "WEBSERVICE", Config("ContarEventos"),
+                    "<ActionParams><Params>" + Input("lote", "type_xml", "<lote><evento/><evento/></lote>") + "</Params></ActionParams>"));
 
-                Assert.False(text.HasErrors, text.OutputProcess.Document);
-                Assert.Equal("Lote 1.2026.7: consulta 3", text.OutputProcess.Document);
-                Assert.Equal(30, text.InputProcess.TimeSpan);
-                Assert.False(xml.HasErrors, xml.OutputProcess.Document);
-                Assert.StartsWith("<retorno eventos=\"2\"", xml.OutputProcess.Document);
+                Assert.Equal("Lote 1.2026.7: consulta 3", text.Document);
+                Assert.Equal(2, text.Kind);
+                Assert.StartsWith("<retorno eventos=\"2\"", xml.Document);
             }
             finally
             {

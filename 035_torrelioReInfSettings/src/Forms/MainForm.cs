@@ -273,6 +273,11 @@ namespace torrelio.ReInf.Settings.Forms
         {
             _users = _ucUsers.GetUserList();
 
+            // The user calls send the bearer token that GetToken stores, so a fresh one is asked for
+            // before any pending user is sent.
+            if (_users.Exists(u => u.ActionType != UserActionType.DEFAULT))
+                WebApiService.Instance.GetToken();
+
             // Only users marked NEW_USER or UPDATE_USER are sent to the API. Each one is reset to
             // DEFAULT after its call, so a second save does not send the same user again.
             foreach (var user in _users)
@@ -324,7 +329,7 @@ namespace torrelio.ReInf.Settings.Forms
                 switch (WebApiService.Instance.UserApiStatus)
                 {
                     case ApiStatus.NOTFOUND:
-                        WriteFormStatus(Color.Red, string.Format("Status do servidor {0} - Message {1}", WebApiService.Instance.UserApiStatus, "Api de usuários '{0}' não encontrada ou indisponível"));
+                        WriteFormStatus(Color.Red, string.Format("Status do servidor {0} - Message {1}", WebApiService.Instance.UserApiStatus, string.Format("Api de usuários '{0}' não encontrada ou indisponível", _reinfWebApiData.UserBaseApi)));
                         pass = false;
                         return;
                     case ApiStatus.BADREQUEST:

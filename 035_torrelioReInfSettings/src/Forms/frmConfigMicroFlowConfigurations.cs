@@ -136,13 +136,18 @@ namespace torrelio.ReInf.Settings.Forms
             else
             {
                 // This replaces the field with a new list, so the list passed to the constructor
-                // is never changed. Only GetResult exposes the new entries.
+                // is never changed. Only GetResult exposes the new entries; the entries of kinds
+                // this dialog has no box for are carried over as they were.
+                var previous = _microFlowConfigurations;
                 _microFlowConfigurations = new List<MicroFlowConfiguration>();
 
                 if (_editType == "send")
                     PopulateSendMicroFlowConfigurations();
                 else
                     PopulateReturnMicroFlowConfigurations();
+
+                if (previous != null)
+                    _microFlowConfigurations.AddRange(previous.Where(p => !_microFlowConfigurations.Any(c => c.WorkFlowKind == p.WorkFlowKind)));
 
                 this.Close();
             }

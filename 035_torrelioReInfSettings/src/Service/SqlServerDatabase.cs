@@ -34,7 +34,8 @@ namespace torrelio.ReInf.Settings.Service
 
 			var ownersSearch = String.Join(",", parameters.Select(p => "@" + p.ParameterName));
 
-			var query = string.Format(@"DELETE FROM TBOWNERS WHERE NAME NOT IN ({0})", ownersSearch);
+			// With no owners left every row goes; "NOT IN ()" would not parse.
+			var query = owners.Count == 0 ? "DELETE FROM TBOWNERS" : string.Format(@"DELETE FROM TBOWNERS WHERE NAME NOT IN ({0})", ownersSearch);
 
 			_daoSqlServer.ExecuteNonQuery(query, parameters);
 			_daoSqlServer.CloseConnection();

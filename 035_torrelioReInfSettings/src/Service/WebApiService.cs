@@ -100,7 +100,7 @@ namespace torrelio.ReInf.Settings.Service
         }
 
         /// <summary>
-        /// Only 200 and 400 are told apart; every other status becomes UNDEFINED.
+        /// Only 200, 400 and 404 are told apart; every other status becomes UNDEFINED.
         /// </summary>
         private ApiStatus GetApiStatus(HttpStatusCode httpStatusCode)
         {
@@ -108,6 +108,8 @@ namespace torrelio.ReInf.Settings.Service
                 return ApiStatus.OK;
             else if (httpStatusCode == HttpStatusCode.BadRequest)
                 return ApiStatus.BADREQUEST;
+            else if (httpStatusCode == HttpStatusCode.NotFound)
+                return ApiStatus.NOTFOUND;
             else
                 return ApiStatus.UNDEFINED;
         }

@@ -265,9 +265,9 @@ namespace torrelio.ReInf.Settings.Utility
             var owner = _configCurrent.Owners.Where(o => o.Id == ownerId).First();
             var indexOracle = owner.ConfigParameters.FindIndex(c => c.Name == OracleParamName);
 
-            // The test is "> 0", so an Oracle parameter at index 0 is treated as missing and the
-            // SQL Server parameter is read instead.
-            if (indexOracle > 0)
+            // An owner holds either the Oracle or the SQL Server parameter; without the Oracle one the
+            // SQL Server parameter is read.
+            if (indexOracle >= 0)
             {
                return owner.ConfigParameters[indexOracle].Value;
             }
@@ -279,15 +279,14 @@ namespace torrelio.ReInf.Settings.Utility
         }
 
         /// <summary>
-        /// Uses the same "&gt; 0" index test as GetConnectionString, so both always agree on the
-        /// provider.
+        /// Uses the same index test as GetConnectionString, so both always agree on the provider.
         /// </summary>
         public DatabaseType GetProvider(int ownerId)
         {
             var owner = _configCurrent.Owners.Where(o => o.Id == ownerId).First();
             var indexOracle = owner.ConfigParameters.FindIndex(c => c.Name == OracleParamName);
 
-            if (indexOracle > 0)
+            if (indexOracle >= 0)
                 return DatabaseType.Oracle;
             else
                 return DatabaseType.SqlServer;

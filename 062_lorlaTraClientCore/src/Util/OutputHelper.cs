@@ -6,7 +6,6 @@ using System.Xml;
 using System.Reflection;
 using System.Text;
 using PSystem.Infinitri.Messaging.Mapping;
-
 using Ude;
 using lorlaTra.Client.Core.Controller;
 using lorlaTra.Client.Core.Controller.Logger;
