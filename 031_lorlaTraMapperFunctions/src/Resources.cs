@@ -9,9 +9,9 @@ namespace lorlaTra.Mapper.Functions
     /// The city table shipped in the assembly (Data/Cities.csv, one municipality a line: name;UF;IBGE
     /// code;SIAFI code).
     /// </summary>
-    internal static class Resources
+    public static class Resources
     {
-        internal static string CitiesCsv
+        public static string CitiesCsv
         {
             get
             {
@@ -22,7 +22,7 @@ namespace lorlaTra.Mapper.Functions
         }
 
         /// <summary>Columns CityName, UF, CodeIBGE, CodeSiafi.</summary>
-        internal static DataTable CitiesCodeNameStateTable
+        public static DataTable CitiesCodeNameStateTable
         {
             get
             {

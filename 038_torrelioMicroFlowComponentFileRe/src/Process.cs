@@ -55,6 +55,12 @@ namespace torrelio.MicroFlow.Component.FileReader
                         bag.Parameters = new List<BagParameter>();
 
                     bag.Parameters.Add(bagParameter);
+
+                    // The file read leaves the directory: it goes to DirectoryBackup when one is set.
+                    if (String.IsNullOrEmpty(fileReaderVO.DirectoryBackup))
+                        fileInfo.Delete();
+                    else
+                        fileInfo.MoveTo(Path.Combine(fileReaderVO.DirectoryBackup, fileName));
                     bag.LogHelper.Debug("{0} Arquivo '{1}' removido com sucesso.", bag.DefaultLogMessage, fileInfo.Name);
                     // The break limits each run to the first file GetFiles returns; that order is
                     // not guaranteed, so "first" is whichever the file system lists.

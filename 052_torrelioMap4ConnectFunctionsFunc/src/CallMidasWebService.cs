@@ -15,14 +15,13 @@ namespace torrelio.Map4Connect.Functions.Functions
     public class CallMidasWebService : FunctionMemberImpl
     {
         /// <summary>
-        /// Set only by the injecting constructor; the parameterless constructor leaves it null, so
-        /// Execute then falls into the catch and reports code 999.
+        /// The injected service, or the SOAP proxy when the host uses the parameterless constructor.
         /// </summary>
         private IMidasWS _midasWS;
         [ExcludeFromCodeCoverage]
         public CallMidasWebService()
         {
-            
+            _midasWS = new MidasBRService();
         }
         [ExcludeFromCodeCoverage]
         public CallMidasWebService(IMidasWS midasBrService)

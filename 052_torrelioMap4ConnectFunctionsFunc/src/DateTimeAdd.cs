@@ -6,13 +6,12 @@ using torrelio.Map4Connect.Functions.Interface;
 namespace torrelio.Map4Connect.Functions.Functions
 {
     /// <summary>
-    /// Shifts a date by a signed amount of one unit, then formats it. Its registered Name matches
-    /// the one in ConvertToDouble.
+    /// Shifts a date by a signed amount of one unit, then formats it.
     /// </summary>
     public class DateTimeAdd : FunctionMemberImpl
     {
         [ExcludeFromCodeCoverage]
-        public override string Name => "ConvertToDouble";
+        public override string Name => "DateTimeAdd";
 
         [ExcludeFromCodeCoverage]
         public override string FunctionDescription => "Soma ou subtrai anos, meses, dias, horas, minutos ou segundos na data informada";

@@ -1,4 +1,5 @@
 using System;
+using lorlaTra.Client.Core.Controller.Logger;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using torrelio.Map4Connect.Functions.Interface;
@@ -6,7 +7,7 @@ using torrelio.Map4Connect.Functions.Interface;
 namespace torrelio.Map4Connect.Functions.Functions
 {
     /// <summary>
-    /// Mapper function registered as "LogHelperMapper" that accepts a name and a value and always
+    /// Mapper function registered as "LogHelperMapper" that logs a name and a value and always
     /// returns null.
     /// </summary>
     public class LogHelperMapper : FunctionMemberImpl
@@ -54,6 +55,8 @@ namespace torrelio.Map4Connect.Functions.Functions
 
             var logMsg = "Chamando função 'LogHelper', Nome: '{0}', Valor: '{1}'";
             var value = valueKey == null ? string.Empty : Convert.ToString(valueKey);
+
+            LogHelper.Debug(logMsg, new object[] { nameKey, value });
 
             return null;
         }        

@@ -1,6 +1,7 @@
 // Stand-in for the torrelio.HB heartbeat client (used by the 055 HEARTBEAT component) and its monitoring server,
-// which can't be had: what it is sent is written to the log4net logger "torrelio.HB".
-using log4net;
+// which can't be had: what it is sent is appended to heartbeat.log in the program's folder.
+using System;
+using System.IO;
 using torrelio.HB.Core.Model;
 
 namespace torrelio.HB.Core.Model
@@ -19,7 +20,8 @@ namespace torrelio.HB
     public class Heartbeat
     {
         private static readonly Heartbeat _instance = new Heartbeat();
-        private static readonly ILog Log = LogManager.GetLogger(typeof(Heartbeat).Assembly, "torrelio.HB");
+
+        public static readonly string LogFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "heartbeat.log");
 
         public static Heartbeat Instance
         {
@@ -28,12 +30,18 @@ namespace torrelio.HB
 
         public void SendCounter(string counter)
         {
-            Log.Info("Heartbeat counter: " + counter);
+            Write("Counter", counter);
         }
 
         public void SendMessage(string message, MessageSeverity severity)
         {
-            Log.Info(string.Format("Heartbeat message [{0}]: {1}", severity, message));
+            Write(severity.ToString(), message);
+        }
+
+        private static void Write(string kind, string content)
+        {
+            lock (_instance)
+                File.AppendAllText(LogFile, string.Format("{0:yyyy-MM-dd HH:mm:ss} [{1}] {2}{3}", DateTime.Now, kind, content, Environment.NewLine));
         }
     }
 }

@@ -93,7 +93,7 @@ namespace LorlaTra.Tests
             Assert.All(signals, signal => Assert.Contains(";7a1f3c2e-0000-4000-8000-000000000005;", signal));
             Assert.Single(signals, signal => signal.Contains(";0;403;"));   // failed
             Assert.Single(signals, signal => signal.Contains(";1;100;"));   // restored
-            Assert.All(signals, signal => Assert.Contains(";" + DateTime.Now.ToString("yyyy-MM-dd HH:"), signal));
+            Assert.All(signals, signal => Assert.InRange(DateTime.Now - DateTime.ParseExact(signal.Split(';')[2], "yyyy-MM-dd HH:mm:ss", null), TimeSpan.Zero, TimeSpan.FromMinutes(5)));
             Assert.Contains("Arquivo: 'a.xml' será enviado", File.ReadAllText(Path.Combine(connector, "Log", "logdefault.txt")));
         }
 

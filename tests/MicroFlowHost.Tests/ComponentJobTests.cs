@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using Oracle.ManagedDataAccess.Client;
 using torrelio.MicroFlow.Core.Manager;
 using Xunit;
 
@@ -72,14 +73,16 @@ namespace MicroFlowHost.Tests
         }
 
         [Fact]
-        public void XPathModifier_SetsTheValue()
+        public void XPathModifier_AppliesEveryRule()
         {
             _f.Steps(6, "<Component Kind=\"1\" Name=\"XPATHMODIFIER\" Next=\"2\"><XpathModifierVO>" +
-                "<XpathModifierInfo><Xpath>//A</Xpath><Rule>SET</Rule><Value>novo</Value></XpathModifierInfo></XpathModifierVO></Component>" + _f.Writer(2, "out6"));
-            _f.Send(6, "<R><A>velho</A><B>b</B></R>");
+                "<XpathModifierInfo><Xpath>//A</Xpath><Rule>SET</Rule><Value>novo</Value></XpathModifierInfo>" +
+                "<XpathModifierInfo><Xpath>//B</Xpath><Rule>REMOVE</Rule></XpathModifierInfo></XpathModifierVO></Component>" + _f.Writer(2, "out6"));
+            _f.Send(6, "<R><A>velho</A><B>b</B><C>c</C></R>");
             var result = _f.Results("out6", 1).Single();
             Assert.Contains("<A>novo</A>", result);
-            Assert.Contains("<B>b</B>", result);
+            Assert.DoesNotContain("<B>", result);
+            Assert.Contains("<C>c</C>", result);
         }
 
         [Fact]
@@ -97,15 +100,18 @@ namespace MicroFlowHost.Tests
         }
 
         [Fact]
-        public void FileReader_ReadsTheFileAndNamesIt()
+        public void FileReader_ReadsTheFileNamesItAndMovesItToBackup()
         {
             var input = _f.Folder("in8");
             File.WriteAllText(Path.Combine(input, "a.txt"), "conteudo");
-            _f.Steps(8, $"<Component Kind=\"1\" Name=\"FILEREADER\" Next=\"2\"><FileReaderVO><Directory>{input}</Directory><SearchPattern>*.txt</SearchPattern></FileReaderVO></Component>" +
+            _f.Steps(8, $"<Component Kind=\"1\" Name=\"FILEREADER\" Next=\"2\"><FileReaderVO><Directory>{input}</Directory><SearchPattern>*.txt</SearchPattern>" +
+                $"<DirectoryBackup>{_f.Folder("bkp8")}</DirectoryBackup></FileReaderVO></Component>" +
                 "<Component Kind=\"2\" Name=\"STRINGFORMAT\" Next=\"3\"><StringFormatVO><Content>{FILENAME}={0}</Content><FormatParams><Field><ParamType>ORIGINALDOCUMENT</ParamType></Field></FormatParams></StringFormatVO></Component>" +
                 _f.Writer(3, "out8"));
             _f.Send(8, "inicio");
             Assert.Equal(new[] { "a.txt=conteudo" }, _f.Results("out8", 1));
+            Assert.False(File.Exists(Path.Combine(input, "a.txt")));
+            Assert.Equal("conteudo", File.ReadAllText(Path.Combine(_f.Folder("bkp8"), "a.txt")));
         }
 
         [Fact]
@@ -142,7 +148,7 @@ namespace MicroFlowHost.Tests
             _f.Steps(11, "<Component Kind=\"1\" Name=\"LOGFILE\" Next=\"2\"><LogFileVO><LogLevel>WARN</LogLevel></LogFileVO></Component>" + _f.Writer(2, "out11"));
             _f.Send(11, "documento-para-o-log");
             Assert.Equal(new[] { "documento-para-o-log" }, _f.Results("out11", 1));
-            Assert.Contains("WARN", File.ReadAllLines(Path.Combine(_f.Dir, "Log", "Teste.log")).Last(l => l.Contains("documento-para-o-log")));
+            Assert.Contains("WARN  Teste - documento-para-o-log", File.ReadAllText(Path.Combine(_f.Dir, "Log", "Teste.log")));
         }
 
         [Fact]
@@ -176,10 +182,15 @@ namespace MicroFlowHost.Tests
             _f.Send(14, "doc");
             Assert.Equal(new[] { "Threads dos Endpoinsts reiniciadas com sucesso" }, _f.Results("out14", 1));
             var watch = Stopwatch.StartNew();
-            while (ApplicationManager.Config.Owners[0].ConfigParameters[0].Value != "novo" && watch.Elapsed < TimeSpan.FromSeconds(20))
+            while ((_f.Host.Session == null || ApplicationManager.Config.Owners[0].ConfigParameters.Find(p => p.Name == "P").Value != "novo") && watch.Elapsed < TimeSpan.FromSeconds(20))
                 System.Threading.Thread.Sleep(100);
-            Assert.Equal("novo", ApplicationManager.Config.Owners[0].ConfigParameters[0].Value);
+            Assert.Equal("novo", ApplicationManager.Config.Owners[0].ConfigParameters.Find(p => p.Name == "P").Value);
             Assert.Contains("<Value>novo</Value>", File.ReadAllText(Path.Combine(_f.Dir, "Config", "MicroFlowConfig.xml")));
+
+            // the restarted endpoint runs workflows again
+            _f.Steps(18, "<Component Kind=\"1\" Name=\"FORK\" Next=\"2\" />" + _f.Writer(2, "out18"));
+            _f.Send(18, "depois");
+            Assert.Equal(new[] { "depois" }, _f.Results("out18", 1));
         }
 
         [Fact]
@@ -189,6 +200,31 @@ namespace MicroFlowHost.Tests
             _f.Steps(16, "<Component Kind=\"1\" Name=\"FORK\" Next=\"2\" />" + _f.Writer(2, "out16"));
             _f.Send(15, "encadeado");
             Assert.Equal(new[] { "encadeado" }, _f.Results("out16", 1));
+        }
+    
+        [Fact]
+        public void AssemblyExecutorRunsOracleRetail_BuildsEnviNFeAndWritesTheControlRow()
+        {
+            using (var connection = new OracleConnection(HostFixture.OracleConnectionString))
+            {
+                connection.Open();
+                new OracleCommand("DROP TABLE IF EXISTS NFE_CONTROL_DOCUMENTS", connection).ExecuteNonQuery();
+                new OracleCommand(File.ReadAllText("Data/NFE_CONTROL_DOCUMENTS.sql"), connection).ExecuteNonQuery();
+            }
+            _f.Steps(17, "<Component Kind=\"1\" Name=\"ASSEMBLYEXECUTOR\" Next=\"2\"><AssemblyExecutorVO><AssemblyName>torrelio.MicroFlow.Transformation.OracleRetail</AssemblyName>" +
+                "<ClassName>OracleRetailSendNFe</ClassName><AssemblyParameters><AssemblyParameter><ParamType>ORIGINALDOCUMENT</ParamType></AssemblyParameter></AssemblyParameters></AssemblyExecutorVO></Component>" +
+                _f.Writer(2, "out17"));
+            _f.Send(17, File.ReadAllText("Data/nfe.xml"));
+
+            var enviNFe = _f.Results("out17", 1).Single();
+            Assert.Contains("Id=\"NFe35190512345678000195550010000001231123456787\"", enviNFe);
+            Assert.Contains("<dhEmi>2019-05-10T10:20:30-03:00</dhEmi>", enviNFe);
+            Assert.Contains("<vProd>10.50</vProd>", enviNFe);
+            using (var connection = new OracleConnection(HostFixture.OracleConnectionString))
+            {
+                connection.Open();
+                Assert.Equal("77 0", new OracleCommand("SELECT FISCAL_DOC_ID || ' ' || IS_CONTINGENCY FROM NFE_CONTROL_DOCUMENTS", connection).ExecuteScalar());
+            }
         }
     }
 }

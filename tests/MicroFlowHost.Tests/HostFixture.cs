@@ -21,6 +21,10 @@ namespace MicroFlowHost.Tests
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "mfhost-" + Guid.NewGuid().ToString("N"));
         public readonly torrelio.MicroFlow.Host.MicroFlowHost Host;
 
+        /// <summary>PostgreSQL database behind the Oracle stand-in (.ci/run creates it).</summary>
+        public static readonly string OracleConnectionString = Environment.GetEnvironmentVariable("MICROFLOWHOST_ORACLE")
+            ?? "Data Source=localhost:5432/microflowhost;User Id=microflowhost;Password=microflowhost";
+
         public HostFixture()
         {
             Directory.CreateDirectory(Path.Combine(Dir, "Config"));
@@ -28,10 +32,16 @@ namespace MicroFlowHost.Tests
             var workFlows = string.Concat(Enumerable.Range(1, 40).Select(k =>
                 $"<WorkFlow WorkFlowKind=\"{k}\" Name=\"wf{k}\" StartComponentKind=\"1\" ComponentsFileName=\"wf{k}.xml\" />"));
             File.WriteAllText(Path.Combine(Dir, "Config", "MicroFlowConfig.xml"),
-                "<MicroFlowConfig><Owner Id=\"1\" Name=\"Teste\"><ConfigParameters><ConfigParameter><Name>P</Name><Value>old</Value></ConfigParameter></ConfigParameters>" +
+                "<MicroFlowConfig><Owner Id=\"1\" Name=\"Teste\"><ConfigParameters>" + Parameter("P", "old") + Parameter("CONNECTIONINPUT", OracleConnectionString) +
+                Parameter("TBAMB", "2") + Parameter("CODPFJLENGTH", "4") + "</ConfigParameters>" +
                 $"<WorkFlows>{workFlows}</WorkFlows></Owner></MicroFlowConfig>");
             Host = new torrelio.MicroFlow.Host.MicroFlowHost(Dir, Path.GetDirectoryName(typeof(WorkFlowRunner).Assembly.Location));
             Host.Start().GetAwaiter().GetResult();
+        }
+
+        private static string Parameter(string name, string value)
+        {
+            return $"<ConfigParameter><Name>{name}</Name><Value>{value}</Value></ConfigParameter>";
         }
 
         public string Folder(string name)
@@ -73,6 +83,7 @@ namespace MicroFlowHost.Tests
         public void Dispose()
         {
             Host.Stop().GetAwaiter().GetResult();
+            Directory.Delete(Dir, true);
         }
     }
 

@@ -1,7 +1,5 @@
-using System.Linq;
+using System.IO;
 using System.Threading.Tasks;
-using log4net.Appender;
-using log4net.Repository.Hierarchy;
 using Xunit;
 
 namespace MicroFlowOutside.Tests
@@ -11,16 +9,13 @@ namespace MicroFlowOutside.Tests
         [Fact]
         public void Heartbeat_SendsTheDocumentWithTheSampleMessageTypeAndPassesItOn()
         {
-            var hierarchy = (Hierarchy)log4net.LogManager.GetRepository(typeof(torrelio.HB.Heartbeat).Assembly);
-            var sent = new MemoryAppender();
-            ((Logger)hierarchy.GetLogger("torrelio.HB")).AddAppender(sent);
-            hierarchy.Configured = true;
+            File.Delete(torrelio.HB.Heartbeat.LogFile);
 
             var passed = Assert.Single(Steps.Run(5, "HEARTBEAT", "<HeartbeatVO><MessageType>4</MessageType></HeartbeatVO>", "lote 10 parado"));
 
             Assert.Equal(2, passed.Kind);
             Assert.Equal("lote 10 parado", passed.Document);
-            Assert.Contains("Heartbeat message [High]: lote 10 parado", sent.GetEvents().Select(e => e.RenderedMessage));
+            Assert.EndsWith(" [High] lote 10 parado", File.ReadAllText(torrelio.HB.Heartbeat.LogFile).TrimEnd());
         }
     }
 

@@ -46,6 +46,7 @@ namespace torrelio.MicroFlow.Component.XpathModifier
 
                 //passando bag para output process.
                 bag.OutputProcess = new MicroFlowProcess();
+                bag.OutputProcess.Document = bag.InputProcess.Document;
 
                 //processo de execução das regras informadas no component
                 foreach (XpathModifierInfo xpathInfo in myXpathModifierTemplate.XpathModifierInfo)
@@ -58,12 +59,11 @@ namespace torrelio.MicroFlow.Component.XpathModifier
                     switch (xpathInfo.Rule)
                     {
                         case RuleEnum.Set:
-                            // Each rule reads from the unchanged input document, so with several
-                            // rules only the last one's result survives in the output.
-                            bag.OutputProcess.Document = XmlHelper.SetValueByXpath(bag.InputProcess.Document, xpathInfo.Xpath,valueFormated, xpathInfo.RemoveNamespaces);
+                            // Each rule edits the document left by the rules before it.
+                            bag.OutputProcess.Document = XmlHelper.SetValueByXpath(bag.OutputProcess.Document, xpathInfo.Xpath,valueFormated, xpathInfo.RemoveNamespaces);
                             break;
                         case RuleEnum.Remove:
-                            bag.OutputProcess.Document = XmlHelper.RemoveNodeByXpath(bag.InputProcess.Document,xpathInfo.Xpath, xpathInfo.RemoveNamespaces);
+                            bag.OutputProcess.Document = XmlHelper.RemoveNodeByXpath(bag.OutputProcess.Document,xpathInfo.Xpath, xpathInfo.RemoveNamespaces);
                             break;
                     }
 
