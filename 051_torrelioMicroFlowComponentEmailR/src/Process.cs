@@ -272,7 +272,7 @@ namespace torrelio.MicroFlow.Component.EmailReceiver
                     // Text formats are decoded as UTF-8, whatever the Encoding setting holds.
                     return new String(System.Text.Encoding.UTF8.GetChars(attachment.Content));
                 default:
-                    return attachment.Content.ToString();
+                    return Convert.ToBase64String(attachment.Content);
             }
         }
 

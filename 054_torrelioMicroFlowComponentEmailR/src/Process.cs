@@ -188,7 +188,7 @@ namespace torrelio.MicroFlow.Component.EmailReader
                 return FileHelper.RemoveBOM(new string(teste));
             }
 
-            return attachment.Content.ToString();
+            return Convert.ToBase64String(attachment.Content);
         }
     }
 }

@@ -143,7 +143,7 @@ namespace torrelio.MicroFlow.Host
 
             if (bag.HasErrors)
             {
-                _log.Error("{0} Erro: {1}", bag.DefaultLogMessage, bag.Exception);
+                _log.Error("{0} Erro: {1}", bag.DefaultLogMessage, (object)bag.Exception ?? (bag.OutputProcess ?? process).Document);
 
                 // the component counted a new attempt: the same input runs again, after its TimeSpan
                 if (bag.Attempts > attempts && bag.Attempts < step.Attempts)

@@ -33,7 +33,8 @@ namespace MicroFlowHost.Tests
                 "<Component Kind=\"2\" Name=\"BAGPARAMETERS\" Next=\"3\"><BagParametersVO><BagParameterInfo><Name>N</Name><Type>XPATH</Type><Rule>//N</Rule></BagParameterInfo></BagParametersVO></Component>" +
                 "<Component Kind=\"3\" Name=\"STRINGFORMAT\" Next=\"4\"><StringFormatVO><Content>Nota {N} de {0}</Content><FormatParams><Field><ParamType>INPUTPROCESS</ParamType><ParamRule>OwnerName</ParamRule></Field></FormatParams></StringFormatVO></Component>" +
                 _f.Writer(4, "out1"));
-            _f.Send(1, "<Notas><Nota><N>1</N></Nota><Nota><N>2</N></Nota></Notas>");
+            // from a send-only endpoint of its own, as the WebService's Send (and "send" on the command line) does
+            torrelio.MicroFlow.Host.MicroFlowHost.Send(1, 1, "<Notas><Nota><N>1</N></Nota><Nota><N>2</N></Nota></Notas>").GetAwaiter().GetResult();
             Assert.Equal(new[] { "Nota 1 de Teste", "Nota 2 de Teste" }, _f.Results("out1", 2));
         }
 

@@ -83,6 +83,7 @@ namespace MicroFlowHost.Tests
         public void Dispose()
         {
             Host.Stop().GetAwaiter().GetResult();
+            log4net.LogManager.ShutdownRepository(typeof(torrelio.MicroFlow.Logging.LogManager).Assembly);
             Directory.Delete(Dir, true);
         }
     }

@@ -9,7 +9,7 @@ namespace MicroFlowOutside.Tests
     public class MailTests
     {
         private static string ReaderConfig(string root, int port, int max) =>
-            $"<{root}><SearchPattern>.xml|.pdf</SearchPattern><MaxNumberEmails>{max}</MaxNumberEmails><Encoding>UTF-8</Encoding>" +
+            $"<{root}><SearchPattern>.xml|.pdf|.csv</SearchPattern><MaxNumberEmails>{max}</MaxNumberEmails><Encoding>UTF-8</Encoding>" +
             "<Credentials><User>caixa@teste.local</User><Password>senha</Password></Credentials>" +
             $"<Server><EmailServer>127.0.0.1</EmailServer><Authentication>0</Authentication><EnableSsl>false</EnableSsl><Protocol>0</Protocol><Port>{port}</Port></Server>" +
             $"<SaveEMLContent>true</SaveEMLContent></{root}>";
@@ -68,7 +68,9 @@ namespace MicroFlowOutside.Tests
             using (var server = new MailServer())
             {
                 Send(server, "Primeiro", "nota.xml", "<nota>1</nota>");
-                Send(server, "Segundo", "leia.txt", "texto");
+                server.Mailbox.Add("From: outro@teste.local\r\nSubject: Segundo\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=b\r\n\r\n" +
+                    "--b\r\nContent-Type: text/plain\r\n\r\ncorpo\r\n--b\r\nContent-Type: text/plain\r\nContent-Disposition: attachment; filename=leia.txt\r\n\r\ntexto\r\n" +
+                    "--b\r\nContent-Type: application/octet-stream\r\nContent-Disposition: attachment; filename=dados.csv\r\nContent-Transfer-Encoding: base64\r\n\r\nYTti\r\n--b--\r\n");
                 Send(server, "Terceiro", "nota.xml", "<nota>3</nota>");
 
                 var mails = Steps.Run(3, "EMAILREADER", ReaderConfig("EmailReaderVO", server.Pop3Port, 2), "");
@@ -77,8 +79,9 @@ namespace MicroFlowOutside.Tests
                 Assert.Contains("<Title>Primeiro</Title>", mails[0].Document);
                 Assert.Contains("<Name>XmlAttachmentnota.xml</Name>", mails[0].Document);
                 Assert.Contains("<Sender>microflow@teste.local</Sender>", mails[0].Document);
-                // The .txt attachment is outside SearchPattern, so it is left out.
-                Assert.DoesNotContain("<Attachment>", mails[1].Document);
+                // leia.txt is outside SearchPattern; dados.csv, in no list of the component, comes as Base64.
+                Assert.DoesNotContain("leia.txt", mails[1].Document);
+                Assert.Matches(@"<Name>dados.csv</Name>\s*<Content>YTti</Content>", mails[1].Document);
                 Assert.Contains("Terceiro", Assert.Single(server.Mailbox));
             }
         }
