@@ -1,3 +1,4 @@
+using torrelio.MicroFlow.Data.SQLServer;
 using torrelio.MicroFlow.Model.Config;
 using torrelio.ReInf.Settings.Dao;
 using torrelio.ReInf.Settings.Model;
