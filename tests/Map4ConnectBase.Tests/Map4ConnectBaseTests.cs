@@ -150,7 +150,8 @@ namespace Map4ConnectBase.Tests
             Assert.Equal(ConnectionString, configuration.ConnectionString);
             Assert.Equal("ABC-123", configuration.LicenseCode);
 
-            Assert.Null(UtilHelper.GetGeneralConfiguration(path + ".missing"));
+            // A missing file falls back to the global.config beside the application.
+            Assert.Equal(shipped.ConnectionString, UtilHelper.GetGeneralConfiguration(path + ".missing").ConnectionString);
         }
 
         [Fact]
