@@ -38,27 +38,12 @@ namespace torrelio.ReInf.Settings.Forms
             _txtPassword.Text = reinfWebApiData.Password;
 
             var table = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Padding = new Padding(10) };
-            AddRow(table, "URL do token", _txtAuthBaseApi);
-            AddRow(table, "URL da API de usuários", _txtUserBaseApi);
-            AddRow(table, "E-mail", _txtEmail);
-            AddRow(table, "Senha", _txtPassword);
+            DialogLayout.AddRow(table, "URL do token", _txtAuthBaseApi);
+            DialogLayout.AddRow(table, "URL da API de usuários", _txtUserBaseApi);
+            DialogLayout.AddRow(table, "E-mail", _txtEmail);
+            DialogLayout.AddRow(table, "Senha", _txtPassword);
 
-            var btnSave = new Button { Text = "Salvar" };
-            var btnCancel = new Button { Text = "Cancelar", DialogResult = DialogResult.Cancel };
-            btnSave.Click += btnSave_Click;
-            var buttons = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Fill };
-            buttons.Controls.Add(btnCancel);
-            buttons.Controls.Add(btnSave);
-            table.Controls.Add(buttons, 1, table.RowCount++);
-            Controls.Add(table);
-            AcceptButton = btnSave;
-            CancelButton = btnCancel;
-        }
-
-        private static void AddRow(TableLayoutPanel table, string label, Control control)
-        {
-            table.Controls.Add(new Label { Text = label, AutoSize = true, Anchor = AnchorStyles.Left }, 0, table.RowCount);
-            table.Controls.Add(control, 1, table.RowCount++);
+            DialogLayout.AddButtonsAndShow(this, table, btnSave_Click);
         }
 
         private void btnSave_Click(object sender, EventArgs e)

@@ -46,31 +46,16 @@ namespace torrelio.ReInf.Settings.Forms
                 _values[i] = new TextBox { Width = 320, Text = builder.TryGetValue(keys[i], out value) ? Convert.ToString(value) : string.Empty };
                 if (keys[i] == "Password")
                     _values[i].PasswordChar = '*';
-                AddRow(table, labels[i], _values[i]);
+                DialogLayout.AddRow(table, labels[i], _values[i]);
             }
 
             if (typeTable != "coretable")
             {
                 _txtTableName.Text = tableName;
-                AddRow(table, typeTable == "inputtable" ? "Tabela de entrada" : "Tabela de integração", _txtTableName);
+                DialogLayout.AddRow(table, typeTable == "inputtable" ? "Tabela de entrada" : "Tabela de integração", _txtTableName);
             }
 
-            var btnSave = new Button { Text = "Salvar" };
-            var btnCancel = new Button { Text = "Cancelar", DialogResult = DialogResult.Cancel };
-            btnSave.Click += btnSave_Click;
-            var buttons = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Fill };
-            buttons.Controls.Add(btnCancel);
-            buttons.Controls.Add(btnSave);
-            table.Controls.Add(buttons, 1, table.RowCount++);
-            Controls.Add(table);
-            AcceptButton = btnSave;
-            CancelButton = btnCancel;
-        }
-
-        private static void AddRow(TableLayoutPanel table, string label, Control control)
-        {
-            table.Controls.Add(new Label { Text = label, AutoSize = true, Anchor = AnchorStyles.Left }, 0, table.RowCount);
-            table.Controls.Add(control, 1, table.RowCount++);
+            DialogLayout.AddButtonsAndShow(this, table, btnSave_Click);
         }
 
         private void btnSave_Click(object sender, EventArgs e)
