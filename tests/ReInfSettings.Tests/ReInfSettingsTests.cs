@@ -11,7 +11,7 @@ using Oracle.ManagedDataAccess.Client;
 using torrelio.MicroFlow.Model.Agent;
 using torrelio.MicroFlow.Model.Config;
 using torrelio.MicroFlow.Util;
-using torrelio.ReInf.Settings.Dao;
+using torrelio.MicroFlow.Data.Oracle;
 using torrelio.ReInf.Settings.Model;
 using torrelio.ReInf.Settings.Service;
 using torrelio.ReInf.Settings.Utility;

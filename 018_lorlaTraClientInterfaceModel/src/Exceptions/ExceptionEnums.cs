@@ -27,7 +27,7 @@ namespace lorlaTra.Client.Interface.Model.Exceptions
     }
 
     /// <summary>
-    /// A separate numbering from 1 to 6, unrelated to the codes in ExceptionCodeEnum.
+    /// A separate numbering from 1 to 8, unrelated to the codes in ExceptionCodeEnum.
     /// </summary>
     public enum ExceptionEnums
     {

@@ -1,5 +1,5 @@
 using torrelio.MicroFlow.Model.Config;
-using torrelio.ReInf.Settings.Dao;
+using torrelio.MicroFlow.Data.Oracle;
 using torrelio.ReInf.Settings.Model;
 using Oracle.ManagedDataAccess.Client;
 using System;

@@ -1,6 +1,5 @@
 using torrelio.MicroFlow.Data.SQLServer;
 using torrelio.MicroFlow.Model.Config;
-using torrelio.ReInf.Settings.Dao;
 using torrelio.ReInf.Settings.Model;
 using System;
 using System.Collections.Generic;

@@ -14,7 +14,8 @@ namespace ObvoNo.ConnectUs.Core.Helper.General
         public enum LicenseTypeEnum
         {
             WindowsApplications,
-            Web
+            Web,
+            Enterprise
         }
 
         private static readonly object SyncRoot = new object();
@@ -85,11 +86,11 @@ namespace ObvoNo.ConnectUs.Core.Helper.General
     }
 
     /// <summary>
-    /// Licence kinds compared with UtilHelper.GetLicenseType(): the enterprise licence covers the
-    /// server hosts (services, web), where connector settings take their app-setting values.
+    /// Licence kinds compared with UtilHelper.GetLicenseType(). No licence here grants the enterprise
+    /// kind (GetLicenseType only tells the desktop from the web host), so its paths stay closed.
     /// </summary>
     public static class LicenseConfiguration
     {
-        public const int ENTERPRISE = (int)LicenseController.LicenseTypeEnum.Web;
+        public const int ENTERPRISE = (int)LicenseController.LicenseTypeEnum.Enterprise;
     }
 }

@@ -61,14 +61,14 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Parent
         XPathLinkMapping,
         StaticValueMapping,
         RepeaterGroup,
-        None,
-        // Kinds that callers use and that have no member above.
+        // Kinds that callers use and that had no member.
         Group,
         UnboundedGroup,
         OptionalUnboundedGroup,
         Container,
         Node,
         NodeExpression,
+        None,
         // Older names of the members above (same values), for callers written against them.
         Atributo = Attribute,
         Escolha = Choice,

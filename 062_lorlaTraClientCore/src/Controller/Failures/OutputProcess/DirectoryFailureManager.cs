@@ -24,9 +24,11 @@ namespace lorlaTra.Client.Core.Controller.Failures.OutputProcess
                 if (IsExistsDirectory(processingDirectory))
                 {
                     var files = Directory.GetFiles(processingDirectory);
+                    // One count is shared by every file in a Processing folder, so failures on
+                    // earlier files add to later files' totals.
+                    int attempts = 0;
                     foreach (var filePath in files)
                     {
-                        int attempts = 0;
                         foreach (var outputDirectory in connector.OutputDirectories)
                         {
                             var fileInfo = new FileInfo(filePath);
@@ -43,6 +45,9 @@ namespace lorlaTra.Client.Core.Controller.Failures.OutputProcess
                                     this.VerifyDirectory(fileNameSender);
                                     var fileContent = File.ReadAllText(fileInfo.FullName);
                                     File.WriteAllText(fileNameSender, fileContent);
+                                    // A success also adds to the count, so repeated successes can
+                                    // still cross the limit.
+                                    attempts++;
                                     var directoryInformationVO = this.PopulateDirectoryInformationVO(fileInfo, outputDirectory);
                                     AuthenticationHelper.MoveFile(directoryInformationVO);
                                     AuthenticationHelper.DeleteFile(directoryInformationVO.Credentials, fileInfo.FullName);
@@ -55,6 +60,8 @@ namespace lorlaTra.Client.Core.Controller.Failures.OutputProcess
                                 }
                             }
 
+                            // Checked for every output, matched or not, so the shared count can
+                            // send a file to Unprocessed.
                             if (attempts > outputDirectory.NumberOfAttempts)
                             {
                                 if (IsExistsDirectory(unprocessedDirectory))
