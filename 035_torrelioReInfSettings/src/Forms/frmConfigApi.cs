@@ -1,9 +1,6 @@
 using System;
-using System.Drawing;
-using System.Net;
 using System.Windows.Forms;
 using torrelio.ReInf.Settings.Model;
-using torrelio.ReInf.Settings.Service;
 using torrelio.ReInf.Settings.Utility;
 
 namespace torrelio.ReInf.Settings.Forms
@@ -66,18 +63,6 @@ namespace torrelio.ReInf.Settings.Forms
             _reinfWebApiData.Email = _txtEmail.Text;
             _reinfWebApiData.Password = _txtPassword.Text;
             ConfigUtil.Instance.SetValueToAppConfig(_reinfWebApiData);
-
-            try
-            {
-                WebApiService.Instance.GetToken();
-                if (WebApiService.Instance.AuthStatusCode != HttpStatusCode.OK)
-                    MessageBox.Show(string.Format("O servidor de token respondeu {0}. Confira o e-mail e a senha.", WebApiService.Instance.AuthStatusCode), "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            }
-            catch (Exception ex)
-            {
-                MessageBox.Show(string.Format("Não foi possível contatar o servidor de token: {0}", ex.GetBaseException().Message), "Atenção", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            }
-
             DialogResult = DialogResult.OK;
         }
 

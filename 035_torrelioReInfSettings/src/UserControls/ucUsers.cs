@@ -19,7 +19,6 @@ namespace torrelio.ReInf.Settings.UserControls
     {
         private readonly List<Owner> _owners;
         private readonly List<ReinfUserVO> _users;
-        private readonly string _connectionString;
         private readonly MainForm _mainForm;
         private readonly DataGridView grdUsers = new DataGridView();
         private readonly CheckedListBox chkLstOwners = new CheckedListBox();
@@ -31,7 +30,6 @@ namespace torrelio.ReInf.Settings.UserControls
         {
             _owners = owners;
             _users = users ?? new List<ReinfUserVO>();
-            _connectionString = connectionString;
             _mainForm = mainForm;
 
             Size = new Size(1200, 560);

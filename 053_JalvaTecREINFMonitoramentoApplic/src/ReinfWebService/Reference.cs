@@ -6,7 +6,8 @@ using System.Web.Services.Protocols;
 namespace JalvaTec.REINF.Monitoramento.Application.ReinfWebService
 {
     /// <summary>
-    /// SOAP client of the MicroFlow web service (048 Service.asmx, namespace http://tempuri.org/); Url is set by the caller.
+    /// SOAP client of the MicroFlow web service (048 Service.asmx, namespace http://tempuri.org/), with the methods the
+    /// application calls; Url is set by the caller.
     /// </summary>
     [WebServiceBinding(Name = "ServiceSoap", Namespace = "http://tempuri.org/")]
     public partial class Service : SoapHttpClientProtocol
@@ -15,18 +16,6 @@ namespace JalvaTec.REINF.Monitoramento.Application.ReinfWebService
         public string Send(string message)
         {
             return (string)Invoke("Send", new object[] { message })[0];
-        }
-
-        [SoapDocumentMethod("http://tempuri.org/Return", RequestNamespace = "http://tempuri.org/", ResponseNamespace = "http://tempuri.org/", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
-        public string Return(string message)
-        {
-            return (string)Invoke("Return", new object[] { message })[0];
-        }
-
-        [SoapDocumentMethod("http://tempuri.org/GetConfig", RequestNamespace = "http://tempuri.org/", ResponseNamespace = "http://tempuri.org/", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
-        public string GetConfig(string ownerIdsParam)
-        {
-            return (string)Invoke("GetConfig", new object[] { ownerIdsParam })[0];
         }
 
         [SoapDocumentMethod("http://tempuri.org/UpdateIntegration", RequestNamespace = "http://tempuri.org/", ResponseNamespace = "http://tempuri.org/", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]

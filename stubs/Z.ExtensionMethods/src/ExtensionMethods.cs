@@ -1,11 +1,8 @@
+// Stands in for Z.ExtensionMethods (not served for net48): the global-namespace extension methods 031 and 052 call.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-/// <summary>
-/// The few Z.ExtensionMethods calls the mapper functions make (that package is not served here):
-/// same names and global namespace, each doing what its name says.
-/// </summary>
 public static class ExtensionMethods
 {
     public static string StringJoin<T>(this IEnumerable<T> values, string separator)
