@@ -19,18 +19,13 @@ namespace lorlaTra.Mapper.Functions
         }
 
         /// <summary>
-        /// Uses the given connection string, or the one this helper was made with when it is empty;
-        /// parameters, when given, is a name/value dictionary bound to the command.
+        /// Uses the given connection string, or the one this helper was made with when it is empty.
         /// </summary>
         public object ExecuteCommand(string connectionString, string command, object parameters)
         {
             using (var connection = new SqlConnection(string.IsNullOrEmpty(connectionString) ? _connectionString : connectionString))
             using (var sqlCommand = new SqlCommand(command, connection))
             {
-                if (parameters is System.Collections.Generic.IDictionary<string, object> values)
-                    foreach (var value in values)
-                        sqlCommand.Parameters.AddWithValue(value.Key, value.Value);
-
                 connection.Open();
                 return sqlCommand.ExecuteScalar();
             }

@@ -1,48 +1,20 @@
+// The MIDAS proxy and its reply are 031's (lorlaTra.Mapper.Functions.MidasWS); 052's code names the reply DataReturn.
+global using DataReturn = lorlaTra.Mapper.Functions.MidasWS.DataReturn;
+
 namespace torrelio.Map4Connect.Functions.MidasWS
 {
-    using System.ComponentModel;
-    using System.Web.Services;
-    using System.Web.Services.Protocols;
-    using System.Xml;
-    using System.Xml.Serialization;
     using torrelio.Map4Connect.Functions.Midas;
 
     /// <summary>
-    /// SOAP proxy of the MIDAS web service (namespace http://simconsultas.com.br/).
+    /// 031's SOAP proxy of the MIDAS web service, behind IMidasWS.
     /// </summary>
-    [WebServiceBindingAttribute(Name = "MidasBRServiceSoap", Namespace = "http://simconsultas.com.br/")]
-    [DesignerCategoryAttribute("code")]
-    public class MidasBRService : SoapHttpClientProtocol, IMidasWS
+    public class MidasBRService : lorlaTra.Mapper.Functions.MidasWS.MidasBRService, IMidasWS
     {
-        [SoapDocumentMethodAttribute("http://simconsultas.com.br/ConsultaSincrona", RequestNamespace = "http://simconsultas.com.br/", ResponseNamespace = "http://simconsultas.com.br/", Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
-        public DataReturn ConsultaSincrona(string chave, string tipo, string parametros)
-        {
-            object[] results = this.Invoke("ConsultaSincrona", new object[] { chave, tipo, parametros });
-            return ((DataReturn)(results[0]));
-        }
-
         /// <summary>ConsultaSincrona at url: operation is the key, query the query type, data its parameters.</summary>
         public DataReturn SynchronousConsult(string url, string operation, string query, string data)
         {
             Url = url;
             return ConsultaSincrona(operation, query, data);
         }
-    }
-
-    /// <summary>
-    /// Reply of a MIDAS query: the error flags, and the queried data as the elements the service
-    /// sends after them.
-    /// </summary>
-    [XmlTypeAttribute(Namespace = "http://simconsultas.com.br/")]
-    public class DataReturn
-    {
-        public bool HasError { get; set; }
-
-        public int ErrorCode { get; set; }
-
-        public string ErrorDesc { get; set; }
-
-        [XmlAnyElementAttribute()]
-        public XmlElement[] Any { get; set; }
     }
 }
