@@ -48,13 +48,13 @@ namespace ReinfApi.Tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "ChangePassword.txt"), Path.Combine(templates, "ChangePassword.txt"));
             AppDomain.CurrentDomain.SetData("DataDirectory", Folder);
             Sql(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sqlite.sql")) + $@"
-                INSERT INTO TBUSERS VALUES (10,'joao@x.com','Joao','{"senha1".GenerateHash()}',1),
-                  (20,'maria@x.com','Maria','{"senha2".GenerateHash()}',1), (30,'carlos@x.com','Carlos','{"senha3".GenerateHash()}',1);
+                INSERT INTO TBUSERS VALUES (10,'joao@x.com','Joao',@p0,1), (20,'maria@x.com','Maria',@p1,1), (30,'carlos@x.com','Carlos',@p2,1);
                 INSERT INTO TBOWNERPERMISSIONS(OWNERCNPJ,USERID) VALUES ('11222333000181',10);
                 INSERT INTO TBDOCUMENTS(ID,ORIGINALDOCUMENT,XMLSENT,PROTOCOL,KIND,DOCID,OWNERID,OWNERNAME,OWNERCNPJ,INSERTDATE,STATUS,TAKERCNPJ)
                   VALUES (1,'<orig/>','<sent/>','P1',3,'ID1',7,'Empresa A','11222333000181','2026-01-02 10:00:00',0,'99888777000166'),
                          (2,'<orig2/>','<sent2/>','P2',1,'ID2',8,'Empresa B','55666777000199','2026-01-03 10:00:00',1,NULL);
-                INSERT INTO TBMESSAGES(MESSAGE,PROTOCOL,INSERTDATE) VALUES ('msg A','P1','2026-01-02 10:01:00'),('msg B','P2','2026-01-03 10:01:00');");
+                INSERT INTO TBMESSAGES(MESSAGE,PROTOCOL,INSERTDATE) VALUES ('msg A','P1','2026-01-02 10:01:00'),('msg B','P2','2026-01-03 10:01:00');",
+                "senha1".GenerateHash(), "senha2".GenerateHash(), "senha3".GenerateHash());
 
             var config = new HttpConfiguration();
             WebApiConfig.Register(config);
@@ -71,12 +71,16 @@ namespace ReinfApi.Tests
             Client = new HttpClient(new HttpServer(config)) { BaseAddress = new Uri("http://localhost/") };
         }
 
-        public string Sql(string sql)
+        /// <summary>Runs sql with the values bound to @p0, @p1, ...</summary>
+        public string Sql(string sql, params object[] values)
         {
             using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(Folder, "reinf.db")))
             {
                 connection.Open();
-                return Convert.ToString(new SQLiteCommand(sql, connection).ExecuteScalar());
+                var command = new SQLiteCommand(sql, connection);
+                for (var i = 0; i < values.Length; i++)
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                return Convert.ToString(command.ExecuteScalar());
             }
         }
 
@@ -150,8 +154,8 @@ namespace ReinfApi.Tests
 
         [Theory]
         [InlineData("contains(ownerCNPJ%2C%2711.222.333%27)", 1)]            // CNPJ root with punctuation: startswith
-        [InlineData("contains(ownerCNPJ%2C%2711.222.333%27)&$orderby=docId", 1)]
         [InlineData("ownerCNPJ%20eq%20%2711.222.333%2F0001-81%27", 1)]       // full CNPJ with punctuation
+        [InlineData("ownerCNPJ%20eq%20%2711222333000181%27&$count=true", 1)] // another option after an eq filter
         [InlineData("contains(takerCNPJ%2C%2799.888.777%2F0001-66%27)", 1)]
         [InlineData("contains(ownerCNPJ%2C%2755.666.777%27)", 0)]            // another owner's root
         [InlineData("ownerName%20eq%20%27empresa%20a%27", 1)]                // string compares ignore case
@@ -160,7 +164,8 @@ namespace ReinfApi.Tests
             var token = api.Login("joao@x.com", "senha1");
             var response = api.Send(HttpMethod.Get, "api/monitoringDocuments?$filter=" + filter, token);
             Assert.True(response.Status == HttpStatusCode.OK, response.Body);
-            Assert.Equal(count, JArray.Parse(response.Body).Count);
+            var body = JToken.Parse(response.Body);
+            Assert.Equal(count, body is JArray list ? list.Count : (int)body["count"]);
         }
 
         [Fact]
@@ -204,7 +209,7 @@ namespace ReinfApi.Tests
 
             Assert.Equal(HttpStatusCode.OK, api.Send(HttpMethod.Put, "api/users", token,
                 $"{{\"id\":{id},\"name\":\"Ana S\",\"email\":\"ana@x.com\",\"ownerPermissions\":[{{\"ownerCnpj\":\"11222333000181\"}}]}}").Status);
-            Assert.Equal("11222333000181", api.Sql($"SELECT group_concat(OWNERCNPJ) FROM TBOWNERPERMISSIONS WHERE USERID={id}"));
+            Assert.Equal("11222333000181", api.Sql("SELECT group_concat(OWNERCNPJ) FROM TBOWNERPERMISSIONS WHERE USERID=@p0", id));
             Assert.Equal("Ana S", (string)JObject.Parse(api.Send(HttpMethod.Get, $"api/users/{id}", token).Body)["name"]);
             var found = JArray.Parse(api.Send(HttpMethod.Get, "api/users?$filter=email%20eq%20%27ANA@X.COM%27", token).Body);
             Assert.Null(Assert.Single(found)["password"]);

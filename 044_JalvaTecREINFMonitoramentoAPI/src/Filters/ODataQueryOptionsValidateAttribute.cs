@@ -304,7 +304,7 @@ namespace JalvaTec.REINF.Monitoramento.API.Filters
             {
                 if (filterValue.Contains("filter="))
                 {
-                    var filterValueModified = filterValue.Replace("filter=", "").Replace("%20", "|");
+                    var filterValueModified = filterValue.Replace("filter=", "").TrimEnd('&').Replace("%20", "|");
                     var filterValueModifiedSplit = filterValueModified.Split('|');
                     var space = "";
 
@@ -352,7 +352,8 @@ namespace JalvaTec.REINF.Monitoramento.API.Filters
                         space = "%20";
 
                     }
-
+                    if (filterValue.EndsWith("&"))
+                        urlRetorno += "&";
                 }
                 else
                 {

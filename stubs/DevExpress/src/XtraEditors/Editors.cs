@@ -145,6 +145,18 @@ namespace DevExpress.XtraEditors
             set { _toolTip = value; ToolTips.Set(this, value); }
         }
 
+        // No item selected means no text, also when the text was typed.
+        public new object SelectedItem
+        {
+            get { return base.SelectedItem; }
+            set
+            {
+                base.SelectedItem = value;
+                if (value == null)
+                    Text = string.Empty;
+            }
+        }
+
         public event EventHandler EditValueChanged;
 
         protected override void OnTextChanged(EventArgs e)
