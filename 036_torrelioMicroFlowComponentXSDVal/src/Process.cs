@@ -18,9 +18,10 @@ namespace torrelio.MicroFlow.Component.XSDValidator
     public class Process : IComponent
     {
         /// <summary>
-        /// Shared by every instance and cleared at the start of each validation, so validations
-        /// running at the same time mix their messages.
+        /// One list per thread, cleared at the start of each validation, so steps validating at the
+        /// same time keep their messages apart.
         /// </summary>
+        [ThreadStatic]
         static List<String> _messageErrors;
 
         public string GetComponentName()

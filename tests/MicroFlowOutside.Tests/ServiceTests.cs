@@ -69,6 +69,23 @@ namespace MicroFlowOutside.Tests
     public class XmlSignTests
     {
         [Fact]
+        public void XmlSign_SignsTheReferencedElementWithTheCertificate()
+        {
+            Steps.EnsureTestCertificate();
+            var signed = Assert.Single(Steps.Run(7, "XMLSIGN",
+                $"<SignInformationVO><CertificateName>{Steps.CertificateName}</CertificateName><XPathId>//infEvento/@id</XPathId></SignInformationVO>",
+                "<Reinf><infEvento id=\"ID1\"><nrInsc>12345678</nrInsc></infEvento></Reinf>"));
+
+            Assert.True(signed.Kind == 2, signed.Document);
+            var document = new System.Xml.XmlDocument { PreserveWhitespace = true };
+            document.LoadXml(signed.Document);
+            var signature = new System.Security.Cryptography.Xml.SignedXml(document);
+            signature.LoadXml((System.Xml.XmlElement)document.GetElementsByTagName("Signature", System.Security.Cryptography.Xml.SignedXml.XmlDsigNamespaceUrl)[0]);
+            Assert.Equal("#ID1", ((System.Security.Cryptography.Xml.Reference)signature.SignedInfo.References[0]).Uri);
+            Assert.True(signature.CheckSignature(torrelio.MicroFlow.Util.CertificateLoader.LoadX509Certificate(Steps.CertificateName), true));
+        }
+
+        [Fact]
         public void XmlSign_ReportsACertificateMissingFromTheStore()
         {
             var failed = Assert.Single(Steps.Run(7, "XMLSIGN",

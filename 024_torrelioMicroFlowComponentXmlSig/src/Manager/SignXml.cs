@@ -170,16 +170,30 @@ namespace torrelio.MicroFlow.Component.XmlSign.Manager
 			return xmlDoc.InnerXml;
 		}
 
+		// A method of its own: naming a type that the runtime lacks fails the whole method that names it.
+		[System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
+		private static void AddSha256SignatureDescription()
+		{
+			// Add hash sha256 to key encoding
+			System.Security.Cryptography.CryptoConfig.AddAlgorithm( 
+				typeof( System.Deployment.Internal.CodeSigning.RSAPKCS1SHA256SignatureDescription ), 
+				new[] { "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256" } );
+		}
+
 		private XmlElement CreateSignature(XmlDocument xmlDoc, string xPathId, X509Certificate2 certificate)
 		{
 			// Serializes the global CryptoConfig registration and the shared named key container
 			// across concurrent steps.
 			lock( _lock )
 			{
-				// Add hash sha256 to key encoding
-				System.Security.Cryptography.CryptoConfig.AddAlgorithm( 
-					typeof( System.Deployment.Internal.CodeSigning.RSAPKCS1SHA256SignatureDescription ), 
-					new[] { "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256" } );
+				try
+				{
+					AddSha256SignatureDescription();
+				}
+				catch( TypeLoadException )
+				{
+					// Mono's System.Deployment lacks the type; its CryptoConfig maps rsa-sha256 by itself.
+				}
 
 				var keyInfo = new KeyInfo();
 				keyInfo.AddClause(new KeyInfoX509Data(certificate));
@@ -232,10 +246,14 @@ namespace torrelio.MicroFlow.Component.XmlSign.Manager
 		{
 			lock( _lock )
 			{
-				// Add hash sha256 to key encoding
-				System.Security.Cryptography.CryptoConfig.AddAlgorithm( 
-					typeof( System.Deployment.Internal.CodeSigning.RSAPKCS1SHA256SignatureDescription ), 
-					new[] { "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256" } );
+				try
+				{
+					AddSha256SignatureDescription();
+				}
+				catch( TypeLoadException )
+				{
+					// Mono's System.Deployment lacks the type; its CryptoConfig maps rsa-sha256 by itself.
+				}
 
 				var keyInfo = new KeyInfo();
 				keyInfo.AddClause(new KeyInfoX509Data(certificate));

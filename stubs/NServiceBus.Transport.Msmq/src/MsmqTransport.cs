@@ -41,7 +41,14 @@ namespace NServiceBus
             // the keys LearningTransport's StorageDirectory() and NoPayloadSizeRestriction() set (MSMQ takes messages up to 4 MB)
             settings.Set("LearningTransport.StoragePath", path);
             settings.Set("LearningTransport.NoPayloadSizeRestrictionKey", true);
-            return new LearningTransport().Initialize(settings, connectionString);
+            var infrastructure = new LearningTransport().Initialize(settings, connectionString);
+            // LearningTransport takes one message at a time unless told otherwise; MSMQ takes max(2, processors),
+            // NServiceBus's own default (PushRuntimeSettings.Default), which its ConcurrencyLimit setting overrides.
+            var limitType = typeof(MessageProcessingOptimizationExtensions).GetNestedType("ConcurrencyLimit", System.Reflection.BindingFlags.NonPublic);
+            var limit = Activator.CreateInstance(limitType, true);
+            limitType.GetProperty("MaxValue").SetValue(limit, PushRuntimeSettings.Default.MaxConcurrency);
+            settings.SetDefault(limitType.FullName, limit);
+            return infrastructure;
         }
     }
 }
