@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 namespace lorlaTra.Mapper.Functions
 {
     /// <summary>
-    /// Static holder with no members, so it loads nothing and has no callers to break.
+    /// Part of the class with no members of its own; the city table is loaded in CitiesCSVLoader.cs.
     /// </summary>
     public static partial class CitiesCSVLoader
     {

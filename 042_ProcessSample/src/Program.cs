@@ -28,9 +28,12 @@ namespace Process_Sample
             int exit_code = 0;
             foreach (System.Diagnostics.Process p in process)
             {
+                // A process that ended after the list was taken has no name any more: it is skipped.
+                string name;
+                try { name = p.ProcessName; } catch (InvalidOperationException) { continue; }
                 // The match is case-sensitive and exact, and ProcessName has no ".exe" extension,
                 // so "notepad.exe" never matches.
-                if (p.ProcessName.Equals(processName))
+                if (name.Equals(processName))
                 {
                     exit_code = 1;
                 }

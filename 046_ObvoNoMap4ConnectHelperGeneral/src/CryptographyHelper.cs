@@ -2,7 +2,7 @@ namespace ObvoNo.Map4Connect.Helper.General
 {
     /// <summary>
     /// Encrypts and decrypts the stored values ("M4C" content, passwords, project file) through
-    /// WriteCryptographyToTextFile.CryptographyHelper (004), compiled here by link.
+    /// WriteCryptographyToTextFile.CryptographyHelper (004, its assembly).
     /// </summary>
     public static class CryptographyHelper
     {

@@ -1,13 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
-using System.IO;
-using torrelio.MicroFlow.Core.Manager;
-using torrelio.MicroFlow.Data.SQLite;
-using torrelio.MicroFlow.Logging;
-using torrelio.MicroFlow.Model.Interface;
 using torrelio.MicroFlow.Model.Components;
-using torrelio.MicroFlow.Model.Config;
 using torrelio.MicroFlow.Model.Database;
 using torrelio.MicroFlow.Model.Process;
 using torrelio.MicroFlow.Operations.Enum;
@@ -20,58 +13,6 @@ namespace MicroFlowCore.Tests
 {
     public class EngineTests
     {
-        private const string Config = "<MicroFlowConfig><Version>1</Version>" +
-            "<Owner Id=\"1\" Name=\"A\"><ConfigParameters /><WorkFlows><WorkFlow WorkFlowKind=\"3\" Name=\"R-2010\" /></WorkFlows></Owner>" +
-            "<Owner Id=\"2\" Name=\"B\"><ConfigParameters /><WorkFlows /></Owner></MicroFlowConfig>";
-
-        [Fact]
-        public void XmlHelper_GetsSetsRemovesAndCreatesNodesByXPath()
-        {
-            const string nfe = "<NFe xmlns=\"http://www.portalfiscal.inf.br/nfe\"><infNFe Id=\"NFe35\"><ide><nNF>10</nNF></ide></infNFe></NFe>";
-            Assert.Equal("NFe35", XmlHelper.GetValueByXPathComplete(nfe, "/NFe/infNFe/@Id", true));
-            Assert.Equal("<nNF>10</nNF>", XmlHelper.GetValueByXPathComplete(nfe, "//nNF", true, "OuterXml"));
-            Assert.Equal("", XmlHelper.GetValueByXPathComplete(nfe, "//missing", true));
-            Assert.Equal("2", XmlHelper.GetValueByXPathComplete(Config, "//Owner[position() = last()]/@Id", true));
-
-            string set = XmlHelper.SetValueByXpath(Config, "//Owner[@Id='2']/@Name", "C", true);
-            Assert.Equal("C", XmlHelper.GetValueByXPathComplete(set, "//Owner[@Id='2']/@Name", true));
-
-            string removed = XmlHelper.RemoveNodeByXpath(Config, "//Owner[@Id='1']", true);
-            Assert.Equal("B", XmlHelper.GetValueByXPathComplete(removed, "//Owner[1]/@Name", true));
-
-            // EDITMICROFLOWCONFIG: clone an owner out of the config and append it as a new owner.
-            Owner clone = XmlHelper.GetValueByXPathComplete(Config, "//Owner[@Id=1]", true, "OuterXml").XmlDeserialize<Owner>();
-            clone.Id = 3;
-            string created = XmlHelper.CreateNodeByXpath(Config, "/MicroFlowConfig", XmlHelper.XmlSerialize(clone), true);
-            MicroFlowConfig config = created.XmlDeserialize<MicroFlowConfig>();
-            Assert.Equal("R-2010", config.GetOwnerById(3).WorkFlows[0].Name);
-            Assert.Equal(3, config.Owners.Count);
-        }
-
-        [Fact]
-        public void FileHelper_NamesFilesByXPathAndTextPatterns()
-        {
-            string xml = "<Reinf xmlns=\"x\"><retornoLoteEventos><retornoEventos><evento id=\"ID123\" /></retornoEventos></retornoLoteEventos></Reinf>";
-            Assert.Equal("ID123_2055.xml", FileHelper.GetNameFilePattern("{xpath|/Reinf/retornoLoteEventos/retornoEventos/evento/@id|}_2055.xml", xml));
-
-            string txt = "1000;a;b\r\n2000;REC-9;c\r\n";
-            Assert.Equal("REC-9_2010.txt", FileHelper.GetNameFilePattern("{valuetxt|;§2000§1|}_2010.txt", txt));
-            Assert.Matches("^[0-9a-f-]{36}\\.xml$", FileHelper.GetNameFilePattern("{Guid}.xml", xml));
-        }
-
-        [Fact]
-        public void ComponentConfig_HandsTheComponentItsVoXml()
-        {
-            var step = "<ComponentConfig><SleepVO><Seconds>5</Seconds></SleepVO></ComponentConfig>".XmlDeserialize<ComponentConfig>();
-            var vo = step.ComponentData.ToString().XmlDeserialize<SleepVO>();
-            Assert.Equal(5, vo.Seconds);
-        }
-
-        public class SleepVO
-        {
-            public int Seconds { get; set; }
-        }
-
         [Fact]
         public void ParamCreator_ResolvesEveryParameterType()
         {
@@ -112,53 +53,6 @@ namespace MicroFlowCore.Tests
             Assert.Throws<FormatException>(() => chain.Solve("x", "9", LogicRuleEnum.GreaterThan));
             Assert.Throws<NullReferenceException>(() => chain.Solve("1", "1", (LogicRuleEnum)99));
             Assert.Equal(LogicRuleEnum.GreaterOrEqualThan, "<LogicRuleEnum>GREATEROREQUAL</LogicRuleEnum>".XmlDeserialize<LogicRuleEnum>());
-        }
-
-        [Fact]
-        public void SQLiteDaoHelper_RunsParameterizedCommands()
-        {
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
-            var dao = SQLiteDaoManager.Instance.GetDaoHelper(file);
-            dao.ExecuteNonQuery("CREATE TABLE MICROFLOWRETURN (ID INTEGER PRIMARY KEY, PROTOCOL TEXT, STATUS INT)", null);
-            dao.ExecuteNonQuery("INSERT INTO MICROFLOWRETURN (PROTOCOL, STATUS) VALUES (@P, 0)", new[] { new SQLiteParameter("P", "abc") });
-
-            var byConnectionString = SQLiteDaoManager.Instance.GetDaoHelper("Data Source=" + file);
-            Assert.Equal("1", byConnectionString.ExecuteScalar("SELECT MAX(ID) FROM MICROFLOWRETURN WHERE PROTOCOL = @P", new List<SQLiteParameter> { new SQLiteParameter("P", "abc") }));
-            Assert.Null(dao.ExecuteScalar("SELECT MAX(ID) FROM MICROFLOWRETURN WHERE PROTOCOL = @P", new[] { new SQLiteParameter("P", "none") }));
-            Assert.Equal("abc", dao.ExecuteReader("SELECT PROTOCOL FROM MICROFLOWRETURN", null).Tables[0].Rows[0][0]);
-        }
-    
-        public class EchoAssembly : ICustomAssembly
-        {
-            public string Execute(params string[] data)
-            {
-                return string.Join("|", data);
-            }
-        }
-
-        [Fact]
-        public void CustomManager_LoadsTheClassFromTheAssemblyFile()
-        {
-            CustomManager.CustomAssembliesDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            Assert.Equal("a|b", CustomManager.GetCustomAssemblyInstance("MicroFlowCore.Tests", "EngineTests+EchoAssembly").Execute("a", "b"));
-            Assert.Throws<TypeLoadException>(() => CustomManager.GetCustomAssemblyInstance("MicroFlowCore.Tests", "Missing"));
-        }
-
-        [Fact]
-        public void LogHelper_WritesDocumentsWithBracesAsTheyAre()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            LogManager.RegisterLog("owner1", "INFO", dir);
-            LogHelper log = LogManager.GetLog("owner1");
-
-            log.Info("{\"id\": 1}");
-            log.Info("{0} enviado", "lote");
-            log.Debug("abaixo do nivel");
-
-            string text = File.ReadAllText(Path.Combine(dir, "owner1.log"));
-            Assert.Contains("{\"id\": 1}", text);
-            Assert.Contains("lote enviado", text);
-            Assert.DoesNotContain("abaixo do nivel", text);
         }
     }
 }

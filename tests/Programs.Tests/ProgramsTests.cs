@@ -71,12 +71,7 @@ namespace Programs.Tests
                     // The child is only named "sleep" once it has run exec; wait for that first.
                     for (int i = 0; i < 50 && Process.GetProcessesByName("sleep").Length == 0; i++)
                         System.Threading.Thread.Sleep(100);
-                    // A process that ends while the list is read makes the program answer 0 (listing failed),
-                    // and other tests start and end processes meanwhile: ask again a few times.
-                    object found = 0;
-                    for (int i = 0; i < 10 && !found.Equals(1); i++)
-                        found = RunMain(program, "sleep");
-                    Assert.Equal(1, found);
+                    Assert.Equal(1, RunMain(program, "sleep"));
                 }
                 finally
                 {

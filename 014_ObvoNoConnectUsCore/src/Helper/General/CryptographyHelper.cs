@@ -2,7 +2,7 @@ namespace ObvoNo.ConnectUs.Core.Helper.General
 {
     /// <summary>
     /// Encrypts and decrypts the stored values ("M4C" content, passwords, project file) through
-    /// WriteCryptographyToTextFile.CryptographyHelper (004), compiled here by link, as the Map4Connect
+    /// WriteCryptographyToTextFile.CryptographyHelper (004, its assembly), as the Map4Connect
     /// helpers (046) do, so content stored by either reads in both.
     /// </summary>
     public static class CryptographyHelper
