@@ -39,14 +39,27 @@ namespace lorlaTra.Client.Host
             {
                 var manager = AgentApplicationManager.Instance;
                 var root = Path.GetDirectoryName(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
-                var agent = SerializerHelper.XmlDeserialize<Agent>(File.ReadAllText(Path.Combine(root, "Conf", "Config.xml")));
+                var configFile = Path.Combine(root, "Conf", "Config.xml");
+                var configured = new AutoResetEvent(false);
+                var recovery = manager.GetObject<ConfigurationFileFailureProcess>();
+                var missing = !File.Exists(configFile);
+                if (missing)
+                {
+                    // The recovery waits for Conf/Config.xml, then asks for the configuration.
+                    recovery.ProcessRecovery(configured, new ExceptionDetailsVO { Type = ExceptionEnums.ConfigurationFileNotFound }, ClassTypeEnum.Agent);
+                    Console.WriteLine("Waiting for " + configFile + ". Ctrl+C stops it.");
+                    if (WaitHandle.WaitAny(new WaitHandle[] { configured, stop }) == 1)
+                        return 0;
+                    configured.Set();
+                }
+                var agent = SerializerHelper.XmlDeserialize<Agent>(File.ReadAllText(configFile));
                 manager.SetConfiguration(agent);
 
                 var connectors = new ConnectorsDirectoriesProcess();
                 new Thread(connectors.RetrieveProcessesOfConnectors) { IsBackground = true, Name = "TH_CON" }.Start(new object[] { agent });
 
-                var configured = new AutoResetEvent(false);
-                manager.GetObject<ConfigurationFileFailureProcess>().ProcessRecovery(configured, new ExceptionDetailsVO { Type = ExceptionEnums.ConfigurationFileNotFound }, ClassTypeEnum.Agent);
+                if (!missing)
+                    recovery.ProcessRecovery(configured, new ExceptionDetailsVO { Type = ExceptionEnums.ConfigurationFileNotFound }, ClassTypeEnum.Agent);
                 Console.WriteLine("Agent started. Ctrl+C stops it.");
                 if (WaitHandle.WaitAny(new WaitHandle[] { configured, stop }) == 0)
                 {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace LorlaTra.Tests
 {
-    // L4: JalvaTec.Core XML configuration compare/merge and the utility helper.
+    // JalvaTec.Core (021): XML configuration compare/merge and the utility helper.
     public class CoreTests
     {
         private class Model : BaseXmlModel
@@ -38,6 +38,9 @@ namespace LorlaTra.Tests
             var gone = new BaseXmlObject { Id = Guid.NewGuid(), Name = "gone", Version = 1 };
             toSave.AllObjects.Add(gone);
             toSave.AllObjects.Update(gone);
+            var removed = new BaseXmlObject { Id = deletedId, Name = "d", Version = 2 };
+            toSave.AllObjects.Add(removed);
+            toSave.AllObjects.Remove(removed);
 
             var incidents = new List<ChangeIncident>();
             XmlConfigurationHelper.CompareModels(saved, toSave, incidents);
@@ -54,6 +57,7 @@ namespace LorlaTra.Tests
             Assert.Equal("a2", saved.AllObjects.FindObject(id).Name);
             Assert.Equal(4, saved.AllObjects.FindObject(id).Version);
             Assert.NotNull(saved.AllObjects.FindObject(inserted.Id));
+            Assert.Null(saved.AllObjects.FindObject(deletedId));
             Assert.Empty(saved.AllObjects.DirtyObjects);
         }
 

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace LorlaTra.Tests
 {
-    // L3: 006 DAOs on SQLite; the ADO DAO comes from an object context built from the modules' XML (L4).
+    // lorlaTra data access (006): DAOs on SQLite and PostgreSQL; the ADO DAO comes from an object context built from the modules' XML (JalvaTec.Core, 021).
     public class DataAccessTests : IDisposable
     {
         private readonly string _db = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
@@ -55,6 +55,28 @@ namespace LorlaTra.Tests
             Assert.False(dao.VerifyIsToExecute("SELECT 1 FROM doc WHERE id = @id", new[] { new SpecialParameterVO { ParameterName = "@id", ParameterValue = "1" } }));
             Assert.True(dao.VerifyIsToExecute("SELECT 1 FROM doc WHERE id = @id", new[] { new SpecialParameterVO { ParameterName = "@id", ParameterValue = "9" } }));
             Assert.Equal("2", dao.ReturnCurrentId("SELECT id FROM doc ORDER BY id"));
+        }
+
+        [Fact]
+        public void AdoDaoBindsTypedTextValuesOnPostgreSQL()
+        {
+            // The local PostgreSQL of .ci/run (role and database "lorlatratest").
+            var context = ApplicationContextManager.CreateContext("DAOPGTEST", new ApplicationContextData
+            {
+                DBProviderKind = DBProviderEnum.dprPostgreSQL,
+                ConnectionString = "Host=localhost;Database=lorlatratest;Username=lorlatratest;Password=lorlatratest",
+                ConfigurationLocations = new List<string>(ApplicationHelper.GetAllResources(new[] { Path.GetDirectoryName(typeof(DBComponentDAOImpl).Assembly.Location) }))
+            });
+            var dao = (IDBComponentDAO)context.GetObject("DBComponentDAO");
+
+            var query = new DBParamsVO();
+            query.DBParams.Add(new DBParamVO("@id", "41") { DbTypeEnum = DbType.Int32 });
+            Assert.Equal(42, dao.ExecuteQuery("SELECT @id + 1 AS n", query).Tables[0].Rows[0]["n"]);
+            Assert.Equal(2032m, dao.ExecuteScalar("SELECT @amount * 2 + EXTRACT(YEAR FROM @issued)", new Dictionary<string, ParameterDBVO>
+            {
+                { "@amount", new ParameterDBVO { Value = "3", ParamType = "DECIMAL" } },
+                { "@issued", new ParameterDBVO { Value = "2026-12-14 10:00:00", ParamType = "DATETIME" } }
+            }));
         }
 
         [Fact]

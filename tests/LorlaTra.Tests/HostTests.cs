@@ -7,7 +7,7 @@ using Xunit;
 
 namespace LorlaTra.Tests
 {
-    // S2/S3: the connector and the agent run through the host program, each from a Bin folder of its own.
+    // lorlaTra client (062 through the host 071): the connector and the agent, each from a Bin folder of its own.
     public class HostTests : IDisposable
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "lorlatra-" + Guid.NewGuid().ToString("N"));
@@ -50,10 +50,14 @@ namespace LorlaTra.Tests
             Directory.CreateDirectory(input);
             Directory.CreateDirectory(Path.Combine(connector, "Conf"));
             Directory.CreateDirectory(Path.Combine(connector, "Data", "Xslt"));
+            Directory.CreateDirectory(Path.Combine(connector, "Data", "Xsd"));
             File.WriteAllText(Path.Combine(_root, "blocker"), "a file where a folder is expected");
             File.WriteAllText(Path.Combine(connector, "Data", "Xslt", "doc.xslt"),
-                "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:template match=\"/nota\"><doc><xsl:value-of select=\"n\"/></doc></xsl:template></xsl:stylesheet>");
+                "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:output encoding=\"utf-8\"/><xsl:template match=\"/nota\"><doc><xsl:value-of select=\"n\"/></doc></xsl:template></xsl:stylesheet>");
+            File.WriteAllText(Path.Combine(connector, "Data", "Xsd", "doc.xsd"),
+                "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\"><xs:element name=\"doc\" type=\"xs:int\"/></xs:schema>");
             File.WriteAllText(Path.Combine(input, "a.xml"), "<nota><n>42</n></nota>");
+            File.WriteAllText(Path.Combine(input, "d.xml"), "<nota><n>no number</n></nota>");
             File.WriteAllText(Path.Combine(input, "b.xml"), "<other/>");
             File.WriteAllText(Path.Combine(input, "c.xml"), "<nota><n>broken");
             File.WriteAllText(Path.Combine(connector, "Conf", "Config.xml"), $@"<Connector id=""7a1f3c2e-0000-4000-8000-000000000001"" name=""Test"">
@@ -69,12 +73,13 @@ namespace LorlaTra.Tests
   </TransportActions>
   <OutputDirectories><OutputDirectory id=""{outputId}"" name=""Out"">
     <IsValidate>true</IsValidate><RegexValidate>^&lt;nota</RegexValidate><TargetDirectory>{output}</TargetDirectory>
-    <IsTransformation>true</IsTransformation><XSLTName>doc.xslt</XSLTName>
+    <IsTransformation>true</IsTransformation><XSLTName>doc.xslt</XSLTName><NameSchemaValidator>doc.xsd</NameSchemaValidator>
     <NamePattern>{{originalName}}_{{year}}{{month}}{{day}}{{extension}}</NamePattern><Encoding>utf-8</Encoding></OutputDirectory></OutputDirectories>
 </Connector>");
 
             string routed = Path.Combine(output, "a_" + DateTime.Now.ToString("yyyyMMdd") + ".xml");
             string unprocessed = Path.Combine(connector, "Data", "WorkFolder", outputId, "Unprocessed", DateTime.Now.ToString("dd-MM-yy"), "c.xml");
+            string invalid = Path.Combine(Path.GetDirectoryName(unprocessed), "d.xml");
             string transfer = Path.Combine(_root, "Agent", "Transfer");
             string blocker = Path.Combine(_root, "blocker");
             RunHost(Path.Combine(connector, "Bin"), "connector", () =>
@@ -82,11 +87,12 @@ namespace LorlaTra.Tests
                 var signals = Directory.Exists(transfer) ? Directory.GetFiles(transfer, "*.err") : new string[0];
                 if (signals.Length == 1 && File.Exists(blocker))
                     File.Delete(blocker);   // the failing action recovers on a later pass
-                return File.Exists(routed) && File.Exists(unprocessed) && signals.Length == 2;
+                return File.Exists(routed) && File.Exists(unprocessed) && File.Exists(invalid) && signals.Length == 2;
             });
 
             Assert.Contains("<doc>42</doc>", File.ReadAllText(routed));
-            Assert.Single(Directory.GetFiles(output));                       // b.xml fails the output's regex
+            Assert.Single(Directory.GetFiles(output));                       // b.xml fails the output's regex, d.xml the XSD
+            Assert.Equal("<nota><n>no number</n></nota>", File.ReadAllText(invalid));
             Assert.Equal("<nota><n>broken", File.ReadAllText(unprocessed));  // the XSLT could not read it
             var signals = Directory.GetFiles(transfer, "*.err").Select(File.ReadAllText).ToList();
             Assert.Equal(2, signals.Count);
@@ -106,16 +112,23 @@ namespace LorlaTra.Tests
             Directory.CreateDirectory(Path.Combine(agent, "Connector", "Directory"));
             File.WriteAllText(Path.Combine(agent, "Connector", "Directory", "template.txt"), "connector binaries");
             int port = new Random().Next(20000, 40000);
-            File.WriteAllText(Path.Combine(agent, "Conf", "Config.xml"), $@"<Agent name=""A""><WebServiceURL>http://127.0.0.1:{port}/ExchangeMessage.asmx</WebServiceURL>
+            string config = $@"<Agent name=""A""><WebServiceURL>http://127.0.0.1:{port}/ExchangeMessage.asmx</WebServiceURL>
   <MonitorCredentials><EnterpriseId>7a1f3c2e-0000-4000-8000-0000000000e0</EnterpriseId><Token>t0k</Token></MonitorCredentials>
-  <Connectors><Connector id=""{connectorId}"" name=""Dir""><Kind>directory</Kind><InRecovering>true</InRecovering></Connector></Connectors></Agent>");
+  <Connectors><Connector id=""{connectorId}"" name=""Dir""><Kind>directory</Kind><InRecovering>true</InRecovering></Connector></Connectors></Agent>";
 
             string deployed = Path.Combine(agent, "Activated", "Con_" + connectorId);
             string transfer = Path.Combine(agent, "Transfer");
             using (var server = new CrossTalk.Server.CrossTalkServer($"http://127.0.0.1:{port}/"))
             {
-                RunHost(Path.Combine(agent, "Bin"), "agent",
-                    () => server.Requests.Count > 0 && Directory.Exists(transfer) && Directory.GetFiles(transfer, "*.ERR").Any());
+                // Started before Conf/Config.xml is there: the agent waits for it.
+                Stopwatch started = null;
+                RunHost(Path.Combine(agent, "Bin"), "agent", () =>
+                {
+                    started = started ?? Stopwatch.StartNew();
+                    if (started.Elapsed > TimeSpan.FromSeconds(3) && !File.Exists(Path.Combine(agent, "Conf", "Config.xml")))
+                        File.WriteAllText(Path.Combine(agent, "Conf", "Config.xml"), config);
+                    return server.Requests.Count > 0 && Directory.Exists(transfer) && Directory.GetFiles(transfer, "*.ERR").Any();
+                });
 
                 Assert.Contains("<ProcessCode>999</ProcessCode>", server.Requests[0]);
                 Assert.Contains("<EnterpriseId>7a1f3c2e-0000-4000-8000-0000000000e0</EnterpriseId>", server.Requests[0]);

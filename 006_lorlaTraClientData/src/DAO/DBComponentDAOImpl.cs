@@ -79,7 +79,7 @@ namespace lorlaTra.Client.Data.DAO
             // Timeout desabilitado, pois algumas consultas demoram mais de 30s para retornar.
             AdoTemplate.ClassicAdoTemplate.CommandTimeout = 0;
 
-            var set = AdoTemplate.ClassicAdoTemplate.DataSetCreateWithParams(CommandType.Text, query, dbParams);
+            var set = AdoTemplate.ClassicAdoTemplate.DataSetCreateWithParams(CommandType.Text, query, TypedValues(dbParams));
 
             // Example: a PL/SQL block with two Output parameters returns no table, so the caller
             // gets one row with two string columns named after those parameters.
@@ -143,7 +143,7 @@ namespace lorlaTra.Client.Data.DAO
 				LogHelper.Debug("Parâmetro do update: '{0}'  Valor:'{1}'", parameter.Key, value);
             }
 
-            AdoTemplate.ExecuteNonQuery(CommandType.Text, query, dbParams);
+            AdoTemplate.ExecuteNonQuery(CommandType.Text, query, TypedValues(dbParams));
         }
 
 			public void ExecuteNonQuery(string query, DBParamsVO paramms, DBProviderEnum dbProvider,
@@ -225,7 +225,7 @@ namespace lorlaTra.Client.Data.DAO
 							}
 						}
 					}
-					AdoTemplate.ExecuteNonQuery(commandType, query, dbParams);
+					AdoTemplate.ExecuteNonQuery(commandType, query, TypedValues(dbParams));
 				}
 			}
 			catch (Exception)
@@ -249,7 +249,7 @@ namespace lorlaTra.Client.Data.DAO
 				LogHelper.Debug("Parametro: '{0}' - Valor: '{1}'", dbParams[i].ParameterName, dbParams[i].Value);
             }
 
-            AdoTemplate.ExecuteNonQuery(CommandType.Text, query, dbParams);
+            AdoTemplate.ExecuteNonQuery(CommandType.Text, query, TypedValues(dbParams));
         }
 
         public object ExecuteScalar(string query, Dictionary<string, ParameterDBVO> parameters)
@@ -263,7 +263,7 @@ namespace lorlaTra.Client.Data.DAO
             {
                 LogHelper.Debug("Parametro: '{0}' - Valor: '{1}'", dbParams[i].ParameterName, dbParams[i].Value);
             }
-            return AdoTemplate.ExecuteScalar(CommandType.Text, query, dbParams);
+            return AdoTemplate.ExecuteScalar(CommandType.Text, query, TypedValues(dbParams));
         }
 
 		//Retorna se deve executar algum comando, se retornar TRUE executa, caso contrario não executa
@@ -488,6 +488,23 @@ namespace lorlaTra.Client.Data.DAO
                 }
             }
         }
+
+		/// <summary>
+		/// A text value bound under a number, date or boolean DbType is handed on as that type (current
+		/// culture), as SQL Server's and Oracle's clients convert it themselves; Npgsql takes only the type.
+		/// </summary>
+		private static IDbParameters TypedValues(IDbParameters dbParams)
+		{
+			foreach (var dbParam in dbParams)
+			{
+				TypeCode type;
+				var text = dbParam.Value as string;
+				if (text != null && dbParam.DbType != DbType.String &&
+					Enum.TryParse(dbParam.DbType == DbType.Date || dbParam.DbType == DbType.DateTime2 ? "DateTime" : dbParam.DbType.ToString(), out type))
+					dbParam.Value = Convert.ChangeType(text, type, CultureInfo.CurrentCulture);
+			}
+			return dbParams;
+		}
 
 		/// <summary>
 		/// Rewrites a number to exactly numberDecimal places with a comma, padding or truncating

@@ -193,6 +193,7 @@ namespace JalvaTec.Core.XmlConfiguration
         {
             lock(this)
             {
+                bxo.IsDeleted = true;
                 AllIdObjects.Remove(bxo.Id);
         
                 if (!_dirtyControl.ContainsKey(bxo.Id) && !_updating)

@@ -599,7 +599,7 @@ namespace lorlaTra.Client.Core.Util
                 var diretorioArquivo = Path.Combine(diretorio, outputDirectory.XSLTName);
                 // XSLT wins over any mapper and reads the source file from fileInfo.FullName on
                 // disk, not the contents argument.
-                contentAux = TransformerHelper.TransformXmlToXslt(diretorioArquivo, fileInfo.FullName, encoding, outputDirectory.RemoveNameSpaces);
+                contentAux = RemoveBOM(TransformerHelper.TransformXmlToXslt(diretorioArquivo, fileInfo.FullName, encoding, outputDirectory.RemoveNameSpaces));
             }
             else
             {
