@@ -40,13 +40,11 @@ namespace lorlaTra.Client.Host
                 var manager = AgentApplicationManager.Instance;
                 var root = Path.GetDirectoryName(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
                 var configFile = Path.Combine(root, "Conf", "Config.xml");
+                // The recovery waits for a missing Conf/Config.xml, then asks for the configuration.
                 var configured = new AutoResetEvent(false);
-                var recovery = manager.GetObject<ConfigurationFileFailureProcess>();
-                var missing = !File.Exists(configFile);
-                if (missing)
+                manager.GetObject<ConfigurationFileFailureProcess>().ProcessRecovery(configured, new ExceptionDetailsVO { Type = ExceptionEnums.ConfigurationFileNotFound }, ClassTypeEnum.Agent);
+                if (!File.Exists(configFile))
                 {
-                    // The recovery waits for Conf/Config.xml, then asks for the configuration.
-                    recovery.ProcessRecovery(configured, new ExceptionDetailsVO { Type = ExceptionEnums.ConfigurationFileNotFound }, ClassTypeEnum.Agent);
                     Console.WriteLine("Waiting for " + configFile + ". Ctrl+C stops it.");
                     if (WaitHandle.WaitAny(new WaitHandle[] { configured, stop }) == 1)
                         return 0;
@@ -58,8 +56,6 @@ namespace lorlaTra.Client.Host
                 var connectors = new ConnectorsDirectoriesProcess();
                 new Thread(connectors.RetrieveProcessesOfConnectors) { IsBackground = true, Name = "TH_CON" }.Start(new object[] { agent });
 
-                if (!missing)
-                    recovery.ProcessRecovery(configured, new ExceptionDetailsVO { Type = ExceptionEnums.ConfigurationFileNotFound }, ClassTypeEnum.Agent);
                 Console.WriteLine("Agent started. Ctrl+C stops it.");
                 if (WaitHandle.WaitAny(new WaitHandle[] { configured, stop }) == 0)
                 {

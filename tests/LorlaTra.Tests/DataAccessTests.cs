@@ -20,17 +20,22 @@ namespace LorlaTra.Tests
             File.Delete(_db);
         }
 
+        /// <summary>The ADO DAO from an object context built from the modules' XML beside 006.</summary>
+        private static IDBComponentDAO AdoDao(string contextName, DBProviderEnum provider, string connectionString)
+        {
+            var context = ApplicationContextManager.CreateContext(contextName, new ApplicationContextData
+            {
+                DBProviderKind = provider,
+                ConnectionString = connectionString,
+                ConfigurationLocations = new List<string>(ApplicationHelper.GetAllResources(new[] { Path.GetDirectoryName(typeof(DBComponentDAOImpl).Assembly.Location) }))
+            });
+            return (IDBComponentDAO)context.GetObject("DBComponentDAO");
+        }
+
         [Fact]
         public void AdoDaoFromModuleContextRunsTypedCommands()
         {
-            var bin = Path.GetDirectoryName(typeof(DBComponentDAOImpl).Assembly.Location);
-            var context = ApplicationContextManager.CreateContext("DAOTEST", new ApplicationContextData
-            {
-                DBProviderKind = DBProviderEnum.dprSQLite,
-                ConnectionString = "Data Source=" + _db + ";Version=3;",
-                ConfigurationLocations = new List<string>(ApplicationHelper.GetAllResources(new[] { bin }))
-            });
-            var dao = (IDBComponentDAO)context.GetObject("DBComponentDAO");
+            var dao = AdoDao("DAOTEST", DBProviderEnum.dprSQLite, "Data Source=" + _db + ";Version=3;");
 
             dao.ExecuteNonQuery("CREATE TABLE doc (id INTEGER, name TEXT, issued DATETIME)", new Dictionary<string, object>());
             dao.ExecuteNonQuery("INSERT INTO doc VALUES (@id, @name, @issued)", new Dictionary<string, ParameterDBVO>
@@ -61,13 +66,7 @@ namespace LorlaTra.Tests
         public void AdoDaoBindsTypedTextValuesOnPostgreSQL()
         {
             // The local PostgreSQL of .ci/run (role and database "lorlatratest").
-            var context = ApplicationContextManager.CreateContext("DAOPGTEST", new ApplicationContextData
-            {
-                DBProviderKind = DBProviderEnum.dprPostgreSQL,
-                ConnectionString = "Host=localhost;Database=lorlatratest;Username=lorlatratest;Password=lorlatratest",
-                ConfigurationLocations = new List<string>(ApplicationHelper.GetAllResources(new[] { Path.GetDirectoryName(typeof(DBComponentDAOImpl).Assembly.Location) }))
-            });
-            var dao = (IDBComponentDAO)context.GetObject("DBComponentDAO");
+            var dao = AdoDao("DAOPGTEST", DBProviderEnum.dprPostgreSQL, "Host=localhost;Database=lorlatratest;Username=lorlatratest;Password=lorlatratest");
 
             var query = new DBParamsVO();
             query.DBParams.Add(new DBParamVO("@id", "41") { DbTypeEnum = DbType.Int32 });

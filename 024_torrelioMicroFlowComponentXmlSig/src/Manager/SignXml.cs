@@ -170,6 +170,18 @@ namespace torrelio.MicroFlow.Component.XmlSign.Manager
 			return xmlDoc.InnerXml;
 		}
 
+		private static void RegisterSha256SignatureDescription()
+		{
+			try
+			{
+				AddSha256SignatureDescription();
+			}
+			catch( TypeLoadException )
+			{
+				// Mono's System.Deployment lacks the type; its CryptoConfig maps rsa-sha256 by itself.
+			}
+		}
+
 		// A method of its own: naming a type that the runtime lacks fails the whole method that names it.
 		[System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
 		private static void AddSha256SignatureDescription()
@@ -186,14 +198,7 @@ namespace torrelio.MicroFlow.Component.XmlSign.Manager
 			// across concurrent steps.
 			lock( _lock )
 			{
-				try
-				{
-					AddSha256SignatureDescription();
-				}
-				catch( TypeLoadException )
-				{
-					// Mono's System.Deployment lacks the type; its CryptoConfig maps rsa-sha256 by itself.
-				}
+				RegisterSha256SignatureDescription();
 
 				var keyInfo = new KeyInfo();
 				keyInfo.AddClause(new KeyInfoX509Data(certificate));
@@ -246,14 +251,7 @@ namespace torrelio.MicroFlow.Component.XmlSign.Manager
 		{
 			lock( _lock )
 			{
-				try
-				{
-					AddSha256SignatureDescription();
-				}
-				catch( TypeLoadException )
-				{
-					// Mono's System.Deployment lacks the type; its CryptoConfig maps rsa-sha256 by itself.
-				}
+				RegisterSha256SignatureDescription();
 
 				var keyInfo = new KeyInfo();
 				keyInfo.AddClause(new KeyInfoX509Data(certificate));
