@@ -83,8 +83,8 @@ namespace torrelio.MicroFlow.Component.Map4Connect
 
                 {
 
-                    // Retries every 50 ms with no limit while the executor fails to load, holding
-                    // the lock the whole time, so other steps block until it succeeds.
+                    // Tries to load the executor while it is missing; a failed load ends this
+                    // step with an error and the next call tries again.
                     while (_apiManager == null)
 
                     {
@@ -99,7 +99,7 @@ namespace torrelio.MicroFlow.Component.Map4Connect
 
                         if (_apiManager == null)
 
-                            System.Threading.Thread.Sleep(50);
+                            throw new InvalidOperationException("Falha ao capturar API de Tranformação");
 
                     }
 
@@ -181,7 +181,7 @@ namespace torrelio.MicroFlow.Component.Map4Connect
 
 
 
-                            vetorResult = mapperBag.Result.Split(new string[] { "2210;" }, StringSplitOptions.None);
+                            vetorResult = mapperBag.Result.Split(new string[] { "2210;" }, 2, StringSplitOptions.None);
 
 
 
@@ -258,7 +258,7 @@ namespace torrelio.MicroFlow.Component.Map4Connect
 
 
 
-                            vetorResult = mapperBag.Result.Split(new string[] { "1210;" }, StringSplitOptions.None);
+                            vetorResult = mapperBag.Result.Split(new string[] { "1210;" }, 2, StringSplitOptions.None);
 
 
 
@@ -361,6 +361,10 @@ namespace torrelio.MicroFlow.Component.Map4Connect
 
                 }
 
+                if (mapperBag.Result == null)
+
+                    mapperBag.HasErrors = true;
+
 
 
 
@@ -371,9 +375,9 @@ namespace torrelio.MicroFlow.Component.Map4Connect
 
                 bag.OutputProcess = new MicroFlowProcess();
 
-                // Only the mapper's error flag decides the outcome; a replaced error document
-                // still passes as a success when that flag is false.
-                bag.HasErrors = mapperBag.HasErrors;
+                // A failure already set on the bag or the mapper's error flag decides the outcome;
+                // a replaced error document passes as a success only when neither is set.
+                bag.HasErrors = bag.HasErrors || mapperBag.HasErrors;
 
                 if (mapperBag.HasErrors)
 
@@ -409,7 +413,7 @@ namespace torrelio.MicroFlow.Component.Map4Connect
 
 
 
-                bag.Exception = mapperBag.Exception;
+                bag.Exception = bag.Exception ?? mapperBag.Exception;
 
 
 

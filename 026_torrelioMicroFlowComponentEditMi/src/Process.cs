@@ -197,8 +197,7 @@ namespace torrelio.MicroFlow.Component.EditMicroFlowConfig
             // the next line.
             int indexOwnerToUpdate = newMicroFlowConfig.Owners.FindIndex(x => x.Name.Equals(ownerToUpdate.Name));
             ownerToUpdate.Name = editMicroFlowConfigInfo.OwnerName;
-            // Replacing at the same index keeps the owner's position, and with it the last-owner
-            // Id rule used by the insert action.
+            // Replacing at the same index keeps the owner's position.
             newMicroFlowConfig.Owners.RemoveAt(indexOwnerToUpdate);
             newMicroFlowConfig.Owners.Insert(indexOwnerToUpdate, ownerToUpdate);
 
