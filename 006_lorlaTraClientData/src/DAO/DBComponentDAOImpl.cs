@@ -288,8 +288,9 @@ namespace lorlaTra.Client.Data.DAO
 
 					if (useDBMSOutput)
 					{
-						// The output parameter is read without the command ever being run, so with
-						// useDBMSOutput its value is whatever the new parameter holds.
+						// The command is run and its output parameter read; any non-empty value means
+						// "do not execute".
+						AdoTemplate.ExecuteNonQuery(CommandType.Text, commandText, dbParams);
 						if (dbParams["outputvalue"].Value.ToString().Length > 0)
 						{
 							isToExecute = false;
@@ -325,14 +326,16 @@ namespace lorlaTra.Client.Data.DAO
 			try
 			{
 				//Limitação, usado driver diferente do definido no App.Config (public DataSet ExecuteQuery), assim não fica fixo o driver, caso mude...
-				var conn = new OracleConnection(connectionString);
+				using (var conn = new OracleConnection(connectionString))
+				{
 				conn.Open();
 				var prmOutput = new OracleParameter("outputvalue", OracleDbType.Clob);
 
 				//DEFINE DIRIÇÃO DO BIND COMO DE SAÍDA
 				prmOutput.Direction = ParameterDirection.Output;
 
-				var command = conn.CreateCommand();
+				using (var command = conn.CreateCommand())
+				{
 
 				command.CommandText = query;
 
@@ -357,6 +360,8 @@ namespace lorlaTra.Client.Data.DAO
 				
 				command.Parameters.Clear();
 				conn.Close();
+				}
+				}
 			}
 			catch (Exception e)
 			{
@@ -367,9 +372,11 @@ namespace lorlaTra.Client.Data.DAO
 
 		public void ExecuteNonQueryOracle(string query, string connectionString, DBParamsVO paramms = null, CommandType commandType = CommandType.Text)
 		{
-			var dbOracleConn = new OracleConnection(connectionString);
+			using (var dbOracleConn = new OracleConnection(connectionString))
+			{
 			dbOracleConn.Open();
-			var command = dbOracleConn.CreateCommand();
+			using (var command = dbOracleConn.CreateCommand())
+			{
 			command.CommandText = query;
 			command.CommandType = commandType;
 
@@ -387,6 +394,8 @@ namespace lorlaTra.Client.Data.DAO
 			command.ExecuteNonQuery();
 			command.Parameters.Clear();
 			dbOracleConn.Close();
+			}
+			}
 		}
 		public string ReturnCurrentId(string commandText)
 		{
