@@ -53,27 +53,34 @@ namespace lorlaTra.Client.Data.DAO
                 }
             }
 
-            var reader = commanda.ExecuteReader();
-            var strings = new List<string[]>();
-            while (reader.Read())
+            try
             {
-                var rowToInsert = new string[reader.FieldCount];
-
-                for (var i = 0; i < reader.FieldCount; i++)
+                using (var reader = commanda.ExecuteReader())
                 {
-                    rowToInsert[i] = reader.GetString(i);
+                    var strings = new List<string[]>();
+                    while (reader.Read())
+                    {
+                        var rowToInsert = new string[reader.FieldCount];
+
+                        for (var i = 0; i < reader.FieldCount; i++)
+                        {
+                            rowToInsert[i] = reader.IsDBNull(i) ? null : Convert.ToString(reader.GetValue(i));
+                        }
+                        strings.Add(rowToInsert);
+                    }
+
+                    var tabela = ConvertListToDataTable(strings);
+
+                    var dt = new DataSet();
+                    dt.Tables.Add(tabela);
+
+                    return dt;
                 }
-                strings.Add(rowToInsert);
             }
-
-            var tabela = ConvertListToDataTable(strings);
-
-            var dt = new DataSet();
-            dt.Tables.Add(tabela);
-
-            _ifxConnection.Close();
-
-            return dt;
+            finally
+            {
+                _ifxConnection.Close();
+            }
         }
 
         public void ExecuteNonQuery(string query, DBParamsVO parameters, string connectionstring, List<string> byteInformixParameters = null, Encoding encoding = null)
@@ -100,8 +107,14 @@ namespace lorlaTra.Client.Data.DAO
                     param.Value = RemoveBOM(parameter.Value.ToString());
                 }
             }
-            commanda.ExecuteNonQuery();
-            _ifxConnection.Close();
+            try
+            {
+                commanda.ExecuteNonQuery();
+            }
+            finally
+            {
+                _ifxConnection.Close();
+            }
         }
 
         /// <summary>
