@@ -81,7 +81,8 @@ namespace ConnectionStringTester
                         break;
 
                     default:
-                        break;
+                        Console.WriteLine(string.Format("Provedor desconhecido '{0}'", provider));
+                        return false;
                 }
             }
             catch (Exception ex)

@@ -48,9 +48,10 @@ namespace UpdateConfigVersion2150
             }
             catch (Exception e)
             {
-                // Any failure, including a missing path argument, is only printed. The process
-                // still exits normally.
-                Console.WriteLine("Path: {0}", e.Message);
+                // Any failure, including a missing path argument, is reported with a failure exit
+                // code.
+                Console.Error.WriteLine("Error: {0}", e.Message);
+                Environment.ExitCode = 1;
             }
         }
 
