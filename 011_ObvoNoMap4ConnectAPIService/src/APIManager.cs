@@ -141,6 +141,7 @@ namespace ObvoNo.Map4Connect.API.Service
           // Cache key joins context and project id with an underscore, e.g. context "Sales" and id
           // "abc" give "Sales_abc"; the same project under two contexts gets two executors.
           string instanceKey = string.Format("{0}_{1}", contextName, identifierGuid);
+          lock (_apiExecutorInstances)
           if (_apiExecutorInstances.ContainsKey(instanceKey) && (_apiExecutorInstances[instanceKey] != null))
           {
             result = _apiExecutorInstances[instanceKey];
@@ -183,6 +184,7 @@ namespace ObvoNo.Map4Connect.API.Service
     private bool ExecuteReloadDataFromAllProjects()
     {
       bool result = true;
+      lock (_apiExecutorInstances)
       foreach (KeyValuePair<string, APIExecutor> pair in _apiExecutorInstances)
       {
         if (pair.Value != null)
@@ -212,6 +214,7 @@ namespace ObvoNo.Map4Connect.API.Service
       // and when the reload itself fails.
       bool result = false;
       string instanceKey = string.Format("{0}_{1}", contextName, identifierGuid);
+      lock (_apiExecutorInstances)
       if (_apiExecutorInstances.ContainsKey(instanceKey))
       {
         APIExecutor apiExecutor = _apiExecutorInstances[instanceKey];
@@ -237,18 +240,22 @@ namespace ObvoNo.Map4Connect.API.Service
     /// </summary>
     public SimpleXmlParserExecutor GetSimpleXmlParserExecutor(Guid identifierGuid)
     {
-      if (!SimpleXmlParserFactories.ContainsKey(identifierGuid))
+      lock (SimpleXmlParserFactories)
       {
-        SimpleXmlParserExecutor simpleXmlParserExecutor = new SimpleXmlParserExecutor();
-        SimpleXmlParserFactories.Add(identifierGuid, simpleXmlParserExecutor);
-      }
+        if (!SimpleXmlParserFactories.ContainsKey(identifierGuid))
+        {
+          SimpleXmlParserExecutor simpleXmlParserExecutor = new SimpleXmlParserExecutor();
+          SimpleXmlParserFactories.Add(identifierGuid, simpleXmlParserExecutor);
+        }
 
-      return SimpleXmlParserFactories[identifierGuid];
+        return SimpleXmlParserFactories[identifierGuid];
+      }
     }
 
     public void ClearAllSimpleParserInstances()
     {
-      SimpleXmlParserFactories.Clear();
+      lock (SimpleXmlParserFactories)
+        SimpleXmlParserFactories.Clear();
     }
   }
 }
