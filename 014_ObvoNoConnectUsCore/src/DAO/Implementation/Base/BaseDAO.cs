@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using ObvoNo.ConnectUs.Core.DAO.Parent;
 using ObvoNo.ConnectUs.Core.Interface.ValueObject.Configuration;
@@ -111,6 +112,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Base
                 else
                 {
                     index = command.Length;
+                    j = 1;
                 }
             }
 
@@ -190,13 +192,22 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Base
                  i > -1;
                  i = command.IndexOf(function, i + 1, StringComparison.OrdinalIgnoreCase))
             {
+                if (command.Substring(0, i).Count(c => c == '\'') % 2 == 1)
+                {
+                    continue;
+                }
+
                 bool setSpace = false;
                 for (int j = i + function.Length - 1; j < command.Length; j++)
                 {
                     char x = command[j];
                     if (setSpace && x != ' ')
                     {
-                        command = command.Insert(j, schema + '.');
+                        if (x != '(')
+                        {
+                            command = command.Insert(j, schema + '.');
+                        }
+
                         break;
                     }
 
@@ -328,7 +339,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Base
                 {
                     if (item.Value.IsNumeric())
                     {
-                        values.Add(item.Value.ToString());
+                        values.Add(Convert.ToString(item.Value, CultureInfo.InvariantCulture));
                     }
                     else
                     {
@@ -410,7 +421,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Base
                     }
                     else if (item.Value.IsNumeric())
                     {
-                        sb.Append(" \"" + item.Key + "\" = " + item.Value + ',');
+                        sb.Append(" \"" + item.Key + "\" = " + Convert.ToString(item.Value, CultureInfo.InvariantCulture) + ',');
                     }
                     else
                     {
