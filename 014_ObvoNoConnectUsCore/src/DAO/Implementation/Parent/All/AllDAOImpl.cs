@@ -214,7 +214,7 @@ END;";
                         // that table's generator from RDB$GENERATORS into X, then runs the SET
                         // GENERATOR statement it built. The generator name must match
                         // "<TABLE>_GENERATOR" exactly, so names here stay upper case.
-                        var tables = _allTables.Select(x => string.Format(FirebirdClearAllTables, x)).ToArray();
+                        var tables = _allTables.Select(x => FirebirdClearAllTables.Replace("{0}", x)).ToArray();
 
                         // Join with an empty separator works because each fragment already ends in
                         // ";" and a line break. X is declared once and reused by every table's
