@@ -160,8 +160,8 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Parent.Folder
         }
 
         /// <summary>
-        /// A null project id reads back as -1, so a shared folder loaded here would later be
-        /// updated by project id -1, not by IS NULL.
+        /// A null project id reads back as null, so a shared folder loaded here is later
+        /// updated by IS NULL.
         /// </summary>
         private FolderVO LoadCurrentFolder(DataRow currentRow)
         {
@@ -172,7 +172,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Parent.Folder
                 Name = DAOContextManager.Instance.GetStringValue(currentRow, "Name", ""),
                 Description = DAOContextManager.Instance.GetStringValue(currentRow, "Description", ""),
                 Sequence = DAOContextManager.Instance.GetIntValue(currentRow, "Sequence", -1),
-                ProjectId = DAOContextManager.Instance.GetLongValue(currentRow, "ProjectId", -1),
+                ProjectId = currentRow.IsNull("ProjectId") ? (long?)null : DAOContextManager.Instance.GetLongValue(currentRow, "ProjectId", -1),
                 CreatedDate = DAOContextManager.Instance.GetDateTimeValue(currentRow, "CreatedDate"),
             };
 
