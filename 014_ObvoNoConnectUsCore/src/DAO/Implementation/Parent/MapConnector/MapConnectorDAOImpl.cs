@@ -54,9 +54,8 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Parent.MapConnector
             {
                 // The condition is built before MapConnectorGuid is removed, because the GUID
                 // identifies the row but must not appear among the columns being set. A null
-                // ProjectId would format as an empty value here, leaving "ProjectId" = with
-                // nothing after it.
-                var condition = string.Format("WHERE \"MapConnectorGuid\" = '{0}' AND \"ProjectId\" = {1}", EscapeSqlLiteral(parameters["MapConnectorGuid"]), parameters["ProjectId"]);
+                // ProjectId is matched with IS NULL.
+                var condition = string.Format("WHERE \"MapConnectorGuid\" = '{0}' AND \"ProjectId\" {1}", EscapeSqlLiteral(parameters["MapConnectorGuid"]), parameters["ProjectId"] == null ? "IS NULL" : "= " + parameters["ProjectId"]);
                 parameters.Remove("MapConnectorGuid");
 
                 var typeMap = new Dictionary<string, ParameterDBVO>() { 
