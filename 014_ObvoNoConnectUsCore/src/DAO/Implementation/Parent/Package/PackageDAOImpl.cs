@@ -167,7 +167,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Parent.Package
                 Name = DAOContextManager.Instance.GetStringValue(currentRow, @"Name", ""),
                 Description = DAOContextManager.Instance.GetStringValue(currentRow, @"Description", ""),
                 Sequence = DAOContextManager.Instance.GetIntValue(currentRow, @"Sequence", -1),
-                ProjectId = DAOContextManager.Instance.GetLongValue(currentRow, @"ProjectId", -1),
+                ProjectId = currentRow.IsNull(@"ProjectId") ? (long?)null : DAOContextManager.Instance.GetLongValue(currentRow, @"ProjectId", -1),
                 CreatedDate = DAOContextManager.Instance.GetDateTimeValue(currentRow, @"CreatedDate", default(DateTime)),
             };
         }
