@@ -294,7 +294,6 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Parent.Project
                                             ", COUNT(LAYOUT.\"Id\") AS \"LAYOUTS\"" +
                     ", (SELECT COUNT(MAPPER.\"Id\") FROM \"tbMapper\" MAPPER WHERE MAPPER.\"ProjectId\" IS NULL) MAPPERS" +
                 " FROM \"tbLayout\" LAYOUT WHERE LAYOUT.\"ProjectId\" IS NULL" +
-                " GROUP BY LAYOUT.PROJECTID" +
                 " UNION " +
                 "SELECT PROJECT.\"Id\"" +
                                           ", PROJECT.\"IdentifierGuid\"" +
