@@ -78,7 +78,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Parent.User
         {
             password = UtilHelper.EncryptValue(password);
 
-            string command = string.Format("SELECT * FROM {0} WHERE LOWER(\"UserName\") = '{1}' AND \"Password\" = '{2}';", this.Table, userName?.Replace("'", "''"), password?.Replace("'", "''"));
+            string command = string.Format("SELECT * FROM {0} WHERE LOWER(\"UserName\") = '{1}' AND \"Password\" = '{2}';", this.Table, userName?.ToLower().Replace("'", "''"), password?.Replace("'", "''"));
             command = this.CommandAdjust(command);
             DataSet list = Select(command);
             if (list != null && list.Tables.Count > 0 && list.Tables[0].Rows.Count > 0)
@@ -91,7 +91,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Parent.User
 
         public UserVO GetUserByUserName(string userName)
         {
-            string command = string.Format("SELECT * FROM {0} WHERE LOWER(\"UserName\") = '{1}'", this.Table, userName?.Replace("'", "''"));
+            string command = string.Format("SELECT * FROM {0} WHERE LOWER(\"UserName\") = '{1}'", this.Table, userName?.ToLower().Replace("'", "''"));
             command = this.CommandAdjust(command);
             DataSet list = Select(command);
             if (list != null && list.Tables.Count > 0 && list.Tables[0].Rows.Count > 0)
