@@ -91,7 +91,14 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
                 }
                 catch (Exception)
                 {
-                    this._transaction.Rollback();
+                    try
+                    {
+                        this._transaction.Rollback();
+                    }
+                    catch
+                    {
+                    }
+                    throw;
                 }
                 finally
                 {
@@ -102,6 +109,8 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
                     catch
                     {
                     }
+                    this._transaction = null;
+                    this.ConnectionClose();
                 }
             }
 
@@ -497,6 +506,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
                 {
                     columnName = "Column" + (i + 1).ToString();
                 }
+                columnName = System.Xml.XmlConvert.EncodeLocalName(columnName);
                 values[i] = new string[] { "<" + columnName + ">", "</" + columnName + ">" };
             }
 
@@ -511,7 +521,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
                     {
                         value = ((DateTime)value).ToString("s");
                     }
-                    strBuilder.Append(v[0]).Append(value).Append(v[1]);
+                    strBuilder.Append(v[0]).Append(System.Security.SecurityElement.Escape(Convert.ToString(value))).Append(v[1]);
                 }
                 strBuilder.Append("</Table>");
             }
