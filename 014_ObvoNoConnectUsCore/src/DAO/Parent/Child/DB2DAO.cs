@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
+using System.Linq;
 using ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.SmartDbInput.Others;
 
 namespace ObvoNo.ConnectUs.Core.DAO.Parent.Child
@@ -45,7 +46,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent.Child
         protected override DbCommand LoadCommand(string commandText, Dictionary<string, ParameterDBVO> parameters = null)
         {
             if (parameters != null)
-                foreach (var parameter in parameters)
+                foreach (var parameter in parameters.OrderByDescending(x => x.Key.Length))
                     commandText = commandText.Replace('@' + parameter.Key, "?");
 
             return base.LoadCommand(commandText, parameters);
