@@ -37,6 +37,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent.Child
 
         public override object ExecuteScalar(string commandText, Dictionary<string, ParameterDBVO> parameters = null)
         {
+            this.output = null;
             using (DbCommand _cmd = this.LoadCommand(commandText, parameters))
             {
                 var valueReturn = _cmd.ExecuteScalar();
