@@ -33,8 +33,8 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
             {
                 if (HttpRuntime.AppDomainAppId != null)
                 {
-                    // The web dictionary is created without a lock; callers must not rely on this
-                    // being race-free.
+                    // The web dictionary is created without a lock of its own; every caller holds
+                    // SyncRoot.
                     if (_webContexts == null)
                     {
                         _webContexts = new Dictionary<string, BaseProviderDAO>();
@@ -122,16 +122,23 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
                     }
             }
         }
+        private static bool TryGetContext(string contextName, out BaseProviderDAO cManager)
+        {
+            lock (SyncRoot)
+            {
+                return Contexts.TryGetValue(contextName, out cManager);
+            }
+        }
         public object ExecuteScalar(string contextName, string commandText, Dictionary<string, ParameterDBVO> parameters = null)
         {
-            if (Contexts.TryGetValue(contextName, out var cManager))
+            if (TryGetContext(contextName, out var cManager))
                 return cManager?.ExecuteScalar(commandText, parameters);
 
             return null;
         }
         public void ExecuteNonQuery(string contextName, string commandText, Dictionary<string, ParameterDBVO> parameters = null)
         {
-            if (Contexts.TryGetValue(contextName, out var cManager))
+            if (TryGetContext(contextName, out var cManager))
                 cManager?.ExecuteNonQuery(commandText, parameters);
         }
 
@@ -140,13 +147,13 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
         /// </summary>
         public object ExecuteQuery(string contextName, string commandText, Dictionary<string, ParameterDBVO> parameters = null)
         {
-            if (Contexts.TryGetValue(contextName, out var cManager) && cManager != null)
+            if (TryGetContext(contextName, out var cManager) && cManager != null)
                 return cManager.ScalarExecute(commandText, parameters);
             return -1;
         }
         public void ExecuteQuery(string contextName, string commandText, List<Dictionary<string, ParameterDBVO>> parameters)
         {
-            if (Contexts.TryGetValue(contextName, out var cManager) && cManager != null)
+            if (TryGetContext(contextName, out var cManager) && cManager != null)
                 cManager.ExecuteQuery(commandText, parameters);
         }
 
@@ -157,7 +164,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
         {
             try
             {
-                if (Contexts.TryGetValue(contextName, out var cManager))
+                if (TryGetContext(contextName, out var cManager))
                     return cManager != null ? cManager.ExecuteReader(commandText, parameters) : null;
             }
             catch { }
@@ -166,7 +173,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
         }
         public DataSet ExecuteReaderThrow(string contextName, string commandText, Dictionary<string, ParameterDBVO> parameters = null)
         {
-            if (Contexts.TryGetValue(contextName, out var cManager))
+            if (TryGetContext(contextName, out var cManager))
             {
                 if (cManager == null) return null;
                 return cManager.ExecuteReaderThrow(commandText, parameters);
@@ -175,7 +182,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
         }
         public string ExecuteXmlThrow(string contextName, string commandText, Dictionary<string, ParameterDBVO> parameters = null)
         {
-            if (Contexts.TryGetValue(contextName, out var cManager))
+            if (TryGetContext(contextName, out var cManager))
                 return cManager?.ExecuteXmlThrow(commandText, parameters, CommandBehavior.CloseConnection);
             return null;
         }
@@ -185,7 +192,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
             Dictionary<string, ParameterDBVO> parameters = null,
             CommandBehavior behavior = CommandBehavior.Default)
         {
-            if (Contexts.TryGetValue(contextName, out var cManager))
+            if (TryGetContext(contextName, out var cManager))
                 return cManager?.LazyReader(commandText, parameters, behavior);
             return null;
         }
@@ -196,7 +203,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
         /// </summary>
         public bool OpenConnection(string contextName, DbProviderTypeEnum dbProviderTypeEnum, string connectionString = "", bool isTransactionContext = false)
         {
-            if (!Contexts.TryGetValue(contextName, out var cManager))
+            if (!TryGetContext(contextName, out var cManager))
             {
                 if (!string.IsNullOrEmpty(connectionString))
                 {
@@ -208,7 +215,10 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
                 }
                 // CreateContext may skip adding the entry, so this lookup throws if nothing was
                 // added for the name.
-                cManager = Contexts[contextName];
+                lock (SyncRoot)
+                {
+                    cManager = Contexts[contextName];
+                }
             }
             try
             {
@@ -221,19 +231,19 @@ namespace ObvoNo.ConnectUs.Core.DAO.Parent
         }
         public void CloseConnection(string contextName)
         {
-            if (Contexts.TryGetValue(contextName, out var cManager) && cManager != null)
+            if (TryGetContext(contextName, out var cManager) && cManager != null)
                 cManager.CloseConnection();
         }
 
         public void RollBackConnection(string contextName)
         {
-            if (Contexts.TryGetValue(contextName, out var cManager) && cManager != null)
+            if (TryGetContext(contextName, out var cManager) && cManager != null)
                 cManager.RollBackConnection();
         }
 
         public string[] GetColumnsName(string contextName, string commandText)
         {
-            if (Contexts.TryGetValue(contextName, out var cManager) && cManager != null)
+            if (TryGetContext(contextName, out var cManager) && cManager != null)
                 return cManager.GetColumnsName(commandText, CommandBehavior.SchemaOnly);
             return new string[0];
         }
