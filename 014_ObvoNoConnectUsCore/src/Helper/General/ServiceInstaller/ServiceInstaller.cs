@@ -155,7 +155,7 @@ namespace ObvoNo.ConnectUs.Core.Helper.General.ServiceInstaller
             // POLICY_CREATE_ACCOUNT is needed because adding a right may create the account entry
             // in the policy store.
             LsaOpenPolicy(ref objectAttributes, ref objectAttributes2,
-                LSA_AccessPolicy.POLICY_CREATE_ACCOUNT.GetHashCode(), out policyHandle);
+                (LSA_AccessPolicy.POLICY_CREATE_ACCOUNT | LSA_AccessPolicy.POLICY_LOOKUP_NAMES).GetHashCode(), out policyHandle);
 
             // One right is passed, so the count is 1 and must match the array length.
             LsaAddAccountRights(policyHandle, sid, new[] { _userRight }, 1);
@@ -164,7 +164,7 @@ namespace ObvoNo.ConnectUs.Core.Helper.General.ServiceInstaller
             // path that reaches here, but an exception earlier would leave them allocated.
             LsaClose(policyHandle);
 
-            FreeSid(sid);
+            Marshal.FreeHGlobal(sid);
         }
 
         /// <summary>
