@@ -54,11 +54,11 @@ namespace ObvoNo.ConnectUs.Core.Helper.General
 
             foreach (var attribute in xmlDocument.Attributes())
             {
-                // Namespace declarations are skipped and every other attribute is copied over as
-                // it is.
+                // Namespace declarations are skipped and every other attribute is copied over with
+                // only its local name.
                 if (attribute.IsNamespaceDeclaration == false)
                 {
-                    filteredDocument.Add(attribute);
+                    filteredDocument.SetAttributeValue(attribute.Name.LocalName, attribute.Value);
                 }
             }
 
@@ -218,7 +218,7 @@ namespace ObvoNo.ConnectUs.Core.Helper.General
                 // past the matching "]]>".
                 if (indexOpeningCData > -1 && indexTag >= indexOpeningCData)
                 {
-                    lastIndex = indexClosingCData + 3;
+                    lastIndex = indexClosingCData > -1 ? indexClosingCData + 3 : -1;
                 }
                 else if (indexTag > -1)
                 {
@@ -322,7 +322,7 @@ namespace ObvoNo.ConnectUs.Core.Helper.General
 
                                     if (indexAttributesOrNamespaces == -1)
                                     {
-                                        indexAttributesOrNamespaces = indexClosingTag;
+                                        indexAttributesOrNamespaces = line[indexClosingTag - 1] == '/' ? indexClosingTag - 1 : indexClosingTag;
                                     }
 
                                     var sizeContentToExtract = (indexAttributesOrNamespaces < indexClosingTag ? indexAttributesOrNamespaces : indexClosingTag)
