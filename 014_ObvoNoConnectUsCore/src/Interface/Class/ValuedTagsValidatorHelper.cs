@@ -512,7 +512,7 @@ namespace ObvoNo.ConnectUs.Core.Interface.Class
             DataTypeVO currentDataType)
         {
             // If both limits are zero or less, no range check is made. Once either is positive,
-            // both bounds are applied.
+            // the minimum is applied, and the maximum is applied only when it is positive.
             if (currentDataType.MinimumValue > 0 || currentDataType.MaximumValue > 0)
             {
                 if (numericOutResult < currentDataType.MinimumValue)
@@ -527,7 +527,7 @@ namespace ObvoNo.ConnectUs.Core.Interface.Class
                     return false;
                 }
 
-                if (numericOutResult > currentDataType.MaximumValue)
+                if (currentDataType.MaximumValue > 0 && numericOutResult > currentDataType.MaximumValue)
                 {
                     var typeString = GetElementTypeName(currentElement);
                     var elementXPath = ReturnNameOfInvalidValue(currentElement, currentXPathElement);

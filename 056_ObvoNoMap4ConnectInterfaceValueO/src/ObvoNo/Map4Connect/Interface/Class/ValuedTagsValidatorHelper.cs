@@ -376,7 +376,8 @@ namespace ObvoNo.Map4Connect.Interface.Class
                                            DataTypeVO currentDataType)
         {
             // Bounds apply only when at least one of them is above zero. When only one is set,
-            // comparing with the null other bound is false, so that side is not checked.
+            // comparing with the null other bound is false, so that side is not checked; a
+            // maximum of zero or less is not checked either.
             if ((currentDataType.MinimumValue != null &&
                  currentDataType.MinimumValue > 0) ||
                 (currentDataType.MaximumValue != null &&
@@ -392,7 +393,7 @@ namespace ObvoNo.Map4Connect.Interface.Class
                     return false;
                 }
 
-                if (numericOutResult > currentDataType.MaximumValue)
+                if (currentDataType.MaximumValue > 0 && numericOutResult > currentDataType.MaximumValue)
                 {
                     string typeMessage = GetElementTypeName(currentElement);
                     string valueName = ReturnNameOfInvalidValue(currentElement, currentXPathElement);
