@@ -59,7 +59,7 @@ namespace ObvoNo.ConnectUs.Core.Interface.Extensions
         public override int GetHashCode(object obj)
         {
             if (obj == null) return 0;
-            return obj.GetHashCode();
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(obj);
         }
     }
 }
