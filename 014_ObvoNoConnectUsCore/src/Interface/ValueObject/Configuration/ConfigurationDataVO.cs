@@ -209,8 +209,8 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.Configuration
 
         /// <summary>
         /// For each source item, the first target item matching condition is updated through
-        /// update(source, existing). When nothing matches, the source item is appended to the
-        /// target.
+        /// update(source, existing). When nothing matches and the source item satisfies the
+        /// condition against itself, it is appended to the target.
         /// </summary>
         private static void CopyValues<T>(List<T> source, List<T> target, Func<T, T, bool> condition, Action<T, T> update)
         {
@@ -218,15 +218,14 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.Configuration
             {
                 var exist = target.FirstOrDefault(x => condition(item, x));
                 if (exist == null)
-                    target.Add(item);
+                {
+                    if (condition(item, item))
+                        target.Add(item);
+                }
                 else
                     update(item, exist);
             }
-            foreach (var item in target)
-            {
-                if (source.FirstOrDefault(x => condition(item, x)) == null)
-                    source.Remove(item);
-            }
+            target.RemoveAll(t => condition(t, t) && !source.Any(x => condition(x, t)));
         }
 
         /// <summary>
@@ -302,21 +301,34 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.Configuration
                 }
             }
 
-            // Children are renumbered before project.Id changes, because SetProjectId matches on
-            // the old id.
+            // Children are renumbered from a map of the original project ids, so each child is
+            // moved once even when ids are swapped or chained.
+            Dictionary<long, int> projectIds = new Dictionary<long, int>();
             foreach (var project in source.Projects)
             {
                 int newProjectId = identifiers[project.IdentifierGuid];
                 if (project.Id != newProjectId)
                 {
-                    SetProjectId(source.MapConnectorTables, project.Id, newProjectId);
-                    SetProjectId(source.Folders, project.Id, newProjectId);
-                    SetProjectId(source.LayoutTables, project.Id, newProjectId);
-                    SetProjectId(source.MapControlTables, project.Id, newProjectId);
-                    SetProjectId(source.MapperTables, project.Id, newProjectId);
-                    SetProjectId(source.Packages, project.Id, newProjectId);
+                    projectIds[project.Id] = newProjectId;
                     project.Id = newProjectId;
                 }
+            }
+            SetProjectIds(source.MapConnectorTables, projectIds);
+            SetProjectIds(source.Folders, projectIds);
+            SetProjectIds(source.LayoutTables, projectIds);
+            SetProjectIds(source.MapControlTables, projectIds);
+            SetProjectIds(source.MapperTables, projectIds);
+            SetProjectIds(source.Packages, projectIds);
+        }
+
+        private static void SetProjectIds<T>(IList<T> source, Dictionary<long, int> projectIds)
+            where T : ObjectWithProjectVO
+        {
+            for (int i = 0; i < source.Count; i++)
+            {
+                int newProject;
+                if (source[i].ProjectId.HasValue && projectIds.TryGetValue(source[i].ProjectId.Value, out newProject))
+                    source[i].ProjectId = newProject;
             }
         }
 
