@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
 #if NEWTONSOFT_JSON_SCHEMA
@@ -143,10 +144,10 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Json.
             if (jvo?.IsStaticValue == true)
             {
                 // "(?i)" makes the static-value pattern case-insensitive. The static value is
-                // written into the pattern unescaped, so regex and JSON metacharacters in it take
-                // effect.
+                // matched literally and written as a JSON string.
                 string cs = jvo.IsCaseSensitiveStaticValue ? string.Empty : "(?i)";
-                body.Append("\"pattern\":\"^").Append(cs).Append(jvo.StaticValue).Append(cs).Append("$\", ");
+                string pattern = "^" + cs + Regex.Escape(jvo.StaticValue ?? string.Empty) + cs + "$";
+                body.Append("\"pattern\":").Append(JsonConvert.ToString(pattern)).Append(", ");
             }
 
             TypeValueEnum? typeValue = type?.TypeValue;
