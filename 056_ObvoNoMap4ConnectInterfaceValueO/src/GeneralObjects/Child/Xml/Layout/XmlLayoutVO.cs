@@ -855,7 +855,7 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
 				// so regex metacharacters in it keep their meaning.
 				pattern = element.StaticValue;
 			}
-			complexType += pattern;
+			complexType += System.Security.SecurityElement.Escape(pattern);
 			if (element.RemoveWhiteSpaceType == RemoveWhiteSpaceTypeEnum.Right || element.RemoveWhiteSpaceType == RemoveWhiteSpaceTypeEnum.Both)
 				complexType += "(\\s*)";
 			complexType += "\"/></xs:restriction></xs:simpleType>";

@@ -407,19 +407,19 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Xml.L
         }
 
         /// <summary>
-        /// Both emits one enumeration for true and one for false; True or False emits just the one
+        /// Both emits one pattern for true and one for false; True or False emits just the one
         /// value.
         /// </summary>
         private void SetBooleanType(StringBuilder xmlDataTypes, DataTypeVO dataType)
         {
             xmlDataTypes.Append("<xs:simpleType name=\"" + AdjustName(dataType.Name) + "\"><xs:restriction base=\"xs:string\">");
-            xmlDataTypes.Append("<xs:enumeration value=\"");
+            xmlDataTypes.Append("<xs:pattern value=\"");
             switch (dataType.BooleanResultType)
             {
                 case BooleanResultTypeEnum.Both:
                     string value = GetCaseNonSensitiveValue("true");
                     xmlDataTypes.Append(value + "\" />");
-                    xmlDataTypes.Append("<xs:enumeration value=\"");
+                    xmlDataTypes.Append("<xs:pattern value=\"");
                     value = GetCaseNonSensitiveValue("false");
                     xmlDataTypes.Append(value + "\" />");
                     break;
@@ -451,15 +451,16 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Xml.L
             foreach (var itValue in values)
             {
                 if (String.IsNullOrEmpty(itValue)) { continue; }
-                xmlDataTypes.Append("<xs:enumeration value=\"");
+                String facet = "enumeration";
 
                 String value = itValue;
                 if (dataType.IsCaseSensitiveValue)
                 {
                     value = GetCaseNonSensitiveValue(itValue);
+                    facet = "pattern";
                 }
 
-                xmlDataTypes.Append(value + "\" />");
+                xmlDataTypes.Append("<xs:" + facet + " value=\"" + value + "\" />");
             }
             xmlDataTypes.Append("</xs:restriction></xs:simpleType>");
         }
@@ -495,21 +496,21 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Xml.L
         {
             if (String.IsNullOrEmpty(dataType.DateTimeFormat))
             {
-                xmlDataTypes.Append("<xs:simpleType name=\"" + dataType.Name + "\"><xs:restriction  base=\"xs:dateTime\">" +
+                xmlDataTypes.Append("<xs:simpleType name=\"" + AdjustName(dataType.Name) + "\"><xs:restriction  base=\"xs:dateTime\">" +
                 "</xs:restriction></xs:simpleType>");
                 return;
             }
 
             var regexDate = dataType.DateTimeFormat.ToLower().Replace("y", "[0-9]").Replace("m", "[0-9]").Replace("d", "[0-9]").Replace("h", "[0-9]").Replace("s", "[0-9]");
 
-            xmlDataTypes.Append("<xs:simpleType name=\"" + dataType.Name + "\"><xs:restriction  base=\"xs:string\">" +
+            xmlDataTypes.Append("<xs:simpleType name=\"" + AdjustName(dataType.Name) + "\"><xs:restriction  base=\"xs:string\">" +
                     "<xs:pattern value=\"" + regexDate + "\" />" +
                 "</xs:restriction></xs:simpleType>");
         }
 
         private void SetIntegerType(StringBuilder xmlDataTypes, DataTypeVO dataType)
         {
-            xmlDataTypes.Append("<xs:simpleType name=\"" + dataType.Name + "\"><xs:restriction  base=\"xs:long\">");
+            xmlDataTypes.Append("<xs:simpleType name=\"" + AdjustName(dataType.Name) + "\"><xs:restriction  base=\"xs:long\">");
 
             if (dataType.MinimumValue.HasValue)
             {
@@ -557,7 +558,7 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Xml.L
 
         private void SetStringType(StringBuilder xmlDataTypes, DataTypeVO dataType)
         {
-            xmlDataTypes.Append("<xs:simpleType name=\"" + dataType.Name + "\"><xs:restriction  base=\"xs:string\">");
+            xmlDataTypes.Append("<xs:simpleType name=\"" + AdjustName(dataType.Name) + "\"><xs:restriction  base=\"xs:string\">");
             if (dataType.MinimumLength.HasValue && dataType.MinimumLength > 0)
             {
                 xmlDataTypes.Append("<xs:minLength value=\"" + dataType.MinimumLength.Value + "\"/>");
@@ -761,7 +762,7 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Xml.L
         {
             if (!element.IsCaseSensitiveValue && element.RemoveWhiteSpaceType == RemoveWhiteSpaceTypeEnum.Nothing)
             {
-                return ("type=\"xs:string\" fixed=\"" + element.StaticValue + "\"");
+                return ("type=\"xs:string\" fixed=\"" + System.Security.SecurityElement.Escape(element.StaticValue) + "\"");
             }
 
             String name = this.AdjustName(element.FullXPath);
@@ -792,7 +793,7 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Xml.L
                 value = element.StaticValue;
             }
 
-            type += value;
+            type += System.Security.SecurityElement.Escape(value);
 
             if (element.RemoveWhiteSpaceType == RemoveWhiteSpaceTypeEnum.Right || element.RemoveWhiteSpaceType == RemoveWhiteSpaceTypeEnum.Both)
             {
@@ -800,7 +801,10 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Xml.L
             }
             type += "\"/></xs:restriction></xs:simpleType>";
 
-            types.Add(type);
+            if (!types.Any(t => t.Contains("name=\"" + name + "\"")))
+            {
+                types.Add(type);
+            }
             return ("type=\"" + name + "\"");
         }
 
