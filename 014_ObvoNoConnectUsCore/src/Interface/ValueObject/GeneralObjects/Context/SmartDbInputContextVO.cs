@@ -37,11 +37,11 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Context
             if (value is int || value is uint)
                 return SmartDbInputTypeValueEnum.Int;
 
-            // double is grouped with the 64-bit integer types as Long, not as Decimal.
-            if (value is long || value is ulong || value is double)
+            // double is grouped with decimal as Decimal, not with the 64-bit integer types.
+            if (value is long || value is ulong)
                 return SmartDbInputTypeValueEnum.Long;
 
-            if (value is decimal)
+            if (value is decimal || value is double)
                 return SmartDbInputTypeValueEnum.Decimal;
 
             if (value is bool)
