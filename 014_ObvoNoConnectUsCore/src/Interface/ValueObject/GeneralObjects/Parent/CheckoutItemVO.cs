@@ -134,6 +134,7 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Parent
             set
             {
                 _content = value;
+                _element = null;
             }
         }
 
