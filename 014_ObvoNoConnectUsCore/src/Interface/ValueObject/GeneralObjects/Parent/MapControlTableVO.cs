@@ -33,10 +33,10 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Parent
         public MapControlValueContentVO ObjectValueContent 
         { 
             // Decrypts and deserializes on every read, so a changed copy is lost unless it is
-            // written back to ValueContent. A null ValueContent throws here.
+            // written back to ValueContent. A null ValueContent gives a default object.
             get
             {
-                if (ValueContent.StartsWith("M4C"))
+                if (ValueContent != null && ValueContent.StartsWith("M4C"))
                 {
                     var xMapControlValueContent = UtilHelper.DecryptValue(ValueContent);
 
@@ -54,7 +54,7 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Parent
             // and never updates ValueContent itself.
             set
             {
-                if (ValueContent.StartsWith("M4C"))
+                if (ValueContent != null && ValueContent.StartsWith("M4C"))
                 {
                     var xMapControlValueContent = UtilHelper.DecryptValue(ValueContent);
 
