@@ -78,7 +78,7 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.SmartDbInpu
             }
 
             // While no command list is present, Elements behaves as a plain property. When one is
-            // present, an incoming value is not stored; instead the command list is dropped.
+            // present, an incoming value is stored and the command list is kept.
             set
             {
                 if (_commandList == null)
@@ -87,9 +87,8 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.SmartDbInpu
                     return;
                 }
 
-                // After this, later Elements assignments are stored normally, and CommandList
-                // returns null.
-                _commandList = null;
+                // The command list is kept, so CommandList still returns its commands.
+                base.Elements = value;
             }
         }
 
