@@ -299,9 +299,9 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.SmartDbInpu
         /// <returns>O Valor pelo tipo do campo.</returns>
         public override object GetValue(object objValue, string decimalSeparator)
         {
-            // A null input is never replaced by the static value: it stays null through the whole
-            // method.
-            string strValue = objValue == null ? null : ParameterValue(objValue)?.ToString();
+            // For a static parameter a null input is also replaced by the static value; otherwise
+            // a null input stays null through the whole method.
+            string strValue = ParameterValue(objValue)?.ToString();
 
             // Floating-point inputs are formatted with the caller's separator and override the
             // static value. For example, 1.5m with "," gives "1,5".
