@@ -42,9 +42,11 @@ namespace System.Linq
             int valueStart = primary.IndexOf('[');
             while (valueStart > -1)
             {
-                // An unclosed '[' makes IndexOf return -1, so valueEnd becomes 0 and the cut keeps
-                // the whole tail.
+                // An unclosed '[' makes IndexOf return -1, so valueEnd becomes 0 and the rest is
+                // kept as it is.
                 int valueEnd = primary.IndexOf(']', valueStart) + 1;
+                if (valueEnd == 0)
+                    break;
                 primary = new StringBuilder(primary.Substring(0, valueStart)).Append(primary.Substring(valueEnd, primary.Length - valueEnd)).ToString();
                 // Searching resumes at the cut position because the text after it has shifted
                 // left.
