@@ -11,7 +11,8 @@ namespace System.Linq
             Type type = typeof(T);
             string valueStr = value.ToString();
 
-            var attribute = (DescriptionAttribute)Attribute.GetCustomAttribute(type.GetField(valueStr),
+            FieldInfo field = type.GetField(valueStr);
+            var attribute = field == null ? null : (DescriptionAttribute)Attribute.GetCustomAttribute(field,
                 typeof(DescriptionAttribute));
 
             return attribute == null
