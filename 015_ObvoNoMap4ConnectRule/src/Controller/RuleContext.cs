@@ -97,6 +97,8 @@ namespace ObvoNo.Map4Connect.Rule.Controller
 
             var files = directory.GetFiles("*.dll");
 
+            var loadedBeforeRepository = _ruleFunctions.Count;
+
             if (files.Length > 0)
             {
                 foreach (var file in files)
@@ -106,7 +108,7 @@ namespace ObvoNo.Map4Connect.Rule.Controller
                         // The bundled functions library is skipped here only when something was
                         // already loaded; if the application-folder load failed or found nothing,
                         // the repository copy is tried instead.
-                        if (file.Name != FunctionAssemblyName || _ruleFunctions.Count == 0)
+                        if (file.Name != FunctionAssemblyName || loadedBeforeRepository == 0)
                         {
                             LoadFileAndAddRuleFunction(file.FullName);
                         }
