@@ -200,7 +200,7 @@ namespace ObvoNo.Map4Connect.Rule.Controller
         private void ProcessItemWhenReceiveValue(String currentLine, RuleItemKindEnum ruleItemKind)
         {
             // Separa o que há em lados diferentes.
-            String[] elementSplitted = currentLine.Split(Convert.ToChar("="));
+            String[] elementSplitted = currentLine.Split(new[] { Convert.ToChar("=") }, 2);
 
             // Pega o nome do elemento
             // O substring Começa em 2 pois os dois primeiro caracteres são a representação do objeto.
@@ -261,6 +261,7 @@ namespace ObvoNo.Map4Connect.Rule.Controller
         {
             // Exemplo: #.teste; O sub string irá processar o lenght menos 3 posições, pois é necessário
             // desconsiderar o #., já que foram informado como caracteres auxiliares e o final := ';'
+            currentLine = currentLine.TrimEnd();
             String elementName = currentLine.Substring(2, currentLine.Length - 3);
 
             // Pega o valor completo, incluindo o prefix, ou sejam, #., $., T.
@@ -690,14 +691,14 @@ namespace ObvoNo.Map4Connect.Rule.Controller
             // existenntes da variável #.teste.
             if (lastSpacedObjectIndex > -1)
             {
-                // The operand taken here keeps the leading space at finalIndex; the classifier
-                // trims it, while GetValue uses the untrimmed text.
-                secondNameOfCondition = currentLine.Substring(finalIndex, lastSpacedObjectIndex - finalIndex);
+                // The operand taken here starts after the space at finalIndex, so GetValue
+                // receives it without a leading space.
+                secondNameOfCondition = currentLine.Substring(finalIndex, lastSpacedObjectIndex - finalIndex).TrimStart();
                 currentLine = currentLine.Remove(0, lastSpacedObjectIndex);
             }
             else
             {
-                secondNameOfCondition = currentLine.Substring(finalIndex);
+                secondNameOfCondition = currentLine.Substring(finalIndex).TrimStart();
                 currentLine = string.Empty;
             }
 
