@@ -2377,6 +2377,8 @@
 
                                   FullXPath = x.FullXPath,
 
+                                  XPath = x.XPath,
+
                                   IsInstanceForThis = x.IsInstanceForThis,
 
                                   SequenceInstanceNumber = x.SequenceInstanceNumber,
