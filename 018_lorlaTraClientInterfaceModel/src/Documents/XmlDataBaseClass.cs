@@ -63,11 +63,16 @@ namespace lorlaTra.Client.Interface.Model.Documents
                         // ArrayList.Clone was used above, so list has the same count as items and
                         // the indices match by position.
                         IList list = (IList) methodInfo[i].GetValue(newObject);
+                        if (ReferenceEquals(list, items))
+                        {
+                            list = (IList)Activator.CreateInstance(list.GetType());
+                            foreach (Object item in items) list.Add(item);
+                            methodInfo[i].SetValue(newObject, list);
+                        }
                         foreach (Object item in items)
                         {
-                            // Throws if item is null. Non-cloneable items keep the shallow
-                            // reference.
-                            if (item.GetType().GetInterface("ICloneable", true) != null)
+                            // Null and non-cloneable items keep the shallow reference.
+                            if (item != null && item.GetType().GetInterface("ICloneable", true) != null)
                             {
                                 ICloneable icloneable = (ICloneable)item;
                                 list[j] = icloneable.Clone();
@@ -83,7 +88,7 @@ namespace lorlaTra.Client.Interface.Model.Documents
                         j = 0;
                         foreach (DictionaryEntry item in items)
                         {
-                            if (item.Value.GetType().GetInterface("ICloneable", true) != null)
+                            if (item.Value != null && item.Value.GetType().GetInterface("ICloneable", true) != null)
                             {
                                 ICloneable icloneable = (ICloneable)item.Value;
                                 dic[item.Key] = icloneable.Clone();
