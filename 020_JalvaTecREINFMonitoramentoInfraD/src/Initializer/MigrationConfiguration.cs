@@ -46,12 +46,16 @@ namespace JalvaTec.REINF.Monitoramento.Infra.Data.Initializer
             var alreadyExists =
                 context.Users.Where(u => u.Email == _user.Email).FirstOrDefault();
 
-            // On an existing row, SetValues copies every scalar, resetting name and password hash
-            // to the defaults.
+            // On an existing row, SetValues copies the scalars, resetting the name to the default
+            // while keeping the row's key and password hash.
             if (alreadyExists == null)
                 context.Users.Add(_user);
             else
+            {
+                _user.Id = alreadyExists.Id;
+                _user.Password = alreadyExists.Password;
                 context.Entry(alreadyExists).CurrentValues.SetValues(_user);
+            }
             context.SaveChanges();
         }
     }
