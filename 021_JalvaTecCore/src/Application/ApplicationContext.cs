@@ -67,7 +67,7 @@ namespace JalvaTec.Core.Application
         {
             // The enum value is cast to a byte and used as an index into DBName. This works only
             // for values 0 to 10, which match the array order.
-            string providerStack = string.Format(ProviderMask, DBProviderNames.DBName[(byte)contextData.DBProviderKind], contextData.ConnectionString);
+            string providerStack = string.Format(ProviderMask, DBProviderNames.DBName[(byte)contextData.DBProviderKind], System.Security.SecurityElement.Escape(contextData.ConnectionString));
 
             // Changes the caller's list by adding the provider definition as one more
             // configuration location.
