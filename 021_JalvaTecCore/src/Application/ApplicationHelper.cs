@@ -49,7 +49,7 @@ namespace JalvaTec.Core.Application
                         {
                             // The interface is matched by its full name, so IModule types from
                             // another copy of this assembly still count.
-                            if (tp.IsClass && tp.GetInterface("JalvaTec.Core.Module.IModule") != null)
+                            if (tp.IsClass && !tp.IsAbstract && tp.GetInterface("JalvaTec.Core.Module.IModule") != null)
                             {
                                 // Load all spring xml's
                                 IModule m = (IModule)Activator.CreateInstance(tp);
