@@ -58,9 +58,9 @@ namespace JalvaTec.Core.Application
 
         public Stream InputStream
         {
-            // The text is encoded with Encoding.Default, while the XML header declares utf-8.
-            // Non-ASCII text may therefore be read incorrectly.
-            get { return new MemoryStream(Encoding.Default.GetBytes(_data.ToCharArray())); }
+            // The text is encoded with Encoding.UTF8, matching the utf-8 declared in the XML header.
+            // Non-ASCII text is therefore read as written.
+            get { return new MemoryStream(Encoding.UTF8.GetBytes(_data.ToCharArray())); }
         }
     }
 }
