@@ -50,7 +50,7 @@ namespace JalvaTec.Core.XmlConfiguration
                         }
                     }
                 }
-                else if (newBxo.IsUpdated)
+                else if (newBxo.IsUpdated && !newBxo.IsInserted)
                 {
                     ci = null;
 
