@@ -26,8 +26,18 @@ namespace ObvoNo.MapControl.Interface.Model.Connector.SAP
     }
     public class PrdRegServer
     {
+        private string appServerHost;
         [XmlElement("AppServerHost")]
-        public string AppServerHost;
+        public string AppServerHost
+        {
+            get { return appServerHost; }
+            set
+            {
+                appServerHost = value;
+                if (GatewayHost == null) GatewayHost = value;
+                if (Name == null) Name = value;
+            }
+        }
         [XmlElement("ProgramID")]
         public string ProgramID;
         [XmlElement("Name")]
@@ -63,8 +73,17 @@ namespace ObvoNo.MapControl.Interface.Model.Connector.SAP
     }
     public class PrdRegDestination
     {
+        private string messageServerHost;
         [XmlElement("MessageServerHost")]
-        public string MessageServerHost;
+        public string MessageServerHost
+        {
+            get { return messageServerHost; }
+            set
+            {
+                messageServerHost = value;
+                if (GatewayHost == null) GatewayHost = value;
+            }
+        }
         [XmlElement("SystemID")]
         public string SystemID;
         [XmlElement("SystemNumber")]
