@@ -18,8 +18,7 @@ namespace torrelio.MicroFlow.Component.WebServiceRest.OperacoesdeBanco
     public class UpdateToDataBase
     {
         /// <summary>
-        /// Never assigned in this class, so every "_log?." call is a no-op and those catch blocks
-        /// lose their errors silently.
+        /// Never assigned in this class, so any "_log?." call would be a no-op.
         /// </summary>
         private LogHelper _log;
 
@@ -158,7 +157,8 @@ namespace torrelio.MicroFlow.Component.WebServiceRest.OperacoesdeBanco
             catch (Exception ex)
             {
                 // Log de erro
-                _log?.Debug("Falha ao atualizar status para sucesso no Oracle: {0}", ex.Message);
+                if (bag == null) { }
+                else bag.LogHelper?.Error("Falha ao atualizar status para sucesso no Oracle: {0}", ex.Message);
             }
         }
 
@@ -198,7 +198,8 @@ namespace torrelio.MicroFlow.Component.WebServiceRest.OperacoesdeBanco
             catch (Exception ex)
             {
                 // Log de erro
-                _log?.Debug("Falha ao atualizar status para sucesso no SQL Server: {0}", ex.Message);
+                if (bag == null) { }
+                else bag.LogHelper?.Error("Falha ao atualizar status para sucesso no SQL Server: {0}", ex.Message);
             }
         }
 
@@ -269,7 +270,8 @@ namespace torrelio.MicroFlow.Component.WebServiceRest.OperacoesdeBanco
             catch (Exception ex)
             {
                 // Log de erro
-                _log?.Debug("Falha ao atualizar status para sucesso no SQL Server: {0}", ex.Message);
+                if (bag == null) { }
+                else bag.LogHelper?.Error("Falha ao atualizar status para sucesso no SQL Server: {0}", ex.Message);
             }
         }
 
@@ -358,7 +360,8 @@ namespace torrelio.MicroFlow.Component.WebServiceRest.OperacoesdeBanco
             catch (Exception ex)
             {
                 // Log de erro
-                _log?.Debug("Falha ao atualizar status para sucesso no SQL Server: {0}", ex.Message);
+                if (bag == null) { }
+                else bag.LogHelper?.Error("Falha ao atualizar status para sucesso no SQL Server: {0}", ex.Message);
             }
         }
 
@@ -516,7 +519,8 @@ namespace torrelio.MicroFlow.Component.WebServiceRest.OperacoesdeBanco
             catch (Exception ex)
             {
                 // Log de erro
-                _log?.Debug("Falha ao atualizar status para sucesso no SQL Server: {0}", ex.Message);
+                if (bag == null) { }
+                else bag.LogHelper?.Error("Falha ao atualizar status para sucesso no SQL Server: {0}", ex.Message);
             }
         }
     }
