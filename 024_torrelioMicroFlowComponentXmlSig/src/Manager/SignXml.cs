@@ -63,8 +63,8 @@ namespace torrelio.MicroFlow.Component.XmlSign.Manager
     public class SignXml
     {
         /// <summary>
-        /// This overload sets no expiry check and always signs with useNewMethod false; tagToSign
-        /// is used as the XPath.
+        /// This overload sets no expiry check and signs every tagToSign element, each signature
+        /// referencing the id from xPathId.
         /// </summary>
         public string SignXmlFiles(string xml, string tagToSign, string xPathId, string certName)
         {
@@ -75,7 +75,7 @@ namespace torrelio.MicroFlow.Component.XmlSign.Manager
 				if(certificado == null)
 					throw new Exception($"Certificado'{certName}' não encontrado no sistema.");
 				var signer = new XmlSigner();
-				return signer.SignDocument(xml, tagToSign, certificado, false);
+				return signer.SignDocument(xml, tagToSign, xPathId, certificado);
             }
             catch (Exception e)
             {
