@@ -148,6 +148,7 @@ namespace UpdateConfigVersion2150
             catch (Exception e)
             {
                 Console.WriteLine("Erro ao atualizar versão do reinf para 2.1.5.00 {0}", e.Message);
+                _config = XmlHelper.XmlDeserialize<MicroFlowConfig>(File.ReadAllText(_configPath));
             }
         }
 
