@@ -7,6 +7,7 @@ using torrelio.MicroFlow.Model.Process;
 using torrelio.MicroFlow.Util;
 using System;
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 using System.Net;
 
 
@@ -87,9 +88,9 @@ namespace torrelio.MicroFlow.Component.EditMicroFlowConfig
                     }
                 }
 
-                // The serialized XML is entity-encoded, so it is decoded before saving; a value
-                // holding markup characters is written raw.
-                FileHelper.SaveConfiguration("MicroFlowConfig.xml", WebUtility.HtmlDecode(microFlowConfig));
+                // The serialized XML is saved as is, so markup characters in values stay
+                // escaped.
+                FileHelper.SaveConfiguration("MicroFlowConfig.xml", microFlowConfig);
 
 
                 // The input document passes through unchanged; this step's output is only the side
@@ -167,9 +168,9 @@ namespace torrelio.MicroFlow.Component.EditMicroFlowConfig
                 newOwner.ConfigParameters.Find(x => x.Name == configParameter.Name).Value = configParameter.Value;
             }
 
-            // The new Id is the last owner's Id plus one, not the maximum. For example, owners
-            // with Ids 1, 5 and 3 give the clone Id 4.
-            newOwner.Id = Convert.ToInt32(XmlHelper.GetValueByXPathComplete(microFlowConfig, "//Owner[position() = last()]/@Id", true, "Value")) + 1;
+            // The new Id is the highest owner Id plus one. For example, owners with Ids 1, 5
+            // and 3 give the clone Id 6.
+            newOwner.Id = XmlHelper.XmlDeserialize<MicroFlowConfig>(microFlowConfig).Owners.Max(x => x.Id) + 1;
             newOwner.Name = editMicroFlowConfigInfo.OwnerName;
             // Every workflow of the clone gets the same timer; a missing or non-numeric
             // ScheduleTimer throws.
