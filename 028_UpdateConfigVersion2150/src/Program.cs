@@ -21,7 +21,7 @@ namespace UpdateConfigVersion2150
             try
             {
                 // args[0] must be the folder holding PublishOutput_API and PublishOutput_Auth; a
-                // missing argument throws and is only printed by the catch below.
+                // missing argument throws and is reported by the catch below with a failure exit code.
                 _path = args[0];
                 _configApiPathBackup = System.IO.Path.Combine(_path, "PublishOutput_API", "Web-backup.config.bkp");
                 _configAuthPathBackup = System.IO.Path.Combine(_path, "PublishOutput_Auth", "Web-backup.config.bkp");
@@ -71,7 +71,8 @@ namespace UpdateConfigVersion2150
             {
                 // Every failure lands here, including a parse error after the API file was already
                 // written, so the Auth file may stay unchanged.
-                Console.WriteLine("Path: {0}", e.Message);
+                Console.Error.WriteLine("Error: {0}", e.Message);
+                Environment.ExitCode = 1;
             }
         }
     }
