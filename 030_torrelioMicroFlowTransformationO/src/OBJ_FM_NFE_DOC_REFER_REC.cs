@@ -5,7 +5,7 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail.Model
 	/// <summary>
 	/// (OBJ_FM_NFE_DOC_REFER_REC)
 	/// </summary>
-	[XmlRoot(" OBJ_FM_NFE_DOC_REFER_REC")]
+	[XmlRoot("OBJ_FM_NFE_DOC_REFER_REC")]
 	public class OBJ_FM_NFE_DOC_REFER_REC
 	{
 		/// <summary>
