@@ -338,7 +338,7 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
             NFeTransporta400VO NFeTransporta = new NFeTransporta400VO();
             bool cpfOrCnpj = false;
 
-            if (OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_TRANSPORTER_REC.IsTranspNull)
+            if (OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_TRANSPORTER_REC != null && OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_TRANSPORTER_REC.IsTranspNull)
                 return null;
             if (OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_TRANSPORTER_REC != null)
             {
@@ -362,15 +362,14 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
 
             if (!string.IsNullOrEmpty(cnpj))
             {
-                // The padding is applied before dashes are removed. A CNPJ that still contains a
-                // dash can therefore come out shorter than 14 digits.
-                transporta.CNPJ = (cnpj).PadLeft(14, '0').Replace("-", "");
+                // Dashes are removed before padding, so the CNPJ always has 14 digits.
+                transporta.CNPJ = (cnpj).Replace("-", "").PadLeft(14, '0');
                 return true;
             }
 
             if (!string.IsNullOrEmpty(cpf))
             {
-                transporta.CPF = (cpf).PadLeft(11, '0').Replace("-", "");
+                transporta.CPF = (cpf).Replace("-", "").PadLeft(11, '0');
                 return true;
             }
 
@@ -825,7 +824,7 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
 
         private object DecimalFormaterRetail(string qBCProd)
         {
-            var num = Convert.ToDouble(qBCProd);
+            var num = Convert.ToDouble(qBCProd, System.Globalization.CultureInfo.InvariantCulture);
             if (num == 0)
                 return "0.00";
             else
@@ -838,9 +837,9 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
 
             NFeISSQN400VO ISSQN = new NFeISSQN400VO();
 
-            // VLR_BASE_ISS must parse as an integer, and a value with decimals throws. The item
+            // VLR_BASE_ISS must parse as a number. The item
             // only decides whether ISSQN appears; the values themselves come from the header.
-            if (!string.IsNullOrEmpty(VLR_BASE_ISS) && int.Parse(VLR_BASE_ISS) > 0)
+            if (!string.IsNullOrEmpty(VLR_BASE_ISS) && decimal.Parse(VLR_BASE_ISS) > 0)
             {
                 ISSQN.vBC = SetAnyString(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.VLR_BASE_ISS);
                 ISSQN.vAliq = SetAnyString(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.VLR_ALIQ_ISS);
@@ -1947,7 +1946,7 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
 
                 importDeclaration.nDI = SetAnyString(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_IMPORT_HDR_REC.NDI);
                 importDeclaration.dDI = SetAnyString(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_IMPORT_HDR_REC.DDI);
-                importDeclaration.CNPJ = SetAnyString(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_ENTITY_REC.CNPJ);
+                importDeclaration.CNPJ = SetAnyString(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_ENTITY_REC?.CNPJ);
                 importDeclaration.xLocDesemb = SetAnyString(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_IMPORT_HDR_REC.XLOCDESEMB);
                 importDeclaration.UFDesemb = SetAnyString(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_IMPORT_HDR_REC.UFDESEMB);
                 importDeclaration.dDesemb = SetAnyString(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_IMPORT_HDR_REC.DDESEMB);
@@ -2116,8 +2115,8 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
             string destCPFOrCNPJ = "";
             if (!string.IsNullOrEmpty(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_ADDRESSEE_REC.CNPJ))
             {
-                // Dashes are removed after padding. The CPF is not padded at all.
-                destCPFOrCNPJ = OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_ADDRESSEE_REC.CNPJ.PadLeft(14, '0').Replace("-", "");
+                // Dashes are removed before padding. The CPF is not padded at all.
+                destCPFOrCNPJ = OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_ADDRESSEE_REC.CNPJ.Replace("-", "").PadLeft(14, '0');
 
                 dest.CNPJ = destCPFOrCNPJ;
 
@@ -2218,7 +2217,7 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
                 OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_ISSUER_REC.CNPJ))
             {
                 destCPFOrCNPJ =
-                    OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_ISSUER_REC.CNPJ.PadLeft(14, '0').Replace("-", "");
+                    OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_ISSUER_REC.CNPJ.Replace("-", "").PadLeft(14, '0');
                 emit.CNPJ = destCPFOrCNPJ;
             }
             else if (!string.IsNullOrEmpty(
@@ -2273,6 +2272,7 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
             NFRef400VO refer;
 
             foreach (var item in OBJ_FM_NFE_DOCHDR_REC.OBJ_FM_NFE_DOCDTL_REC
+                .Where(i => !string.IsNullOrEmpty(i.CHAVE_ACESSO_NFE_REFER))
                 .DistinctBy(i => i.CHAVE_ACESSO_NFE_REFER))
             {
                 refer = new NFRef400VO();
@@ -2280,10 +2280,10 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
                 lista.Add(refer);
             }
 
-            // Distinctness here is by the NFe key, so two ECF references sharing a key produce a
-            // single entry.
+            // Distinctness here is by the ECF model, number and COO, so repeated ECF references
+            // produce a single entry.
             foreach (var item in OBJ_FM_NFE_DOCHDR_REC.OBJ_FM_NFE_DOC_REFER_REC
-                .DistinctBy(i => i.CHAVE_ACESSO_NFE_REFER))
+                .DistinctBy(i => new { i.NB_ECF_MODELO_REFER, i.NB_ECF_NUMERO_REFER, i.NB_ECF_COO_NUMERO_REFER }))
             {
                 if (!string.IsNullOrEmpty(item.NB_ECF_MODELO_REFER)
                     && !string.IsNullOrEmpty(item.NB_ECF_NUMERO_REFER)
@@ -2402,8 +2402,7 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
 
         private string GetCnpjEmit(OBJ_NFE_INFO OBJ_NFE_INFO)
         {
-            return StringPadLeft(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_ISSUER_REC.CNPJ, 14, '0').
-                Replace("-", "");
+            return StringPadLeft(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.NFE_ISSUER_REC.CNPJ?.Replace("-", ""), 14, '0');
         }
 
         private string StringPadLeft(string STRING, int quant, char value)
@@ -2414,15 +2413,15 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
         }
 
         /// <summary>
-        /// Unlike GetTpEmisToIde, there is no "1" fallback. An empty TIP_EMISS_NFE leaves that
-        /// digit out of the key.
+        /// Like GetTpEmisToIde, an empty TIP_EMISS_NFE falls back to "1", so the key always keeps
+        /// that digit.
         /// </summary>
         private string GetTpEmis(OBJ_NFE_INFO OBJ_NFE_INFO)
         {
             return OBJ_NFE_INFO.FiscalDocId.Status == "NFE_P_CO" ?
                 "4"
                 :
-                OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.TIP_EMISS_NFE;
+                (string.IsNullOrEmpty(OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.TIP_EMISS_NFE) ? "1" : OBJ_NFE_INFO.OBJ_FM_NFE_DOCHDR_REC.TIP_EMISS_NFE);
         }
 
         public string GetDateTimeYearMonth(OBJ_NFE_INFO OBJ_NFE_INFO)
