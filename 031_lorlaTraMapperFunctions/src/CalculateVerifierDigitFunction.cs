@@ -63,8 +63,8 @@ namespace lorlaTra.Mapper.Functions
                                                             };
 
         /// <summary>
-        /// The key must be digits only, with no prefix. A letter or a key longer than 43 characters
-        /// throws inside the loop and is rethrown with the key in the message.
+        /// The key holds digits, optionally after a letter prefix that is skipped. A later letter or more
+        /// than 43 digits throws inside the loop and is rethrown with the key in the message.
         /// </summary>
         public static string CheckVerifierDigit(string accessKey)
         {
@@ -76,9 +76,12 @@ namespace lorlaTra.Mapper.Functions
                 var somaResultante = 0;
                 // Example with key "12": 1*4 + 2*3 = 10. Then 10 % 11 = 10, so the digit is 11 -
                 // 10 = 1.
+                var posicao = 0;
                 for (int k = 0; k < accessKey.Length; k++)
                 {
-                    var n = (Convert.ToInt32(accessKey[k].ToString()) * celula[k]);
+                    if (posicao == 0 && char.IsLetter(accessKey[k]))
+                        continue;
+                    var n = (Convert.ToInt32(accessKey[k].ToString()) * celula[posicao++]);
                     somaResultante += n;
                 }
 
