@@ -64,12 +64,13 @@ namespace lorlaTra.Mapper.Functions
             string result = pars[0].ToString();
             try
             {
-                // The first "-" found wins over "+", so a date written with dashes, e.g.
-                // "2020-01-02", is treated as having a "-" delimiter too.
+                // The sign is looked for only from the first ":" on, so the dashes of a date such
+                // as "2020-01-02" are not taken for a "-" delimiter.
                 string timeZoneDelimiter = string.Empty;
-                if (result.Contains("-"))
+                string timePart = result.IndexOf(':') < 0 ? string.Empty : result.Substring(result.IndexOf(':'));
+                if (timePart.Contains("-"))
                     timeZoneDelimiter = "-";
-                else if (result.Contains("+"))
+                else if (timePart.Contains("+"))
                     timeZoneDelimiter = "+";
 
                 // A comma marks a fraction of a second, as in "10:00:00,123-03:00". The fraction
@@ -96,9 +97,9 @@ namespace lorlaTra.Mapper.Functions
             // pattern to avoid printing it twice.
             dateFormat = dateFormat.Replace("zzz", string.Empty);
 
-            var date = result.Split(Convert.ToChar(timeZoneDelimiter));
+            var date = new[] { result.Substring(0, result.LastIndexOf(timeZoneDelimiter)), result.Substring(result.LastIndexOf(timeZoneDelimiter) + 1) };
             
-            // Only the pieces before and after the first delimiter are used. For "10:00:00-03:00"
+            // Only the pieces before and after the last delimiter are used. For "10:00:00-03:00"
             // this gives the formatted time plus "-03:00".
             return result = Convert.ToDateTime(date[0], CultureInfo.GetCultureInfo("pt-BR")).ToString(dateFormat).Trim() + timeZoneDelimiter + date[1];
         }

@@ -45,11 +45,12 @@ namespace torrelio.Map4Connect.Functions.Functions
             try
             {
                 var timeZoneDelimiter = string.Empty;
-                // A "-" anywhere, including in a date like 2020-01-01, is taken as the time-zone
-                // delimiter. "-" takes precedence over "+".
-                if (result.Contains("-"))
+                // The sign is looked for only from the first ":" on, so the dashes of a date like
+                // 2020-01-01 are not taken for the time-zone delimiter.
+                var timePart = result.IndexOf(':') < 0 ? string.Empty : result.Substring(result.IndexOf(':'));
+                if (timePart.Contains("-"))
                     timeZoneDelimiter = "-";
-                else if (result.Contains("+"))
+                else if (timePart.Contains("+"))
                     timeZoneDelimiter = "+";
 
                 // A comma is treated as the start of fractional seconds, which DateTime parsing in
