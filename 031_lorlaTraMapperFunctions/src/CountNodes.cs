@@ -6,7 +6,7 @@ using System.Xml;
 namespace lorlaTra.Mapper.Functions
 {
     /// <summary>
-    /// Mapping function that counts the elements whose tag name equals the second parameter, read
+    /// Mapping function that counts the nodes selected by the XPath expression in the second parameter, read
     /// from the XML text in the first parameter.
     /// </summary>
     public class CountNodes : FunctionMember
@@ -38,9 +38,8 @@ namespace lorlaTra.Mapper.Functions
                 xmlDocument.XmlResolver = null;
                 xmlDocument.LoadXml(pars[0].ToString());
 
-                // GetElementsByTagName matches by element name, not by an XPath expression, so a
-                // path such as "a/b" matches nothing and gives 0.
-                int count = xmlDocument.GetElementsByTagName(pars[1].ToString()).Count;
+                // SelectNodes evaluates the second parameter as an XPath expression.
+                int count = xmlDocument.SelectNodes(pars[1].ToString()).Count;
 
                 return count;
             }
