@@ -83,12 +83,12 @@ namespace lorlaTra.Mapper.Functions
 
                     try
                     {
-                        // Only the first two pieces are used; with input "1.234,56" and mode "1"
-                        // the pieces are "1", "234", "56", so "56" is dropped.
+                        // The last piece is the fractional part and the earlier pieces form the integer
+                        // part; with input "1.234,56" and mode "1" the pieces are "1", "234", "56".
                         string[] dataValorDecimalSplited = valor.Split(separador, StringSplitOptions.None);
 
                         if (dataValorDecimalSplited.Length > 1)
-                            centavos = dataValorDecimalSplited[1];
+                            centavos = dataValorDecimalSplited[dataValorDecimalSplited.Length - 1];
 
                         // Example: "12,3456" with 2 digits and mode "1" gives "12.34"; "7" with 2
                         // digits gives "7.00".
@@ -97,7 +97,7 @@ namespace lorlaTra.Mapper.Functions
                         else
                             centavos = centavos.PadRight(numeroCasasDecimais, '0');
 
-                        return $"{dataValorDecimalSplited[0]}{invertedSeparador}{centavos}";
+                        return $"{string.Join("", dataValorDecimalSplited, 0, Math.Max(1, dataValorDecimalSplited.Length - 1))}{invertedSeparador}{centavos}";
                     }
                     catch (Exception)
                     {
