@@ -68,6 +68,8 @@ namespace lorlaTra.Mapper.Functions
             {
                 // Left-padding guarantees at least one integer digit. For example, "5" with 2
                 // decimals becomes "005", which then yields "0.05".
+                bool negativo = value[0] == '-';
+                if (negativo) value = value.Substring(1);
                 if (value.Length <= decimalNumber + 1)
                     value = value.PadLeft(decimalNumber + 1, '0');
 
@@ -101,7 +103,7 @@ namespace lorlaTra.Mapper.Functions
                 // Int32 conversion strips leading zeros ("0012.34" gives "12.34") but throws when
                 // the integer part exceeds Int32 range. A zero decimal count leaves a trailing
                 // ".".
-                string newValue = string.Format("{0}{1}", Convert.ToInt32(intPart), decimalPart);
+                string newValue = string.Format("{0}{1}{2}", negativo ? "-" : string.Empty, Convert.ToInt32(intPart), decimalPart);
                 return newValue;
             }
             return value;
