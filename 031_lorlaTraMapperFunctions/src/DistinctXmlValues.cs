@@ -49,6 +49,9 @@ namespace lorlaTra.Mapper.Functions
         public override object Execute(object[] pars)
         {
             var xml = pars[0].ToString();
+            var trimmedXml = xml.TrimStart();
+            if (trimmedXml.StartsWith("<?xml", StringComparison.Ordinal) && trimmedXml.Length > 5 && char.IsWhiteSpace(trimmedXml[5]))
+                xml = trimmedXml.Substring(trimmedXml.IndexOf("?>", StringComparison.Ordinal) + 2);
             var tagName = pars[1].ToString();
             var separator = pars[2].ToString();
 
