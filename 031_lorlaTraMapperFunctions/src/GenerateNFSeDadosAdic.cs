@@ -53,7 +53,8 @@ namespace lorlaTra.Mapper.Functions
             var xPath = new GetXPathValue();
 
             var pedidoCompra = xPath.GetValueByXPathComplete(xmlDoc.InnerXml, "/XmlNfse/PedidoCompra/Numero", "true");
-            var tomadorCnpj = xPath.GetValueByXPathComplete(xmlDoc.InnerXml, "/XmlNfse/DadosTomador/Cnpj", "true").Substring(0, 8);
+            var tomadorCnpjCompleto = xPath.GetValueByXPathComplete(xmlDoc.InnerXml, "/XmlNfse/DadosTomador/Cnpj", "true") ?? string.Empty;
+            var tomadorCnpj = tomadorCnpjCompleto.Length >= 8 ? tomadorCnpjCompleto.Substring(0, 8) : tomadorCnpjCompleto;
             var cnpjRaizQueDevePreencherPedidoCompraAutomatico = new List<string>() {
                 "01024914",
                 "01768939",
@@ -110,7 +111,7 @@ namespace lorlaTra.Mapper.Functions
             //3 - CodServico
             if (nfseXml.Contains("<Item>"))
             {
-                var xmlDocRead = xmlDoc.SelectNodes("/XmlNfse/PedidoCompra/Itens");
+                var xmlDocRead = xmlDoc.SelectNodes("/XmlNfse/PedidoCompra/Itens/Item");
 
                 var item = 0;
                 foreach (XmlNode node in xmlDocRead)
