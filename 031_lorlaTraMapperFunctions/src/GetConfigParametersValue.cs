@@ -39,9 +39,9 @@ namespace lorlaTra.Mapper.Functions
             
             try
             {
-                // Reads a second parameter as the registry subkey even though the signature
-                // declares only one, so a single argument throws and returns "".
-                result = GetValueByConfig(pars[0].ToString(), pars[1].ToString());
+                // Reads an optional second parameter as the registry subkey; the signature
+                // declares only one, which is enough when the shared helper is initialised.
+                result = GetValueByConfig(pars[0].ToString(), pars.Length > 1 ? pars[1]?.ToString() : null);
             }
             catch (Exception)
             {
