@@ -87,13 +87,15 @@ namespace lorlaTra.Mapper.Functions
                 xElement = new XElement(xmlDocument.Name.LocalName);
                 xElement.Value = xmlDocument.Value;
 
-                foreach (var attribute in xmlDocument.Attributes())
+                foreach (var attribute in xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration))
                     xElement.Add(attribute);
 
                 return xElement;
             }
 
-            return new XElement(xmlDocument.Name.LocalName, xmlDocument.Elements().Select(el => RemoveAllNamespaces(el)));
+            return new XElement(xmlDocument.Name.LocalName,
+                xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration),
+                xmlDocument.Nodes().Select(n => n is XElement ? (object)RemoveAllNamespaces((XElement)n) : n));
         }
 
         #endregion
