@@ -41,7 +41,7 @@ namespace lorlaTra.Mapper.Functions
             var originaInputChar = input.ToList();
 
             for (int i = 0; i < mask.Length; i++)
-                if (mask[i].Equals('#'))
+                if (mask[i].Equals('#') && originaInputChar.Count > 0)
                 {
                     caracteres[i] = originaInputChar[0];
                     originaInputChar.RemoveAt(0);
