@@ -45,7 +45,7 @@ namespace lorlaTra.Mapper.Functions
             }
             catch (Exception)
             {
-                return string.Empty;
+                throw;
             }
 
         }
