@@ -45,7 +45,7 @@ namespace lorlaTra.Mapper.Functions
 
             var output = new StringBuilder();
 
-            foreach (var line in value.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (var line in value.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries))
             {
                 output.Append(line.Trim()).Append(" ");
             }
