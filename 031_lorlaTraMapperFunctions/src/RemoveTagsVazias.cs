@@ -76,7 +76,7 @@ namespace lorlaTra.Mapper.Functions
 
         private bool VerificaTagDeixandoAtributos(XElement e)
         {
-            return VerificaTag(e) && (!e.HasAttributes || e.Attributes().Where(a => string.IsNullOrWhiteSpace(a.Value)).ToList().Count != 0);
+            return VerificaTag(e) && (!e.HasAttributes || e.Attributes().Where(a => string.IsNullOrWhiteSpace(a.Value)).ToList().Count != 0) && e.Elements().All(VerificaTagDeixandoAtributos);
         }
 
         public override void Dispose()
