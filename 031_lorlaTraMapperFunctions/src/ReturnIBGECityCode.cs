@@ -71,10 +71,9 @@ namespace lorlaTra.Mapper.Functions
         /// <returns></returns>
         public override object Execute(object[] pars)
         {
-            // Both parameters are required in the array; a null entry throws here instead of being
-            // treated as empty.
-            string city = pars[0].ToString();
-            string uf = pars[1].ToString();
+            // Both parameters are required in the array; a null entry is treated as empty.
+            string city = Convert.ToString(pars[0]);
+            string uf = Convert.ToString(pars[1]);
 
             // Upper-casing and stripping accents makes the input match the normalized City.Name,
             // e.g. "São Paulo" becomes "SAO PAULO".
