@@ -26,9 +26,12 @@ namespace lorlaTra.Mapper.Functions
 
         public override object Execute(object[] pars)
         {
-            // Needs at least one non-null parameter although the signature declares none,
-            // otherwise this throws.
-            var dao = new DAOHelper(pars[0].ToString());
+            // Uses the first parameter only when a non-null one is given,
+            // since the signature declares none.
+            if (pars != null && pars.Length > 0 && pars[0] != null)
+            {
+                var dao = new DAOHelper(pars[0].ToString());
+            }
 
             return string.Empty;
         }
