@@ -112,6 +112,7 @@ namespace torrelio.MicroFlow.Data.SQLServer
             catch (Exception)
             {
                 _transaction.Rollback();
+                throw;
             }
         }
 
