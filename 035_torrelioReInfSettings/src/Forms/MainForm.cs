@@ -31,6 +31,7 @@ namespace torrelio.ReInf.Settings.Forms
         private frmConfigApi _frmConfigApi;
         private ReinfWebApiData _reinfWebApiData;
         private List<ReinfUserVO> _users;
+        private bool _userSaved;
         public DataTable OwnersDataTable;
         #endregion
         #region Initialization
@@ -72,7 +73,7 @@ namespace torrelio.ReInf.Settings.Forms
             WebApiService.Instance.UserStatusCode = default(HttpStatusCode);
             _formLoading = true;
             // The database service is created only when at least one owner exists. Otherwise
-            // _dbService stays null until a save creates it in btnSalvar_ItemClick.
+            // _dbService stays null until a save in btnSalvar_ItemClick or the users page creates it.
             if (_config.Owners.Count > 0)
                 _dbService = new DatabaseService(ConfigUtil.Instance.GetConnectionString(_config.Owners[0].Id), ConfigUtil.Instance.GetProvider(_config.Owners[0].Id));
             _reinfWebApiData = ConfigUtil.Instance.GetDataFromAppConfig();
@@ -89,12 +90,12 @@ namespace torrelio.ReInf.Settings.Forms
         {
             try
             {
-                _users = _dbService.GetUsers();
-                // Rebuilds the service from the first owner's connection settings after reading
-                // users, so later calls use the settings of whatever owner is now first in the
+                // Rebuilds the service from the first owner's connection settings before reading
+                // users, so the calls use the settings of whatever owner is now first in the
                 // list. Throws if the owner list is empty; the users page is only opened after
                 // LoadUsersPage has checked the count.
                 _dbService = new DatabaseService(ConfigUtil.Instance.GetConnectionString(_config.Owners[0].Id), ConfigUtil.Instance.GetProvider(_config.Owners[0].Id));
+                _users = _dbService.GetUsers();
 
                 _ucUsers = new ucUsers(_config.Owners, _users, ConfigUtil.Instance.GetConnectionString(_config.Owners[0].Id), this);
                 pnlProperties.Controls.Clear();
@@ -111,6 +112,7 @@ namespace torrelio.ReInf.Settings.Forms
         private void MainForm_Shown(object sender, EventArgs e)
         {
             LoadOwners();
+            _formLoading = false;
         }
 
         private void btnAdicionar_ItemClick_1(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
@@ -129,14 +131,15 @@ namespace torrelio.ReInf.Settings.Forms
 
             if (MessageBox.Show("Deseja salvar o arquivo de configuração?", "Salvar", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
-                if (_dbService == null)
+                if (_dbService == null && _config.Owners.Count > 0)
                     _dbService = new DatabaseService(ConfigUtil.Instance.GetConnectionString(_config.Owners[0].Id), ConfigUtil.Instance.GetProvider(_config.Owners[0].Id));
                 SaveConfigurations();
-                _users = _dbService.GetUsers();
+                if (_dbService != null)
+                    _users = _dbService.GetUsers();
 
+                btnSaveConfig.Enabled = false;
+                (pnlProperties.Controls[0] as ucEditOwner).HasConfigChanges = false;
             }
-            btnSaveConfig.Enabled = false;
-            (pnlProperties.Controls[0] as ucEditOwner).HasConfigChanges = false;
         }
 
         private void SaveConfigurations()
@@ -279,7 +282,7 @@ namespace torrelio.ReInf.Settings.Forms
                 WebApiService.Instance.GetToken();
 
             // Only users marked NEW_USER or UPDATE_USER are sent to the API. Each one is reset to
-            // DEFAULT after its call, so a second save does not send the same user again.
+            // DEFAULT after a successful call, so a second save does not send the same user again.
             foreach (var user in _users)
             {
                 switch (user.ActionType)
@@ -300,20 +303,23 @@ namespace torrelio.ReInf.Settings.Forms
         {
             WriteFormStatus(Color.Black, "Criando novo usuário");
             WebApiService.Instance.CreateUser(SetReinfUserPortal(user));
-            user.ActionType = UserActionType.DEFAULT;
             WriteApiUserStatus(user.Name);
+            if (_userSaved)
+                user.ActionType = UserActionType.DEFAULT;
         }
 
         private void UpdateUser(ReinfUserVO user)
         {
             WriteFormStatus(Color.Black, "Atualizando usuário");
             WebApiService.Instance.UpdateUser(SetReinfUserPortal(user));
-            user.ActionType = UserActionType.DEFAULT;
             WriteApiUserStatus(user.Name);
+            if (_userSaved)
+                user.ActionType = UserActionType.DEFAULT;
         }
 
         private void WriteApiUserStatus(string userName)
         {
+            _userSaved = false;
             var pass = WebApiService.Instance.UserApiStatus != ApiStatus.OK;
 
             if (WebApiService.Instance.UserApiStatus == ApiStatus.SENDING)
@@ -353,6 +359,7 @@ namespace torrelio.ReInf.Settings.Forms
                 }
             }
 
+            _userSaved = WebApiService.Instance.UserApiStatus == ApiStatus.OK;
             if (WebApiService.Instance.UserApiStatus == ApiStatus.OK)
                 WriteFormStatus(Color.Green, string.Format("Usuário '{0}' salvo com sucesso", userName));
             // Clears the status code so the next user's save starts from the default value. It is
@@ -380,7 +387,9 @@ namespace torrelio.ReInf.Settings.Forms
             {
                 // Every configured owner is inserted, and then owners missing from the list are
                 // deleted. The deletion must come after the inserts, because it receives the full
-                // current list.
+                // current list. Without any owner and database service there is nothing to write.
+                if (_dbService == null && _config.Owners.Count == 0)
+                    return;
                 foreach (var owner in _config.Owners)
                     _dbService.InsertOwner(owner);
 
@@ -409,15 +418,15 @@ namespace torrelio.ReInf.Settings.Forms
 
         /// <summary>
         /// Returns true when the user chooses to keep editing, so the caller must abort. Nothing is
-        /// asked while _formLoading is set. Note that _formLoading is set to true once and is never
-        /// cleared in this class.
+        /// asked while _formLoading is set. Note that _formLoading is set to true during
+        /// initialization and cleared once the form has been shown.
         /// </summary>
         private bool ValidateOwnerEditing()
         {
-            // Assumes the control shown in the panel is a ucEditOwner. With a ucUsers control, the
-            // cast yields null.
+            // Only an owner editor shown in the panel can hold owner changes; a ucUsers control is
+            // skipped.
             if (!_formLoading)
-                if (pnlProperties.Controls.Count > 0 && (pnlProperties.Controls[0] as ucEditOwner).HasChanges)
+                if (pnlProperties.Controls.Count > 0 && pnlProperties.Controls[0] is ucEditOwner && (pnlProperties.Controls[0] as ucEditOwner).HasChanges)
                     if (MessageBox.Show("Deseja mesmo cancelar as alterações?", "Atenção", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                         return true;
 
