@@ -34,7 +34,7 @@ namespace torrelio.ReInf.Settings.Forms
         private void FillEventsSend()
         {            
             // A kind-1 search pattern without "*_1000." counts as custom naming. This check runs
-            // only for "send", so the return path never switches the radio group itself.
+            // only for "send". The return path switches the radio group for any non-empty list.
             if (!_microFlowConfigurations.First(x => x.WorkFlowKind == 1).SearchNamePattern.Contains("*_1000."))
             {
                 // This must run before the text boxes are filled. Changing the index fires
@@ -82,6 +82,9 @@ namespace torrelio.ReInf.Settings.Forms
 
         private void FillEventsReturn()
         {
+            // Set before filling, since the index change clears all twelve boxes.
+            rdGrpNamePattern.SelectedIndex = 1;
+
             // Same kind-to-box mapping as FillEventsSend, but this reads SaveNamePattern.
             txtEvent1000.Text = _microFlowConfigurations.First(x => x.WorkFlowKind == 1).SaveNamePattern;
             txtEvent1070.Text = _microFlowConfigurations.First(x => x.WorkFlowKind == 2).SaveNamePattern;
