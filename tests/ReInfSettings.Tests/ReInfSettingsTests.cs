@@ -250,7 +250,7 @@ namespace ReInfSettings.Tests
                 WebApiService.Instance.UpdateUser(Portal(7));
                 Assert.Equal(ApiStatus.OK, WebApiService.Instance.UserApiStatus);
 
-                Assert.Equal("POST /token  grant_type=password&username=admin@x.com&client_id=YOUR_CLIENT_ID&password=s3cret", api.Requests[0]);
+                Assert.Equal("POST /token  grant_type=password&username=admin%40x.com&client_id=YOUR_CLIENT_ID&password=s3cret", api.Requests[0]);
                 Assert.StartsWith("POST /api/users Bearer tok-123 {", api.Requests[1]);
                 Assert.Contains("\"Email\":\"ana@x.com\"", api.Requests[1]);
                 Assert.Contains("\"OwnerCnpj\":\"11111111000191\"", api.Requests[1]);

@@ -18,9 +18,9 @@ namespace torrelio.ReInf.Settings.Model
 
         public string TokenRequestContent
         {
-            // The format result is written back into the field, so only the first read fills in
-            // Email and Password; later reads return that same string.
-            get { return _tokenRequestContent = string.Format(_tokenRequestContent, Email, Password); }
+            // The template is formatted on every read with the current Email and Password,
+            // each form-encoded.
+            get { return string.Format(_tokenRequestContent, System.Uri.EscapeDataString(Email ?? string.Empty), System.Uri.EscapeDataString(Password ?? string.Empty)); }
             set { _tokenRequestContent = value; }
         }
 
