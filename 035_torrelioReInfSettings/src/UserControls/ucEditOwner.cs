@@ -491,18 +491,18 @@ namespace torrelio.ReInf.Settings.UserControls
                     returnConfiguration.DatabaseConfig.Provider = rdGrpSaida.SelectedIndex == 1 ? "SQLSERVER" : "ORACLE";
                 }
 
-                _hasChanges = false;
                 ConfigUtil.Instance.CreateEditNewOwner(templateEnum,
                     appConfigSendkey, appConfigReturnkey,
                     txtCNPJ.Text, txtNome.Text, txtConnectionStringCore.Text, cmbBxCertificado.Text,
                      rdGrpFormato.SelectedIndex, chkUseProxy.Checked, txtUrl.Text, txtUser.Text,
                     txtPass.Text, _owner.Id, sendConfiguration, returnConfiguration, rdGrpIntegracaoReprocessamento.SelectedIndex);
-
-                if (_isInEdition)
-                    LoadGrid();
-
-                _isInEdition = false;
             }
+
+            _hasChanges = false;
+            if (_isInEdition)
+                LoadGrid();
+
+            _isInEdition = false;
         }
 
         /// <summary>
@@ -708,6 +708,7 @@ namespace torrelio.ReInf.Settings.UserControls
                     _mainForm.btnSaveConfig.Enabled = true;
                 }
                 _hasChanges = false;
+                _isInEdition = false;
             }
 
             if (grdOwners.SelectedRows.Count > 0)
@@ -817,7 +818,7 @@ namespace torrelio.ReInf.Settings.UserControls
         /// <summary>
         /// Required fields are CNPJ, name, core connection and certificate. Proxy URL, user and
         /// password are required only when the proxy is on. The input and output values are
-        /// required only outside web service mode. The quantities are not checked here.
+        /// required only outside web service mode, and so is the send quantity.
         /// </summary>
         private bool AlreadyToSave()
         {
@@ -828,7 +829,8 @@ namespace torrelio.ReInf.Settings.UserControls
 
             bool nonUseCommunicationControlsOK = true;
             if (!chkComunicationMode.Checked)
-                nonUseCommunicationControlsOK = !string.IsNullOrEmpty(txtInputValue.Text) && !string.IsNullOrEmpty(txtOutputValue.Text);
+                nonUseCommunicationControlsOK = !string.IsNullOrEmpty(txtInputValue.Text) && !string.IsNullOrEmpty(txtOutputValue.Text)
+                                                && !string.IsNullOrEmpty(txtSendQuantity.Text);
 
 
             return (!string.IsNullOrEmpty(txtCNPJ.Text) && !string.IsNullOrEmpty(txtNome.Text)
