@@ -250,11 +250,19 @@ namespace ObvoNo.Map4Connect.Mapper.Service.Global
                     case TypeValueEnum.Integer:
                             long currentInputConvertedValue;
                             // Only values that parse as long are zero-padded; e.g. "42" with
-                            // LengthField 6 becomes "000042". A value of "-5" becomes "0000-5",
-                            // since padding goes before the sign.
+                            // LengthField 6 becomes "000042". A value of "-5" becomes "-00005",
+                            // since padding goes after the sign.
                             if (valuedElement.LengthField > 0 && long.TryParse(currentInputValue, out currentInputConvertedValue))
                             {
-                                currentInputValue = currentInputValue.PadLeft(valuedElement.LengthField, '0');
+                                string trimmedInputValue = currentInputValue.Trim();
+                                if (trimmedInputValue.StartsWith("-"))
+                                {
+                                    currentInputValue = "-" + trimmedInputValue.Substring(1).PadLeft(valuedElement.LengthField - 1, '0');
+                                }
+                                else
+                                {
+                                    currentInputValue = currentInputValue.PadLeft(valuedElement.LengthField, '0');
+                                }
                             }
                         break;
                     case TypeValueEnum.Decimal:
@@ -309,18 +317,28 @@ namespace ObvoNo.Map4Connect.Mapper.Service.Global
 
         private string AdjustDecimalValue(string currentInputValue, DataTypeVO currentDataTypeItem, int countOfCharacters)
         {
-            // Removes both separators, so "12,345.67" becomes "1234567" with no marker left for
-            // where the fraction began.
+            // A last separator followed by one or two digits marks the fraction, which is kept
+            // apart before the separators are removed.
+            string fractionPart = "00";
+            int fractionLength = 0;
+            int separatorIndex = currentInputValue.LastIndexOfAny(new[] { ',', '.' });
+            if (separatorIndex > -1 && currentInputValue.Length - separatorIndex - 1 <= 2)
+            {
+                fractionLength = currentInputValue.Length - separatorIndex - 1;
+                fractionPart = currentInputValue.Substring(separatorIndex + 1).PadRight(2, '0');
+            }
+
+            // Removes both separators, so "12,345.67" becomes "1234567".
             if (currentInputValue.Contains(",") || currentInputValue.Contains("."))
             {
                 currentInputValue = currentInputValue.Replace(",", "").Replace(".", "");
             }
 
-            // Adds the decimal character (when configured) and "00" after the digits; e.g. "123"
-            // with '.' becomes "123.00".
-            string valueToTest = currentInputValue
+            // Adds the decimal character (when configured) and the fraction, or "00", after the
+            // integer digits; e.g. "123" with '.' becomes "123.00".
+            string valueToTest = currentInputValue.Substring(0, currentInputValue.Length - fractionLength)
                                + (currentDataTypeItem.IsToUseDecimalCharacterInMapping ? currentDataTypeItem.NumericCharacter.ToString() : "") 
-                               + "00";
+                               + fractionPart;
 
             // When the result would be wider than countOfCharacters, the separator-stripped input
             // is returned without the suffix or padding.
