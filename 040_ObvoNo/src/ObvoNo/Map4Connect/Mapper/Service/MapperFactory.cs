@@ -179,6 +179,7 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 			this._currentMapper = currentMapper;
 			this._targetFileName = targetFileName;
 			this._dictionaryOfValues = dictionaryOfValues;
+			this._mapperContext = null;
 
 			try
 			{
@@ -1219,15 +1220,15 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 					tagElement.ParentWithChildrenElementEmptyElements.WrittedAnyValuedElement = true;
 				}
 
-				// This indexer throws if the tag's FullXPath has no target entry. Callers reach
-				// this only after finding entries for the path.
-				var xpathElementValueVos = _mapperContext.TargetElements[targetElement.FullXPath];
-
-				var xpathElementValueVo = xpathElementValueVos.FirstOrDefault(x => x.SequenceInstanceNumber.Count == 0 || x.SequenceInstanceNumber.Any(y => y.Value.Any(z => z.Value.Contains(currenceOcurrence))));
-
-				if (xpathElementValueVo != null)
+				// A value is removed only when the tag's FullXPath has a target entry.
+				if (_mapperContext.TargetElements.TryGetValue(targetElement.FullXPath, out var xpathElementValueVos))
 				{
-					xpathElementValueVos.Remove(xpathElementValueVo);
+					var xpathElementValueVo = xpathElementValueVos.FirstOrDefault(x => x.SequenceInstanceNumber.Count == 0 || x.SequenceInstanceNumber.Any(y => y.Value.Any(z => z.Value.Contains(currenceOcurrence))));
+
+					if (xpathElementValueVo != null)
+					{
+						xpathElementValueVos.Remove(xpathElementValueVo);
+					}
 				}
 			}
 
@@ -1619,7 +1620,7 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 				{
 					this.CreateElementXPath(parentXPath, xpathWithOccurrence, currentElement, i);
 
-					if (currentElement.CurrentValues.Any(x => x.XPath.StartsWith(_mapperContext.CurrentXPathElement, StringComparison.Ordinal)))
+					if (currentElement.CurrentValues.Any(x => x.XPath == null || x.XPath.StartsWith(_mapperContext.CurrentXPathElement, StringComparison.Ordinal)))
 					{
 						withChildrenElement.LastIndexMapping = targetDocument.Length;
 
@@ -1660,8 +1661,9 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 			}
 			else
 			{
-				// This loop ends only when a computed path matches no value.
+				// This loop ends when a computed path matches no value or repeats the previous one.
 				var i = 0;
+				string previousXPath = null;
 
 				while (true)
 				{
@@ -1669,10 +1671,13 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 
 					this.CreateElementXPath(parentXPath, xpathWithOccurrence, currentElement, i);
 
-					if (!currentElement.CurrentValues.Any(x => x.XPath.StartsWith(_mapperContext.CurrentXPathElement, StringComparison.Ordinal)))
+					if (string.Equals(previousXPath, _mapperContext.CurrentXPathElement, StringComparison.Ordinal) ||
+						!currentElement.CurrentValues.Any(x => x.XPath != null && x.XPath.StartsWith(_mapperContext.CurrentXPathElement, StringComparison.Ordinal)))
 					{
 						break;
 					}
+
+					previousXPath = _mapperContext.CurrentXPathElement;
 
 					withChildrenElement.LastIndexMapping = targetDocument.Length;
 
@@ -2181,6 +2186,17 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 				{
 					var isFirstOccurrence = true;
 					var i = 1;
+
+					// A name with no counted occurrence is appended as Name[1] to every path.
+					if (elementNameOcurrence.Value == 0)
+					{
+						for (int j = 0; j < executedXPaths.Count; j++)
+						{
+							executedXPaths[j] += '/' + elementNameOcurrence.Key + "[1]";
+						}
+
+						continue;
+					}
 
 					while (i <= executedXPaths.Count)
 					{
