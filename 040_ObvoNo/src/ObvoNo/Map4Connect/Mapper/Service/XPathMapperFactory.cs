@@ -671,11 +671,11 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 
                     _simpleMapperContext.ValuesByXPath[xPathLinkMapping.InputXPathValue].Add(nodeFullPath);
 
-                    // A node whose first child is text is treated as a plain value (Node). Any
-                    // other node is an expression whose tag is emitted empty. Only the first
-                    // matching node decides the type for this XPath. A node with no children makes
-                    // ChildNodes[0] null, and this line then throws.
-                    if (xmlNode.ChildNodes[0].Name == "#text")
+                    // A node with no children, or whose first child is text or CDATA, is treated
+                    // as a plain value (Node). Any other node is an expression whose tag is emitted
+                    // empty. Only the first matching node decides the type for this XPath.
+                    if (xmlNode.FirstChild == null || xmlNode.FirstChild.Name == "#text" ||
+                        xmlNode.FirstChild.NodeType == XmlNodeType.CDATA)
                     {
                         if (!_simpleMapperContext.ElementTypes.ContainsKey(xPathLinkMapping.InputXPathValue))
                         {
@@ -957,7 +957,7 @@ namespace ObvoNo.Map4Connect.Mapper.Service
         }
 
         /// <summary>
-        /// Emits the group once per matched node. Each time, CurrentXPath is set to that node's
+        /// Emits the group once per matched node inside the current parent. Each time, CurrentXPath is set to that node's
         /// path, so child elements resolve inside it.
         /// </summary>
         private string ProcessGroupTags(string targetDocument, ElementVO targetElement)
@@ -982,14 +982,20 @@ namespace ObvoNo.Map4Connect.Mapper.Service
                         totalNumberIterations = _simpleMapperContext.NumberOccurrences[targetElement.ElementGuid];
                     }
 
+                    string lastXPathCopy = _simpleMapperContext.CurrentXPath;
+
                     for (int i = 1; i <= totalNumberIterations; i++)
                     {
-                        // CurrentXPath is not restored after the loop. It keeps the last group
-                        // occurrence until another element overwrites it.
+                        // CurrentXPath is restored to the parent scope after each occurrence.
                         _simpleMapperContext.CurrentXPath =
                             _simpleMapperContext.ValuesByXPath[xPathLinkMapping.InputXPathValue][i - 1];
 
-                        targetDocument = AddGroupTagInTargetDocument(targetDocument, groupTagElement);
+                        if (lastXPathCopy == null || _simpleMapperContext.CurrentXPath.Contains(lastXPathCopy))
+                        {
+                            targetDocument = AddGroupTagInTargetDocument(targetDocument, groupTagElement);
+                        }
+
+                        _simpleMapperContext.CurrentXPath = lastXPathCopy;
                     }
 
                     foundSource = true;
@@ -1081,7 +1087,7 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 
                             if (tempXmlNode != null)
                             {
-                                // Expression nodes, whose first child is not text, produce an
+                                // Expression nodes, whose first child is not text or CDATA, produce an
                                 // empty tag. Only text nodes carry their InnerXml through the
                                 // value checks.
                                 if (_simpleMapperContext.ElementTypes[xPathLinkMapping.InputXPathValue] ==
@@ -1306,7 +1312,7 @@ namespace ObvoNo.Map4Connect.Mapper.Service
 
                             // Fields always report occurrence 1 in empty-value messages.
                             var transformedValue = ExecuteXPathLinkMappingValidations(xPathLinkMapping,
-                                tempXmlNode.InnerXml, fieldElement, 1);
+                                tempXmlNode.InnerText, fieldElement, 1);
 
                             targetDocument =
                                 AddFieldInTargetDocument(new StringBuilder(targetDocument), delimiter,
