@@ -167,13 +167,14 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.CodeEditor
                     }
                     if (arrLinesText[i].TrimStart().StartsWith(BeginCommandMap4Connect))
                     {
-                        // Replace swaps every occurrence of the keyword in the line, not only the
-                        // leading one.
-                        arrLinesText[i] = arrLinesText[i].Replace(BeginCommandMap4Connect, BeginCommandController);
+                        // Only the leading keyword is swapped; the rest of the line is kept.
+                        var beginIndex = arrLinesText[i].IndexOf(BeginCommandMap4Connect, StringComparison.Ordinal);
+                        arrLinesText[i] = arrLinesText[i].Remove(beginIndex, BeginCommandMap4Connect.Length).Insert(beginIndex, BeginCommandController);
                     }
                     if (arrLinesText[i].TrimStart().StartsWith(EndCommandMap4Connect))
                     {
-                        arrLinesText[i] = arrLinesText[i].Replace(EndCommandMap4Connect, EndCommandController);
+                        var endIndex = arrLinesText[i].IndexOf(EndCommandMap4Connect, StringComparison.Ordinal);
+                        arrLinesText[i] = arrLinesText[i].Remove(endIndex, EndCommandMap4Connect.Length).Insert(endIndex, EndCommandController);
                     }
                 }
             }
@@ -206,11 +207,13 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.CodeEditor
                 {
                     if (line.StartsWith(BeginCommandController))
                     {
-                        arrLinesText[i] = arrLinesText[i].Replace(BeginCommandController, BeginCommandMap4Connect);
+                        var beginIndex = arrLinesText[i].IndexOf(BeginCommandController, StringComparison.Ordinal);
+                        arrLinesText[i] = arrLinesText[i].Remove(beginIndex, BeginCommandController.Length).Insert(beginIndex, BeginCommandMap4Connect);
                     }
                     if (line.StartsWith(EndCommandController))
                     {
-                        arrLinesText[i] = arrLinesText[i].Replace(EndCommandController, EndCommandMap4Connect);
+                        var endIndex = arrLinesText[i].IndexOf(EndCommandController, StringComparison.Ordinal);
+                        arrLinesText[i] = arrLinesText[i].Remove(endIndex, EndCommandController.Length).Insert(endIndex, EndCommandMap4Connect);
                     }
                 }
             }
