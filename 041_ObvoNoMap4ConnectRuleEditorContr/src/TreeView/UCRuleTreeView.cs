@@ -53,9 +53,10 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
                 if (value != null)
                 {
                     var index = 0;
-                    // Replaces the root's item collection, so _ruleItems no longer holds the
+                    // Replaces the root's item collection; _ruleItems keeps pointing at the
                     // root's items after a load.
-                    _ruleObject.RuleItems = ConvertRuleItems(value.ToList(), ref index);
+                    _ruleItems = ConvertRuleItems(value.ToList(), ref index);
+                    _ruleObject.RuleItems = _ruleItems;
                 }
             }
         }
@@ -388,8 +389,8 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
         private void mniAddIf_Click(object sender, RoutedEventArgs e)
         {
             var conditionalStatementsWrapper = new RuleConditionalStatementsWrapper();
-            // The parent is set to _ruleItems while the wrapper is added to the selected root's
-            // items; removal through Parent works on _ruleItems.
+            // The parent is set to _ruleItems, which is the root's item list the wrapper is
+            // added to, so removal through Parent works.
             conditionalStatementsWrapper.Parent = this._ruleItems;
             conditionalStatementsWrapper.ConditionalStatements = new ObservableCollection<RuleConditionalStatement>();
 
@@ -489,7 +490,7 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
 
         private void MniAddElseIf_OnClick(object sender, RoutedEventArgs e)
         {
-            this._ruleItems.Add(
+            var elseIfWrapper =
                 new RuleConditionalStatementsWrapper()
                     {
                         Parent = this._ruleItems,
@@ -511,12 +512,16 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
                                   ChildItems = new ObservableCollection<IRuleItem>()
                               }
                           }
-                    });
+                    };
+            var elseIfStatement = elseIfWrapper.ConditionalStatements[0];
+            elseIfStatement.Parent = elseIfWrapper.ConditionalStatements;
+            elseIfStatement.Conditions[0].Parent = elseIfStatement.Conditions;
+            this._ruleItems.Add(elseIfWrapper);
         }
 
         private void MniAddElse_OnClick(object sender, RoutedEventArgs e)
         {
-            this._ruleItems.Add(
+            var elseWrapper =
                 new RuleConditionalStatementsWrapper()
                 {
                     Parent = this._ruleItems,
@@ -529,23 +534,20 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
                                   ChildItems = new ObservableCollection<IRuleItem>()
                               }
                           }
-                });
+                };
+            elseWrapper.ConditionalStatements[0].Parent = elseWrapper.ConditionalStatements;
+            this._ruleItems.Add(elseWrapper);
         }
 
         /// <summary>
-        /// Adds the new expression both to a new top-level wrapper and to the selected wrapper, so
-        /// one expression object sits in two collections. Its Parent points to the new wrapper's
+        /// Adds the new expression to the selected wrapper. Its Parent points to that wrapper's
         /// list.
         /// </summary>
         private void mniAddLocalVar_Click(object sender, RoutedEventArgs e)
         {
             var wrapper = trvRule.SelectedItem as RuleExpressionWrapper;
-            var ruleExpressionWrapper = new RuleExpressionWrapper();
-            ruleExpressionWrapper.Parent = this._ruleItems;
-            this._ruleItems.Add(ruleExpressionWrapper);
             var expression = new RuleExpression();
-            expression.Parent = ruleExpressionWrapper.Expressions;
-            ruleExpressionWrapper.Expressions.Add(expression);
+            expression.Parent = wrapper.Expressions;
             var localVariable = new RuleLocalVariable();
             localVariable.Name = "VariavelLocal";
             expression.Name = localVariable;
@@ -556,12 +558,8 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
         private void mniAddGlobalVar_Click(object sender, RoutedEventArgs e)
         {
             var wrapper = trvRule.SelectedItem as RuleExpressionWrapper;
-            var ruleExpressionWrapper = new RuleExpressionWrapper();
-            ruleExpressionWrapper.Parent = this._ruleItems;
-            this._ruleItems.Add(ruleExpressionWrapper);
             var expression = new RuleExpression();
-            expression.Parent = ruleExpressionWrapper.Expressions;
-            ruleExpressionWrapper.Expressions.Add(expression);
+            expression.Parent = wrapper.Expressions;
             var globalVariable = new RuleGlobalVariable();
             globalVariable.Name = "VariavelGlobal";
             expression.Name = globalVariable;
@@ -572,12 +570,8 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
         private void mniAddTargetElement_Click(object sender, RoutedEventArgs e)
         {
             var wrapper = trvRule.SelectedItem as RuleExpressionWrapper;
-            var ruleExpressionWrapper = new RuleExpressionWrapper();
-            ruleExpressionWrapper.Parent = this._ruleItems;
-            this._ruleItems.Add(ruleExpressionWrapper);
             var expression = new RuleExpression();
-            expression.Parent = ruleExpressionWrapper.Expressions;
-            ruleExpressionWrapper.Expressions.Add(expression);
+            expression.Parent = wrapper.Expressions;
             var targetElement = new RuleTargetElement();
             targetElement.XPath = "Elemento";
             expression.Name = targetElement;
@@ -601,6 +595,7 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
             ifStatement.Conditions.Add(
                 new RuleCondition()
                     {
+                        Parent = ifStatement.Conditions,
                         CompareType = RuleConditionCompareType.Equals,
                         Condition1 = "0",
                         Condition2 = "0",
@@ -648,12 +643,14 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
                 elseIfStatement.Conditions.Add(
                     new RuleCondition()
                     {
+                        Parent = elseIfStatement.Conditions,
                         CompareType = RuleConditionCompareType.Equals,
                         Condition1 = "0",
                         Condition2 = "0",
                         OperatorType = RuleConditionsOpratorType.None
                     });
 
+                elseIfStatement.ChildItems = new ObservableCollection<IRuleItem>();
                 conditionalStatementsWrapper.ConditionalStatements.Insert(index, elseIfStatement);
                 elseIfStatement.Parent = conditionalStatementsWrapper.ConditionalStatements;
             }
@@ -834,8 +831,7 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
 
         /// <summary>
         /// Depth-first search for the container of item. Only generated containers are searched, so
-        /// an item under a node never expanded is not found. A later sibling's empty result can
-        /// replace an earlier hit.
+        /// an item under a node never expanded is not found. The first hit is kept.
         /// </summary>
         private TreeViewItem GetTreeViewItem(ItemsControl parent, object item)
         {
@@ -846,7 +842,7 @@ namespace ObvoNo.Map4Connect.Rule.Editor.Controls.TreeView
                 {
                     var itemsControl = parent.ItemContainerGenerator.ContainerFromItem(item2) as TreeViewItem;
 
-                    if (itemsControl != null)
+                    if (itemsControl != null && itemCollection == null)
                     {
                         itemCollection = this.GetTreeViewItem(itemsControl, item);
                     }
