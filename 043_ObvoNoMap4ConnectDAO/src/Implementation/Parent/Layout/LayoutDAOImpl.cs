@@ -150,7 +150,7 @@ namespace ObvoNo.Map4Connect.DAO.Implementation.Parent.Layout
             string sql;
             if (_dbProviderType != DbProviderTypeEnum.PostgreSQL)
             {
-                sql = projectId > 0
+                sql = projectId > -1
                           ?
                     string.Format(@"SELECT * FROM tbLayout WHERE LayoutGuid = '{0}' and ProjectId = {1}", EscapeSqlValue(layoutGuid),
                                   projectId)
@@ -159,7 +159,7 @@ namespace ObvoNo.Map4Connect.DAO.Implementation.Parent.Layout
             }
             else
             {
-                sql = projectId > 0
+                sql = projectId > -1
                           ? string.Format(
                               @"SELECT * FROM public.""tbLayout"" WHERE ""LayoutGuid"" = '{0}' and ""ProjectId"" = {1}",
                               EscapeSqlValue(layoutGuid), projectId)
@@ -190,14 +190,14 @@ namespace ObvoNo.Map4Connect.DAO.Implementation.Parent.Layout
             string sql;
             if (_dbProviderType != DbProviderTypeEnum.PostgreSQL)
             {
-                sql = projectId > 0
+                sql = projectId > -1
                           ?
                     string.Format(@"SELECT * FROM tbLayout WHERE Id = {0} and ProjectId = {1}", layoutId, projectId)
                           : string.Format(@"SELECT * FROM tbLayout WHERE Id = {0} and ProjectId IS NULL", layoutId);
             }
             else
             {
-                sql = projectId > 0
+                sql = projectId > -1
                           ? string.Format(@"SELECT * FROM public.""tbLayout"" WHERE ""Id"" = {0} and ""ProjectId"" = {1}",
                                           layoutId, projectId)
                           : string.Format(
@@ -227,18 +227,18 @@ namespace ObvoNo.Map4Connect.DAO.Implementation.Parent.Layout
             string sql;
             if (_dbProviderType != DbProviderTypeEnum.PostgreSQL)
             {
-                sql = projectId > 0
+                sql = projectId > -1
                           ?
-                    string.Format(@"SELECT * FROM tbLayout WHERE LayoutGuid = '{0}' AND (ProjectId = {1} OR ProjectId IS NULL)", EscapeSqlValue(layoutGuid),
+                    string.Format(@"SELECT * FROM tbLayout WHERE LayoutGuid = '{0}' AND (ProjectId = {1} OR ProjectId IS NULL) ORDER BY CASE WHEN ProjectId IS NULL THEN 1 ELSE 0 END", EscapeSqlValue(layoutGuid),
                                   projectId)
                           : string.Format(@"SELECT * FROM tbLayout WHERE LayoutGuid = '{0}' AND ProjectId IS NULL",
                                           EscapeSqlValue(layoutGuid));
             }
             else
             {
-				sql = projectId > 0
+				sql = projectId > -1
 						  ? string.Format(
-							  @"SELECT * FROM public.""tbLayout"" WHERE ""LayoutGuid"" = '{0}' and (""ProjectId"" = {1} OR ""ProjectId"" IS NULL)",
+							  @"SELECT * FROM public.""tbLayout"" WHERE ""LayoutGuid"" = '{0}' and (""ProjectId"" = {1} OR ""ProjectId"" IS NULL) ORDER BY CASE WHEN ""ProjectId"" IS NULL THEN 1 ELSE 0 END",
 							  EscapeSqlValue(layoutGuid), projectId)
 						  : string.Format(
 							  @"SELECT * FROM public.""tbLayout"" WHERE ""LayoutGuid"" = '{0}' and ""ProjectId"" IS NULL",
