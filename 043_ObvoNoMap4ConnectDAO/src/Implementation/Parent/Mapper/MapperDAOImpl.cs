@@ -370,9 +370,9 @@ namespace ObvoNo.Map4Connect.DAO.Implementation.Parent.Mapper
 		  string sql;
       if (this._dbProviderType != DbProviderTypeEnum.PostgreSql)
 		  {
-        // A projectId of 0 or lower finds only mappers with a NULL ProjectId, which pairs with the
+        // A projectId of -1 or lower finds only mappers with a NULL ProjectId, which pairs with the
         // "null" that PopulateMapperParameters writes.
-        if (projectId> 0)
+        if (projectId > -1)
         {
           sql = string.Format("SELECT * FROM tbMapper WHERE Id = {0} and ProjectId = {1}", mapperId, projectId);          
         }
@@ -383,7 +383,7 @@ namespace ObvoNo.Map4Connect.DAO.Implementation.Parent.Mapper
       }
 		  else
 		  {
-        if (projectId > 0)
+        if (projectId > -1)
         {
           sql = string.Format("SELECT * FROM public.\"tbMapper\" WHERE \"Id\" = {0} and \"ProjectId\" = {1}", mapperId, projectId);          
         }
