@@ -118,7 +118,7 @@ namespace ObvoNo.Map4Connect.DAO.Implementation.Parent.User
 
             password = UtilHelper.EncryptValue(password);
 
-            builder.AppendFormat(this._dbProviderType != DbProviderTypeEnum.Npgsql ? "SELECT * FROM tbUser WHERE LOWER(UserName) = '{0}' AND Password = '{1}';" : "SELECT * FROM public.\"tbUser\" WHERE LOWER(\"UserName\") = '{0}' AND \"Password\" = '{1}';", EscapeSqlValue(userName), EscapeSqlValue(password));
+            builder.AppendFormat(this._dbProviderType != DbProviderTypeEnum.Npgsql ? "SELECT * FROM tbUser WHERE LOWER(UserName) = LOWER('{0}') AND Password = '{1}';" : "SELECT * FROM public.\"tbUser\" WHERE LOWER(\"UserName\") = LOWER('{0}') AND \"Password\" = '{1}';", EscapeSqlValue(userName), EscapeSqlValue(password));
 
             DataSet ds = this.Select(builder.ToString());
 
@@ -136,7 +136,7 @@ namespace ObvoNo.Map4Connect.DAO.Implementation.Parent.User
         {
             var builder = new StringBuilder();
             
-            builder.AppendFormat(this._dbProviderType != DbProviderTypeEnum.Npgsql ?  "SELECT * FROM tbUser WHERE LOWER(UserName) = '{0}';" : "SELECT * FROM public.\"tbUser\" WHERE LOWER(\"UserName\") = '{0}';", EscapeSqlValue(userName));
+            builder.AppendFormat(this._dbProviderType != DbProviderTypeEnum.Npgsql ?  "SELECT * FROM tbUser WHERE LOWER(UserName) = LOWER('{0}');" : "SELECT * FROM public.\"tbUser\" WHERE LOWER(\"UserName\") = LOWER('{0}');", EscapeSqlValue(userName));
 
             DataSet ds = this.Select(builder.ToString());
 
