@@ -18,6 +18,7 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
         private SqlTransaction _sqlServerTransaction;
         private readonly int _commandTimeoutExecution;
         private bool _isTransactionContext;
+        private Exception _lastOpenError;
 
         /// <summary>
         /// Recreates the connection after ConnectionClose has set the field to null, so later calls
@@ -84,8 +85,10 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
                         _sqlServerTransaction = _sqlServerConnection.BeginTransaction();
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    _lastOpenError = ex;
+                    _sqlServerConnection.Close();
                     return false;
                 }
             }
@@ -100,16 +103,19 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
 
         public void CloseConnection(bool isTransactionContext)
         {
-            // A commit that fails is rolled back. If Rollback also throws, that exception leaves
-            // this method and the connection is not closed.
+            // A commit that fails is rolled back and its error is thrown after the connection is
+            // closed. If Rollback also throws, that exception leaves this method and the connection
+            // is not closed.
+            Exception commitError = null;
             if (_sqlServerConnection?.State == ConnectionState.Open && isTransactionContext && _sqlServerTransaction != null)
             {
                 try
                 {
                     _sqlServerTransaction.Commit();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    commitError = ex;
                     _sqlServerTransaction.Rollback();
                 }
                 finally
@@ -125,6 +131,9 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
             // Cleared in every case so the next open starts a new transaction.
             _sqlServerTransaction = null;
             ConnectionClose();
+
+            if (commitError != null)
+                throw new InvalidOperationException("The transaction could not be committed.", commitError);
         }
 
         private void ConnectionClose()
@@ -260,10 +269,9 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
 
         private SqlCommand LoadSqlServerCommand(string commandText, Dictionary<string, Parameter> parameters)
         {
-            // Opens on demand. A failed open here is not reported, so the error appears when the
-            // command runs.
-            if (Connection.State == ConnectionState.Closed)
-                OpenConnection(_isTransactionContext);
+            // Opens on demand. A failed open here throws, carrying the original error.
+            if (Connection.State == ConnectionState.Closed && !OpenConnection(_isTransactionContext))
+                throw new InvalidOperationException("The connection could not be opened.", _lastOpenError);
 
             SqlCommand command = new SqlCommand
             {
