@@ -267,7 +267,7 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Controller.DocumentImporter
 
             // This counts the earlier siblings with the same local name, starting from 1, so the
             // result is that element's 1-based position among its namesakes.
-            foreach (XElement childElement in element.Parent.Elements(element.Name.LocalName))
+            foreach (XElement childElement in element.Parent.Elements(element.Name))
             {
                 if (childElement == element)
                     break;
@@ -365,9 +365,9 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Controller.DocumentImporter
             {
                 // This reads _lastElement.Name, so _lastElement must already be set to the element
                 // being placed. For xpath "a|b|c", with the last element named "c" and a group
-                // whose path is "a|b", it returns true.
+                // whose path is "a|b", it returns true; so does "a|b|c[2]".
                 var index = xpath.LastIndexOf('|');
-                if ((xpath.Substring(index + 1) == _lastElement.Name && (xpath.Remove(index) == currentElement.XPathName)))
+                if ((xpath.Substring(index + 1).Split('[')[0] == _lastElement.Name && (xpath.Remove(index) == currentElement.XPathName)))
                 {
                     return true;
                 }
@@ -498,7 +498,7 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Controller.DocumentImporter
             _lastElement = PopulateGenericGroupTagElement(xElement, currentXPath);
 
             //caso o pai seja o mesmo, ou seja, esse conjunto de idenitificação
-            if (_parentGroupTagElement.XPathName == currentXPath.Replace("|" + _lastElement.Name, ""))
+            if (_parentGroupTagElement.XPathName == currentXPath.Remove(currentXPath.LastIndexOf('|')))
             {
                 _parentGroupTagElement.Elements.Add(_lastElement);
             }
@@ -644,7 +644,7 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Controller.DocumentImporter
             return new GenericElementVO
             {
                 Name = xElement.Name.LocalName,
-                Value = xElement.FirstNode != null ? xElement.FirstNode.ToString() : null,
+                Value = xElement.FirstNode != null ? xElement.Value : null,
                 XPathName = currentXPath,
                 Type = GenericElementTypeEnum.Tag
             };
