@@ -138,13 +138,12 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Controller.DocumentImporter
             else
             {
                 GroupTagElementVO groupTagElement = this.PopulateGroupTagElement(genericElement);
-                // The sequence is taken from the group current before the path lookup, which may
-                // differ from the parent that receives the element.
-                groupTagElement.Sequence = this._currentGroupTag.Elements.Count + 1;
-
                 // The parent is chosen by matching the second-to-last path segment against group
                 // names, not by recursion depth.
                 this.GetCurrentGroupTag(groupTagElement.FullXPath);
+
+                // The sequence is taken from the parent found by the path lookup.
+                groupTagElement.Sequence = this._currentGroupTag.Elements.Count + 1;
 
                 this._currentGroupTag.Elements.Add(groupTagElement);
                 this._currentGroupTag = groupTagElement;
@@ -165,10 +164,10 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Controller.DocumentImporter
                 this._isGroupTag = false;
             }
 
-            TagElementVO tagElement = this.PopulateTagElement(genericElement);
             // The parent group is resolved from the tag's path before adding, so a tag after a
             // nested group returns to the right ancestor.
-            this.GetCurrentGroupTag(tagElement.FullXPath);
+            this.GetCurrentGroupTag(genericElement.XPathName);
+            TagElementVO tagElement = this.PopulateTagElement(genericElement);
             this._currentGroupTag.Elements.Add(tagElement);
             this._currentTag = tagElement;
 
@@ -267,8 +266,8 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Controller.DocumentImporter
         }
 
         /// <summary>
-        /// Sequence is read from _currentGroupTag before SweepTagElement resolves the parent by
-        /// path, so it counts the children of the previously current group.
+        /// Sequence is read from _currentGroupTag, which SweepTagElement resolves by path before
+        /// this call, so it counts the children of the parent that receives the tag.
         /// </summary>
         private TagElementVO PopulateTagElement(GenericElementVO genericElement)
         {
