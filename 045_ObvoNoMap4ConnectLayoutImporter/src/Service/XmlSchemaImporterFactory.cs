@@ -25,6 +25,7 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Service
         private List<XmlSchemaImportElementVO> _sequenceXmlSchemaElements;
         private List<XmlSchemaImportElementVO> _tagXmlSchemaElements;
         private string _currentXPath;
+        private HashSet<string> _loadedIncludePaths;
 
         /// <summary>
         /// Builds the layout from the XSD at configurationImporter.FilePath. The state in the
@@ -104,7 +105,7 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Service
                         // The nested call's result is discarded, so includes found inside included
                         // files are read but never merged; only the top file's direct includes
                         // reach the dictionary.
-                        if (xmlSchema.Includes.Count > 0)
+                        if (xmlSchema.Includes.Count > 0 && this._loadedIncludePaths.Add(Path.GetFullPath(Path.Combine(currentXsdFileInfo.DirectoryName, xmlSchemaInclude.SchemaLocation))))
                             this.LoadIncludes(currentXsdFileInfo, xmlSchema);
                     }
                 }
@@ -135,7 +136,10 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Service
                     if (elementSchemaType == null)
                         this.ProcessTagElement(xmlSchemaElement);
                     else {
+                        int groupTagCount = this._groupTagXmlSchemaElements.Count;
                         this.ProcessGroupTagElement(xmlSchemaElement);
+                        if (this._groupTagXmlSchemaElements.Count == groupTagCount)
+                            continue;
                         this.ProcessAttributesElement(elementSchemaType);
                         if (this.XmlSchemaHasChilds((XmlSchemaGroupBase) (elementSchemaType.ContentTypeParticle as XmlSchemaSequence)))
                             this.ProcessSequenceElement(elementSchemaType.ContentTypeParticle as XmlSchemaSequence, true);
@@ -283,7 +287,7 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Service
             xmlSchemaImportElement.XPath = this._currentXPath;
             xmlSchemaImportElement.TagXmlSchemaElement = xmlSchemaElement;
             XmlSchemaImportElementVO importElementVoTagSchema = xmlSchemaImportElement;
-            if (xmlSchemaElement.Annotation != null && xmlSchemaElement.Annotation.Items != null && xmlSchemaElement.Annotation.Items.Count > 0)
+            if (xmlSchemaElement.Annotation != null && xmlSchemaElement.Annotation.Items != null && xmlSchemaElement.Annotation.Items.Count > 0 && xmlSchemaElement.Annotation.Items[0] is XmlSchemaDocumentation)
                 importElementVoTagSchema.Description = ((XmlSchemaDocumentation) xmlSchemaElement.Annotation.Items[0]).Markup[0].Value;
             return importElementVoTagSchema;
         }
@@ -303,7 +307,7 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Service
             xmlSchemaImportElement.XmlSchemaElement = xmlSchemaElement;
             xmlSchemaImportElement.SchemaTypeName = xmlSchemaElement.SchemaTypeName.Name;
             XmlSchemaImportElementVO importElementVoGroupTagSchema = xmlSchemaImportElement;
-            if (xmlSchemaElement.Annotation != null && xmlSchemaElement.Annotation.Items != null && xmlSchemaElement.Annotation.Items.Count > 0)
+            if (xmlSchemaElement.Annotation != null && xmlSchemaElement.Annotation.Items != null && xmlSchemaElement.Annotation.Items.Count > 0 && xmlSchemaElement.Annotation.Items[0] is XmlSchemaDocumentation)
                 importElementVoGroupTagSchema.Description = ((XmlSchemaDocumentation) xmlSchemaElement.Annotation.Items[0]).Markup[0].Value;
             return importElementVoGroupTagSchema;
         }
@@ -321,7 +325,7 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Service
             // URI-typed attributes are reported as String.
             if (xmlSchemaAttribute.AttributeSchemaType.Datatype.ValueType.Name == "Uri")
                 importElementVoAttributeSchema.ElementTypeName = "String";
-            if (xmlSchemaAttribute.Annotation != null && xmlSchemaAttribute.Annotation.Items != null && xmlSchemaAttribute.Annotation.Items.Count > 0)
+            if (xmlSchemaAttribute.Annotation != null && xmlSchemaAttribute.Annotation.Items != null && xmlSchemaAttribute.Annotation.Items.Count > 0 && xmlSchemaAttribute.Annotation.Items[0] is XmlSchemaDocumentation)
                 importElementVoAttributeSchema.Description = ((XmlSchemaDocumentation) xmlSchemaAttribute.Annotation.Items[0]).Markup[0].Value;
             return importElementVoAttributeSchema;
         }
@@ -360,6 +364,7 @@ namespace ObvoNo.Map4Connect.LayoutImporter.Service
         private void InicializeVariables(ConfigurationImporterVO configurationImporter) {
             this._configurationImporter = configurationImporter;
             this._currentXPath = string.Empty;
+            this._loadedIncludePaths = new HashSet<string>();
             this._rootSchema = (XmlSchemaImportElementVO) null;
             this._groupTagXmlSchemaElements = new List<XmlSchemaImportElementVO>();
             this._sequenceXmlSchemaElements = new List<XmlSchemaImportElementVO>();
