@@ -379,6 +379,13 @@ namespace ObvoNo.Map4Connect.Helper.General
                             GetCompleteFullXPaths(lineElementVO.Elements, fullXPaths);
                         }
                         break;
+                    case ElementTypeEnum.RepeaterGroup:
+                        var repaterGroupElementVo = element as RepeaterGroupElementVO;
+                        if (repaterGroupElementVo != null)
+                        {
+                            GetCompleteFullXPaths(repaterGroupElementVo.Elements, fullXPaths);
+                        }
+                        break;
                     case ElementTypeEnum.Value:
                         if (VerifyIsToAddCompleteFullXPath(fullXPaths, element))
                         {
