@@ -113,9 +113,9 @@ namespace torrelio.MicroFlow.Component.SQLite
                     }
                     else
                     {
-                        // The cast requires the scalar to be a string or null; a numeric result
-                        // throws here and is reported as a retryable error.
-                        string returned =(string) abstractDaoHelper.ExecuteScalar(sqlVO.Query, paramsToSend);
+                        // The scalar, of any type, is converted to its string form; a null result
+                        // becomes an empty string.
+                        string returned = Convert.ToString(abstractDaoHelper.ExecuteScalar(sqlVO.Query, paramsToSend));
                         bag.OutputProcess = new MicroFlowProcess();
                         bag.OutputProcess.Document = Convert.ToString(returned);
                         bag.LogHelper.Debug("{0} Documentos de saída do componente Sqlite: {1}", bag.DefaultLogMessage, returned);
