@@ -83,7 +83,8 @@ namespace torrelio.MicroFlow.WebService
             AgentOwnerConfiguration agentOwnerConfiguration = new AgentOwnerConfiguration();
 
             agentOwnerConfiguration.OwnerId = Convert.ToString(owner.Id);
-            agentOwnerConfiguration.Timer = int.Parse(owner.SendConfiguration.Timer);
+            if (owner.SendConfiguration != null)
+                agentOwnerConfiguration.Timer = int.Parse(owner.SendConfiguration.Timer);
 
             foreach (WorkFlow workFlow in owner.WorkFlows)
             {
@@ -124,7 +125,8 @@ namespace torrelio.MicroFlow.WebService
                 returnProcess.OwnerName = owner.Name;
                 returnProcess.Kind = workFlow.WorkFlowKind;
                 returnProcess.DatabaseConfig = owner.ReturnConfiguration?.DatabaseConfig;
-                returnProcess.QuantityDocumentsToReturn = owner.ReturnConfiguration.QuantityDocumentsToReturn;
+                if (owner.ReturnConfiguration != null)
+                    returnProcess.QuantityDocumentsToReturn = owner.ReturnConfiguration.QuantityDocumentsToReturn;
 
                 agentOwnerConfiguration.SendProcesses.Add(sendProcess);
                 agentOwnerConfiguration.ReturnProcesses.Add(returnProcess);
