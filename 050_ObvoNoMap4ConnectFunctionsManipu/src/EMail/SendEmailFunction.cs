@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Mail;
@@ -111,15 +112,28 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.EMail
                         destinations.RemoveAt(1);
                         destinations.RemoveAt(0);
 
-                        foreach (object destination in destinations)
+                        var added = new List<string>();
+                        try
                         {
-                            // Recipients are appended to the list already on the object. Passing
-                            // the same object again sends to the earlier recipients as well. A
-                            // null recipient throws here and is swallowed by the outer catch.
-                            server.Addresses.EmailsToDestinations.Add(destination.ToString());
-                        }
+                            foreach (object destination in destinations)
+                            {
+                                // Recipients are appended to the list already on the object and
+                                // taken off again once the message is built. A null recipient
+                                // throws here and is swallowed by the outer catch.
+                                var address = destination.ToString();
+                                server.Addresses.EmailsToDestinations.Add(address);
+                                added.Add(address);
+                            }
 
-                        Send(server);
+                            Send(server);
+                        }
+                        finally
+                        {
+                            foreach (string address in added)
+                            {
+                                server.Addresses.EmailsToDestinations.Remove(address);
+                            }
+                        }
                     }
                 }
             }
