@@ -108,9 +108,9 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.String.Returns.String
                 string mod = Convert.ToString(pars[3]);
                 string serie = Convert.ToString(pars[4]);
                 string numero = Convert.ToString(pars[5]);
-                // With exactly seven arguments the seventh is the numeric code; with any other
-                // count the document number is reused in its place.
-                string codigoNumerico = pars.Length == 7 ? Convert.ToString(pars[6]) : numero;
+                // With seven or more arguments the seventh is the numeric code; with fewer
+                // the document number is reused in its place.
+                string codigoNumerico = pars.Length >= 7 ? Convert.ToString(pars[6]) : numero;
 
                 // The parts are joined as given with no padding, so each must already have the
                 // length the key layout expects.
