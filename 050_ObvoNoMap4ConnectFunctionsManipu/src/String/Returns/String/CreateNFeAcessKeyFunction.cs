@@ -7,7 +7,7 @@ using ObvoNo.Map4Connect.Interface.ValueObject.Rule.Parent;
 namespace ObvoNo.Map4Connect.Functions.Manipulations.String.Returns.String
 {
     /// <summary>
-    /// Builds an NF-e access key from exactly seven parts and appends the check digit.
+    /// Builds an NF-e access key from the first seven parts and appends the check digit.
     /// </summary>
     public class CreateNFeAcessKeyFunction : FunctionMember
     {
@@ -103,18 +103,18 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.String.Returns.String
 
         public override object Execute(object[] pars)
         {
-            // Any argument count other than seven, or null, gives an empty string.
-            if (pars != null && pars.Length == 7)
+            // Any argument count other than seven or nine, or null, gives an empty string.
+            if (pars != null && (pars.Length == 7 || pars.Length == 9))
             {
                 StringBuilder accessKey = new StringBuilder();
                 // Parts are appended as given with no padding or validation, so their lengths
                 // decide the key layout.
                 string clearAccessKey = accessKey.Append(pars[0]).Append(pars[1]).Append(pars[2]).Append(pars[3]).Append(pars[4]).Append(pars[5]).Append(pars[6]).ToString();
 
-                // Eight characters starting at index 1 of the sixth part are appended again as the
-                // numeric code; that part must be at least nine characters long or Substring
-                // throws.
-                string codigoNumerico = pars[5].ToString().Substring(1, 8);
+                // With nine parts the eighth is the numeric code. With seven, eight characters
+                // starting at index 1 of the sixth part are appended again as the numeric code;
+                // that part must be at least nine characters long or Substring throws.
+                string codigoNumerico = pars.Length == 9 ? Convert.ToString(pars[7]) : pars[5].ToString().Substring(1, 8);
                 string accessKeyToVerificationDigit = clearAccessKey + codigoNumerico;
 
                 // If any character is not a digit the check digit comes back as -1 and is appended
