@@ -66,13 +66,13 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.String.Returns.String
 
                 // For "1234567.89" the integer part is cut into groups of three from the right,
                 // giving "1.234.567,89".
-                while (val.Length > 3)
+                while (val.TrimStart('-').Length > 3)
                 {
                     retorno = "." + val.Substring(val.Length - 3, 3) + retorno;
                     val = val.Substring(0, val.Length - 3);
                 }
 
-                if (val.Length <= 3)
+                if (val.TrimStart('-').Length <= 3)
                 {
                     retorno = val + retorno;
                 }
