@@ -94,6 +94,9 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.String.Returns.String
                 int legth;
                 bool converted = Int32.TryParse(Convert.ToString(pars[2]), out legth);
 
+                if (!converted && valueToSubstring.Length >= initialIndex)
+                    return valueToSubstring.Substring(initialIndex);
+
                 // The length check keeps Substring from throwing past the end. "ABCDEF" with index
                 // 1 and length 3 gives "BCD", while length 9 gives an empty string. A negative
                 // index or length still reaches Substring and throws.
