@@ -69,11 +69,11 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.StringBuilderObject
                     // The index must lie between 0 and the buffer's Length, or
                     // ArgumentOutOfRangeException is thrown. For example, inserting "X" at 1 into
                     // "ab" gives "aXb".
-                    sb.Insert(index, value);
+                    return sb.Insert(index, value);
                 }
             }
 
-            // The buffer is changed in place, and the function itself always returns null.
+            // The buffer is changed in place and returned; when nothing is inserted, null is returned.
             return null;
         }
 
