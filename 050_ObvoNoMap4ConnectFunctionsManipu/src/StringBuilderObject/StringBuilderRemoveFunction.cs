@@ -70,14 +70,15 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.StringBuilderObject
                         // startIndex + length must not exceed Length. For example, removing (1, 2)
                         // from "abcd" leaves "ad", while (3, 2) throws.
                         sb.Remove(startIndex, length);
+                        return sb;
                     }
                 }
             }
             catch (Exception)
             { }
 
-            // The change is made in place, and the function always returns null, whether it
-            // succeeds or fails.
+            // The change is made in place, and the function returns null when it
+            // fails.
             return null;
         }
 
