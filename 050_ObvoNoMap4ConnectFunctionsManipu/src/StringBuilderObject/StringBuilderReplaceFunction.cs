@@ -68,13 +68,15 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.StringBuilderObject
                         // throws ArgumentException, which is swallowed below. For example, "a-b-c"
                         // with "-" replaced by "+" gives "a+b+c".
                         sb.Replace(oldValue, newValue);
+                        return sb;
                     }
                 }
             }
             catch (Exception)
             { }
 
-            // The buffer is edited in place, and the returned value is always null.
+            // The buffer is edited in place; null is returned when the arguments are invalid or
+            // the replace fails.
             return null;
         }
 
