@@ -76,9 +76,10 @@ namespace torrelio.Map4Connect.Functions.Functions
         private string ConvertKeepingTimeZone(string result, string dateFormat, string timeZoneDelimiter)
         {
             dateFormat = dateFormat.Replace("zzz", string.Empty);
-            // Only the first two split pieces are used. For example, "10:00-03:00" becomes the
+            // The string is split at the last delimiter. For example, "10:00-03:00" becomes the
             // date part plus "-03:00".
-            var resultArray = result.Split(Convert.ToChar(timeZoneDelimiter));
+            var delimiterIndex = result.LastIndexOf(timeZoneDelimiter, StringComparison.Ordinal);
+            var resultArray = new[] { result.Substring(0, delimiterIndex), result.Substring(delimiterIndex + 1) };
             return result = Convert.ToDateTime(resultArray[0], CultureInfo.GetCultureInfo("pt-BR")).ToString(dateFormat).Trim() + timeZoneDelimiter + resultArray[1];
         }
 
