@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using torrelio.Map4Connect.Functions.Interface;
 
 namespace torrelio.Map4Connect.Functions.Functions
@@ -32,8 +33,8 @@ namespace torrelio.Map4Connect.Functions.Functions
 
         public override object Execute(object[] pars)
         {
-            // Parses with the current thread culture. Non-numeric input throws.
-            var doubleNumber = Convert.ToDouble(pars[0].ToString());
+            // Parses with the invariant culture. Non-numeric input throws.
+            var doubleNumber = Convert.ToDouble(Convert.ToString(pars[0], CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 
             // Only zero returns a string. Every other value returns a boxed decimal, so callers
             // get mixed types.
