@@ -24,7 +24,7 @@ namespace torrelio.Map4Connect.Functions.Functions
 
         public override object Execute(params object[] pars)
         {
-            var content = pars[0].ToString();
+            var content = pars[0]?.ToString();
 
             if (string.IsNullOrEmpty(content))
                 return true;
