@@ -51,6 +51,9 @@ namespace torrelio.Map4Connect.Functions.Functions
         public override object Execute(object[] pars)
         {
             var xmlValue = pars[0].ToString();
+            var trimmedXml = xmlValue.TrimStart();
+            if (trimmedXml.StartsWith("<?xml", System.StringComparison.Ordinal) && trimmedXml.Length > 5 && char.IsWhiteSpace(trimmedXml[5]))
+                xmlValue = trimmedXml.Substring(trimmedXml.IndexOf("?>", System.StringComparison.Ordinal) + 2);
             var tagName = pars[1].ToString();
             var tagToReturn = pars[2].ToString();
 
@@ -71,7 +74,7 @@ namespace torrelio.Map4Connect.Functions.Functions
                     // doubled. A placeholder above {0} throws FormatException.
                     var newTagName = string.Format(tagToReturn, i);
                     // InnerXml is copied as markup, so nested child elements carry over unchanged.
-                    var xmlAppend = string.Format("<" + newTagName + ">" + xmlNodeList[i].InnerXml + "</" + newTagName + ">");
+                    var xmlAppend = "<" + newTagName + ">" + xmlNodeList[i].InnerXml + "</" + newTagName + ">";
                     xmlReturn.AppendLine(xmlAppend);
                     // This list is filled but never returned. The output keeps duplicate values.
                     nodeListValues.Add(xmlNodeList[i].InnerXml);
