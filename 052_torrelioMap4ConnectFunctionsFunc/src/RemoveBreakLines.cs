@@ -38,8 +38,7 @@ namespace torrelio.Map4Connect.Functions.Functions
         }
 
         /// <summary>
-        /// Only Environment.NewLine is treated as a break, so on Windows a lone "\n" stays in the
-        /// text.
+        /// "\r\n", "\n" and "\r" are all treated as breaks, whatever the platform.
         /// </summary>
         public string RemoveLineEndings(string value)
         {
@@ -52,7 +51,7 @@ namespace torrelio.Map4Connect.Functions.Functions
             var sb = new StringBuilder();
             // Each line is trimmed and lines are rejoined with one space; blank runs between
             // breaks vanish, e.g. "a\r\n\r\n b" gives "a b".
-            foreach (var line in value.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (var line in value.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries))
             {
                 sb.Append(line.Trim()).Append(" ");
             }
