@@ -82,8 +82,9 @@ namespace torrelio.Map4Connect.Functions.Functions
 
         private bool CheckTagLeavingAttributes(XElement e)
         {
-            // An empty tag is kept only when it has attributes and none of them is blank.
-            return ValidateTag(e) && (!e.HasAttributes || e.Attributes().Where(a => String.IsNullOrWhiteSpace(a.Value)).ToList().Count != 0);                        
+            // An empty tag is kept when it, or one of its descendants, has attributes and none of them is blank.
+            return ValidateTag(e) && (!e.HasAttributes || e.Attributes().Where(a => String.IsNullOrWhiteSpace(a.Value)).ToList().Count != 0)
+                && !e.Descendants().Any(d => d.HasAttributes && !d.Attributes().Any(a => String.IsNullOrWhiteSpace(a.Value)));
         }
     }
 }
