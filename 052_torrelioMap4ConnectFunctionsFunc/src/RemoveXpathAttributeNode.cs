@@ -120,7 +120,8 @@ namespace torrelio.Map4Connect.Functions.Functions
                 xmlDocumentWithoutNs.Value = xmlDocument.Value;
 
                 foreach (XAttribute attribute in xmlDocument.Attributes())
-                    xmlDocumentWithoutNs.Add(attribute);
+                    if (!attribute.IsNamespaceDeclaration)
+                        xmlDocumentWithoutNs.Add(attribute);
 
                 return xmlDocumentWithoutNs;
             }
