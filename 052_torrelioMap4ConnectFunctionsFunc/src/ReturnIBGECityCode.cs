@@ -53,8 +53,8 @@ namespace torrelio.Map4Connect.Functions.Functions
             if (EntryIsCode(city))
                 return myCities.Cities.First(x => x.Code == city).Name;
 
-            city.Trim();
-            uf.Trim();
+            city = city.Trim();
+            uf = uf.Trim();
 
             city = CleanAllWhiteSpaces(city);
 
