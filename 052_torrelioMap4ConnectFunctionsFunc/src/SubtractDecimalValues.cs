@@ -29,7 +29,7 @@ namespace torrelio.Map4Connect.Functions.Functions
             var value2 = System.Convert.ToDouble(pars[1]);
 
             if (value1 == 0)
-                return 0d;
+                return (value1 - value2).ToString();
 
             return (value1 - value2).ToString();
         }
