@@ -47,6 +47,13 @@ namespace torrelio.Map4Connect.Functions.Helpers
             {
                 return WindowsIdentity.GetCurrent().Impersonate();
             }
+            finally
+            {
+                if (administratorToken != IntPtr.Zero)
+                {
+                    CloseHandle(administratorToken);
+                }
+            }
         }
     }
 }
