@@ -459,16 +459,16 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
 		{
 			xmlDataTypes.Append("<xs:simpleType name=\"").Append(AdjustName(dataType.Name)).Append("\">").
 			Append("<xs:restriction base=\"xs:string\">");
-			xmlDataTypes.Append("<xs:enumeration value=\"");
+			xmlDataTypes.Append("<xs:pattern value=\"");
 			string value;
 			switch (dataType.BooleanResultType)
 			{
 				case BooleanResultTypeEnum.Both:
-					// GetCaseNonSensitiveValue returns a regex, but it is emitted as an
-					// enumeration value. Enumeration compares the literal text, not a pattern.
+					// GetCaseNonSensitiveValue returns a regex, so it is emitted as a pattern.
+					// Patterns in the same restriction are alternatives.
 					value = GetCaseNonSensitiveValue("true");
 					xmlDataTypes.Append(value).Append("\" />");
-					xmlDataTypes.Append("<xs:enumeration value=\"");
+					xmlDataTypes.Append("<xs:pattern value=\"");
 					value = GetCaseNonSensitiveValue("false");
 					xmlDataTypes.Append(value).Append("\" />");
 					break;
@@ -499,10 +499,10 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
 			{
 				if (string.IsNullOrEmpty(value))
 					continue;
-				xmlDataTypes.Append("<xs:enumeration value=\"");
+				xmlDataTypes.Append(dataType.IsCaseSensitiveValue ? "<xs:pattern value=\"" : "<xs:enumeration value=\"");
 				string validValue = value;
-				// When IsCaseSensitiveValue is set, the value is turned into a bracket regex, even
-				// though it is placed in an enumeration.
+				// When IsCaseSensitiveValue is set, the value is turned into a bracket regex and
+				// placed in a pattern.
 				if (dataType.IsCaseSensitiveValue)
 				{
 					validValue = GetCaseNonSensitiveValue(value);
@@ -541,9 +541,9 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
 		{
 			if (string.IsNullOrEmpty(dataType.DateTimeFormat))
 			{
-				// The name is not passed through AdjustName here, unlike the reference in GetType,
-				// so names with special characters do not match.
-				xmlDataTypes.Append("<xs:simpleType name=\"").Append(dataType.Name).Append("\">").
+				// The name is passed through AdjustName here, as in the reference in GetType,
+				// so names with special characters match.
+				xmlDataTypes.Append("<xs:simpleType name=\"").Append(AdjustName(dataType.Name)).Append("\">").
 				Append("<xs:restriction  base=\"xs:dateTime\">").
 				Append("</xs:restriction></xs:simpleType>");
 			}
@@ -553,7 +553,7 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
 				// characters stay literal. For example, "dd/MM/yyyy" becomes
 				// "[0-9][0-9]/[0-9][0-9]/[0-9][0-9][0-9][0-9]".
 				var pattern = dataType.DateTimeFormat.ToLower().Replace("y", "[0-9]").Replace("m", "[0-9]").Replace("d", "[0-9]").Replace("h", "[0-9]").Replace("s", "[0-9]");
-				xmlDataTypes.Append("<xs:simpleType name=\"").Append(dataType.Name).Append("\">").
+				xmlDataTypes.Append("<xs:simpleType name=\"").Append(AdjustName(dataType.Name)).Append("\">").
 				Append("<xs:restriction  base=\"xs:string\">").Append("<xs:pattern value=\"").Append(pattern).Append("\" />").
 				Append("</xs:restriction></xs:simpleType>");
 			}
@@ -566,7 +566,7 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
 		/// <param name="dataType">Tipo de dado que será usado no XML</param>
 		void SetIntegerType(StringBuilder xmlDataTypes, DataTypeVO dataType)
 		{
-			xmlDataTypes.Append("<xs:simpleType name=\"").Append(dataType.Name).Append("\">").
+			xmlDataTypes.Append("<xs:simpleType name=\"").Append(AdjustName(dataType.Name)).Append("\">").
 			Append("<xs:restriction  base=\"xs:long\">");
 			if (dataType.MinimumValue != null)
 				xmlDataTypes.Append("<xs:minInclusive value=\"").Append(dataType.MinimumValue.Value).Append("\"/>");
@@ -620,7 +620,7 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
 		/// <param name="dataType">Tipo de dado que será usado no XML</param>
 		void SetStringType(StringBuilder xmlDataTypes, DataTypeVO dataType)
 		{
-			xmlDataTypes.Append("<xs:simpleType name=\"").Append(dataType.Name).Append("\">").
+			xmlDataTypes.Append("<xs:simpleType name=\"").Append(AdjustName(dataType.Name)).Append("\">").
 			Append("<xs:restriction  base=\"xs:string\">");
 			// Lengths of zero or less add no facet. A maximum below the minimum is raised to the
 			// minimum.
@@ -765,15 +765,14 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
 			if (duplicate != null && duplicate.Contains(tagElement.Name))
 			{
 				// The name is taken as it is when the duplicate type is added. If a type with this
-				// name already exists, type is left unchanged and still points at the base simple
-				// type.
+				// name already exists, it is reused.
 				string newName = AdjustName(tagElement.FullXPath + "___" + tagElement.Name);
 				if (!types.Any(x => x.Contains("name=\"" + newName + '"')))
 				{
 					string newElement = "<xs:complexType name=\"" + newName + "\"><xs:simpleContent><xs:extension base=\"" + typeValue + "\">" + xmlElements + "</xs:extension></xs:simpleContent></xs:complexType>";
 					types.Add(newElement);
-					type = type.Replace("type=\"" + typeValue + '"', "type=\"" + newName + "\"");
 				}
+				type = type.Replace("type=\"" + typeValue + '"', "type=\"" + newName + "\"");
 				return xml + type + "/>";
 			}
 			return xml + "><xs:complexType><xs:simpleContent><xs:extension base=\"" + typeValue + "\">" + xmlElements + "</xs:extension></xs:simpleContent></xs:complexType></xs:element>";
@@ -831,7 +830,7 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
 			// With no case or whitespace handling, the value is enforced with fixed. Otherwise a
 			// pattern type named after the element path is added.
 			if (!element.IsCaseSensitiveValue && element.RemoveWhiteSpaceType == RemoveWhiteSpaceTypeEnum.Nothing)
-				return "type=\"xs:string\" fixed=\"" + element.StaticValue + '"';
+				return "type=\"xs:string\" fixed=\"" + System.Security.SecurityElement.Escape(element.StaticValue) + '"';
 			string newName = AdjustName(element.FullXPath);
 			string complexType = "<xs:simpleType name=\"" + newName + "\"><xs:restriction base=\"xs:string\"><xs:pattern value=\"";
 			if (element.RemoveWhiteSpaceType == RemoveWhiteSpaceTypeEnum.Left || element.RemoveWhiteSpaceType == RemoveWhiteSpaceTypeEnum.Both)
@@ -859,9 +858,9 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Child.Xml.Layo
 			if (element.RemoveWhiteSpaceType == RemoveWhiteSpaceTypeEnum.Right || element.RemoveWhiteSpaceType == RemoveWhiteSpaceTypeEnum.Both)
 				complexType += "(\\s*)";
 			complexType += "\"/></xs:restriction></xs:simpleType>";
-			// This is added without a duplicate check, so an element path met twice gives the same
-			// type name twice and the schema fails to compile.
-			types.Add(complexType);
+			// An element path met twice reuses the type already added under the same name.
+			if (!types.Any(x => x.Contains("name=\"" + newName + '"')))
+				types.Add(complexType);
 			return "type=\"" + newName + '"';
 		}
 
