@@ -134,6 +134,7 @@ namespace ObvoNo.Map4Connect.Interface.ValueObject.GeneralObjects.Context
 			if (ParentTagElement != null)
 				ParentTagElement.Dispose();
 			base.Dispose();
+			System.GC.SuppressFinalize(this);
 		}
 	}
 }
