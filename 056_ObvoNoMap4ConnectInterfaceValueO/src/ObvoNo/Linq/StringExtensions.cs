@@ -68,9 +68,13 @@ namespace ObvoNo.Linq
 
             while (startIndex > -1)
             {
-                // IndexOf returns -1 when no ']' follows, so endIndex becomes 0. The Substring
-                // below then appends the whole string again after the prefix.
+                // IndexOf returns -1 when no ']' follows, so endIndex becomes 0. The rest of the
+                // string is then kept as it is.
                 var endIndex = result.IndexOf(']', startIndex) + 1;
+                if (endIndex == 0)
+                {
+                    break;
+                }
 
                 result = new StringBuilder(result.Substring(0, startIndex)).Append(result.Substring(endIndex, result.Length - endIndex))
                    .ToString();
