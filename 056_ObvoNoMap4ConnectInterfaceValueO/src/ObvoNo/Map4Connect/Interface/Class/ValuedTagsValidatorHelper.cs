@@ -330,6 +330,8 @@ namespace ObvoNo.Map4Connect.Interface.Class
                 else if (valueSplited.Length == 1 &&
                          currentDataType.IsToUseDecimalCharacterInMapping)
                 { parsedResult = false; }
+                else if (valueSplited.Length > 2)
+                { parsedResult = false; }
             }
             else
                 parsedResult = false;
