@@ -39,7 +39,7 @@ namespace ObvoNo.Map4Connect.Context.Service
                 LoadConfigurationDataByDataBase();
             }
 
-            // Every loader swallows its errors and leaves configurationData null on failure. A
+            // Every loader catches its errors and leaves configurationData null on failure. A
             // null here logs and ends the process with exit code 0, so the accessors below assume
             // the field is set.
             if (this.configurationData == null)
@@ -79,8 +79,10 @@ namespace ObvoNo.Map4Connect.Context.Service
                     content = UtilHelper.DecryptValue(content);
                     this.configurationData = SerializerHelper.Instance.XmlDeserialize<ConfigurationDataVO>(content);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    this.eventLogger.Error(string.Format("Não foi possivel carregar o arquivo de configuração: '{0}', Mensagem: '{1}', StackTrace: '{2}'",
+                                                        this.generalConfiguration.ConnectionString, ex.Message, ex.StackTrace));
                 }
             }
         }
@@ -99,10 +101,11 @@ namespace ObvoNo.Map4Connect.Context.Service
                     LoadLastConfigurationDataValues();
                     LoadChildConfigurationDataValues();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     // Discards a partly filled object left by LoadLastConfigurationDataValues. A
                     // null DAO from a failed DataContextManager start also ends up here.
+                    this.eventLogger.Error(string.Format("Não foi possivel carregar as configurações da base de dados, Mensagem: '{0}', StackTrace: '{1}'", ex.Message, ex.StackTrace));
                     configurationData = null;
                 }
             }
