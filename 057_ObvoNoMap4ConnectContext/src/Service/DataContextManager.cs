@@ -76,8 +76,8 @@ namespace ObvoNo.Map4Connect.Context.Service
         /// </summary>
         private DataContextManager()
         {
-            // Failures are swallowed at every level down to InicializeDAO. Any DAO that was not
-            // built stays null, and its getter returns null, so callers such as
+            // Failures are swallowed at every level down to InicializeDAO, which logs them. Any DAO
+            // that was not built stays null, and its getter returns null, so callers such as
             // ConfigurationHelper fail with a NullReferenceException.
             try
             {
@@ -135,8 +135,9 @@ namespace ObvoNo.Map4Connect.Context.Service
                     this._allDAOImpl = new AllDAOImpl(connectionString, dbProviderTypeEnum, true);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                new EventLogger("").Error("DataContextManager.InicializeDAO failed: " + ex);
                 
             }
         }
