@@ -6,6 +6,7 @@ using torrelio.MicroFlow.Model.Interface;
 using torrelio.MicroFlow.Model.Process;
 using torrelio.MicroFlow.Util;
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace torrelio.MicroFlow.Component.WebService
@@ -100,11 +101,25 @@ namespace torrelio.MicroFlow.Component.WebService
 
             if (response != null && response.GetType() == typeof(XmlElement))
                 response = ((XmlElement)response).OuterXml;
+            else if (response is IConvertible)
+                response = Convert.ToString(response, CultureInfo.InvariantCulture);
+            else if (response != null)
+                response = SerializeResponse(response);
 
             _log.Debug("{0} Consulta realizada sem erros no WebService", bag.DefaultLogMessage);
             _log.Debug("{0} Conteúdo de retorno do webservice: '{1}'.", bag.DefaultLogMessage, response as string);
 
             return response as string;
+        }
+
+        private static string SerializeResponse(object value)
+        {
+            var serializer = new System.Xml.Serialization.XmlSerializer(value.GetType());
+            using (var writer = new System.IO.StringWriter(CultureInfo.InvariantCulture))
+            {
+                serializer.Serialize(writer, value);
+                return writer.ToString();
+            }
         }
 
         #endregion
