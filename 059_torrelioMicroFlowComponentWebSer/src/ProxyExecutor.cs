@@ -78,14 +78,19 @@ namespace torrelio.MicroFlow.Component.WebService
                 if (certificate != null)
                     myWR.ClientCertificates.Add(certificate);
 
-                var response = (HttpWebResponse)myWR.GetResponse();
-                _logHelper.Debug("RESPONSE: {0}", response);
+                ServiceDescription doc;
+                using (var response = (HttpWebResponse)myWR.GetResponse())
+                {
+                    _logHelper.Debug("RESPONSE: {0}", response);
 
-                var stream = response.GetResponseStream();
-                _logHelper.Debug("STREAM: {0}", stream);
+                    using (var stream = response.GetResponseStream())
+                    {
+                        _logHelper.Debug("STREAM: {0}", stream);
 
-                // Creates a ServiceDescription object from the wsdl by reading the stream.
-                var doc = ServiceDescription.Read(stream);
+                        // Creates a ServiceDescription object from the wsdl by reading the stream.
+                        doc = ServiceDescription.Read(stream);
+                    }
+                }
                 _logHelper.Debug("SERVICE_DESCRIPTION: {0}", doc);
 
                 // Creates an Importer object to translate the wsdl into a proxy class.
