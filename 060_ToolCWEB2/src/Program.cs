@@ -428,7 +428,7 @@ namespace ToolCWEB2
                     child.Properties["EnableDirBrowsing"][0] = false; //false: hide contents; true: show contents
 
                     // The argument type must match the schema syntax read above.
-                    if (!appIsolatedReal)
+                    if (appIsolatedReal)
                         child.Invoke("AppCreate", new object[] { false });
                     else
                         child.Invoke("AppCreate", new object[] { 1 });
