@@ -76,6 +76,8 @@ namespace lorlaTra.Client.Core.Controller
         public void Start()
         {
             LoadConfigurationXml();
+            if (_configurationConnector == null)
+                return;
             // If CUSTOMERNAME has no value, the heartbeat is registered under the customer name
             // "unknown". FindValue is called twice, once for the test and once for the value.
             Heartbeat.Instance.Initialize("LorlaTra", ConnectorApplicationManager.Instance.GetConfiguration().Name, "", ConnectorApplicationManager.Instance.GetConfiguration().Description, ConfigPrmHelper.Instance.FindValue("CUSTOMERNAME") != null ? ConfigPrmHelper.Instance.FindValue("CUSTOMERNAME") : "unknown");
