@@ -24,17 +24,16 @@ namespace lorlaTra.Client.Core.Controller.Failures.OutputProcess
                 if (IsExistsDirectory(processingDirectory))
                 {
                     var files = Directory.GetFiles(processingDirectory);
-                    // One count is shared by every file in a Processing folder, so failures on
-                    // earlier files add to later files' totals.
-                    int attempts = 0;
+                    // Each file in a Processing folder keeps its own count of failed attempts.
                     foreach (var filePath in files)
                     {
+                        int attempts = 0;
                         foreach (var outputDirectory in connector.OutputDirectories)
                         {
                             var fileInfo = new FileInfo(filePath);
                             // Only the output whose Guid matches the file's grandparent folder
-                            // name is tried.
-                            if (fileInfo.Directory.Parent.Name == outputDirectory.Guid.ToString())
+                            // name is tried, again after each failure until the limit is passed.
+                            while (fileInfo.Directory.Parent.Name == outputDirectory.Guid.ToString() && attempts <= outputDirectory.NumberOfAttempts)
                             {
                                 try
                                 {
@@ -45,13 +44,13 @@ namespace lorlaTra.Client.Core.Controller.Failures.OutputProcess
                                     this.VerifyDirectory(fileNameSender);
                                     var fileContent = File.ReadAllText(fileInfo.FullName);
                                     File.WriteAllText(fileNameSender, fileContent);
-                                    // A success also adds to the count, so repeated successes can
-                                    // still cross the limit.
-                                    attempts++;
+                                    // A success does not add to the count.
+                                    attempts = 0;
                                     var directoryInformationVO = this.PopulateDirectoryInformationVO(fileInfo, outputDirectory);
                                     AuthenticationHelper.MoveFile(directoryInformationVO);
                                     AuthenticationHelper.DeleteFile(directoryInformationVO.Credentials, fileInfo.FullName);
                                     LogHelper.Debug("Arquivo : {0} movido com sucesso para a pasta : {1}", fileInfo.Name, outputDirectory.TargetDirectory);
+                                    break;
                                 }
                                 catch (Exception)
                                 {
@@ -60,7 +59,7 @@ namespace lorlaTra.Client.Core.Controller.Failures.OutputProcess
                                 }
                             }
 
-                            // Checked for every output, matched or not, so the shared count can
+                            // Checked for every output, matched or not, so the count can
                             // send a file to Unprocessed.
                             if (attempts > outputDirectory.NumberOfAttempts)
                             {
