@@ -1,6 +1,7 @@
 namespace lorlaTra.Client.Core.Controller.Failures.Processes
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Text;
     using System.Threading;
@@ -24,6 +25,11 @@ namespace lorlaTra.Client.Core.Controller.Failures.Processes
         ///    boolean control
         /// </summary>
         private volatile bool _isExecuting;
+
+        /// <summary>
+        ///    Connector folders whose binaries are not fully copied yet; kept across scans
+        /// </summary>
+        private readonly HashSet<string> _binariesPending = new HashSet<string>();
 
         /// <summary>
         ///    Gets or sets a value indicating whether execution
@@ -71,8 +77,9 @@ namespace lorlaTra.Client.Core.Controller.Failures.Processes
                     {
                         var failureValueObject = this.PopulateFailureVO(agent, connector);
 
-                        // Per-connector retry with no attempt cap; AttemptsNumber is filled in but
-                        // not checked here.
+                        // Per-connector retry capped by AttemptsNumber; an unfinished copy is redone
+                        // on the next attempt.
+                        var attempts = 0;
                         while (failureValueObject.IsContainsError)
                         {
                             if (!failureValueObject.IsFirstAttempt)
@@ -89,7 +96,7 @@ namespace lorlaTra.Client.Core.Controller.Failures.Processes
                                 // Each activated connector lives in "Con_<Id>" under
                                 // ActivatedDirectory.
                                 var directoryName = Path.Combine(AgentApplicationManager.Instance.ActivatedDirectory, string.Concat("Con_", connector.Id));
-                                if (this.IsConnectorDirectoryExists(directoryName))
+                                if (this.IsConnectorDirectoryExists(directoryName) && !this._binariesPending.Contains(directoryName))
                                 {
                                     // An existing folder only gets its Config.xml rewritten;
                                     // binaries are not recopied.
@@ -117,23 +124,32 @@ namespace lorlaTra.Client.Core.Controller.Failures.Processes
                                     {
                                         // Order matters: Bin must exist before the copy, and Conf
                                         // before the config write.
+                                        this._binariesPending.Add(directoryName);
                                         this.CreateConnectorDirectories(directoryName);
                                         this.LoadConnectorsFilesAndCopyToActivated(actualDirectoryName, directoryName);
+                                        this._binariesPending.Remove(directoryName);
                                         this.WriteConfigurationFile(directoryName, connector);
                                     }
                                     else
                                     {
-                                        // With no template for the Kind, it retries forever on
-                                        // this connector and stalls the others in the list.
-                                        continue;
+                                        // With no template for the Kind, this connector is left for
+                                        // the next scan so the others in the list are not stalled.
+                                        LogHelper.Error("Modelo do componente '{0}' não encontrado.", connector.Name);
+                                        break;
                                     }
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception exception)
                             {
-                                // A failure partway, such as a copy to an existing file, leaves a
-                                // partial folder; the next pass sees it as existing and only
-                                // rewrites the config.
+                                // A failure partway leaves a partial folder; the next attempt, in this
+                                // scan or a later one, copies the binaries again before rewriting
+                                // the config.
+                                LogHelper.Error("Falha ao recuperar o diretório do componente '{0}'. Erro reportado: {1}", connector.Name, exception.Message);
+                                if (++attempts >= failureValueObject.AttemptsNumber)
+                                {
+                                    break;
+                                }
+
                                 continue;
                             }
 
@@ -200,8 +216,8 @@ namespace lorlaTra.Client.Core.Controller.Failures.Processes
             var filesOfBinConnectorDirectory = directoryInfo.GetFiles();
             foreach (var fileInfo in filesOfBinConnectorDirectory)
             {
-                // File.Copy with no overwrite flag throws if the file already exists in Bin.
-                File.Copy(fileInfo.FullName, Path.Combine(directoryActualConnectorBin, fileInfo.Name));
+                // File.Copy overwrites a file already left in Bin by an earlier attempt.
+                File.Copy(fileInfo.FullName, Path.Combine(directoryActualConnectorBin, fileInfo.Name), true);
             }
         }
 
