@@ -33,9 +33,18 @@ namespace lorlaTra.Client.Core.Controller.Logger.Monitoring
             object sender,
             FileSystemEventArgs e)
         {
-            // Reads the file while the writer may still hold it; an exception here escapes the
-            // handler.
-            var content = File.ReadAllText(e.FullPath);
+            // Reads the file while the writer may still hold it; if it cannot be read yet, this
+            // event is skipped and a later Changed event is handled.
+            string content;
+            try
+            {
+                content = File.ReadAllText(e.FullPath);
+            }
+            catch (IOException)
+            {
+                LogHelper.Info("Não foi possível ler o arquivo de configuração '{0}'", e.FullPath);
+                return;
+            }
 
             // Save events that leave the text identical to the baseline are ignored, so touching
             // the file does not stop the process.
