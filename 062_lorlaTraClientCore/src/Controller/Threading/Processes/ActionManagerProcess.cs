@@ -133,10 +133,9 @@ namespace lorlaTra.Client.Core.Controller.Threading.Processes
                             catch (EDocsApplicationException ex)
                             {
                                 LogHelper.Info("Ocorreu uma falha na execução do componente '{0}, Guid {1}'. Será ativado o processo de recuperação de falhas", className, transportAction.Id);
-                                // This assumes Description is set. A null Description throws here,
-                                // before InRecovering is set, and the exception escapes the loop
-                                // and ends the thread.
-                                LogHelper.Error("Ocorreu uma falha na execução do componente '{0}, Guid {1}'. Erro {2}", className, transportAction.Id, ex.ExceptionDetails.Description.ToString());
+                                // A null Description is logged as empty, so InRecovering is
+                                // still set below.
+                                LogHelper.Error("Ocorreu uma falha na execução do componente '{0}, Guid {1}'. Erro {2}", className, transportAction.Id, Convert.ToString(ex.ExceptionDetails.Description));
                                 // The failure thread picks the action up on its next pass and
                                 // writes a signal when it recovers.
                                 transportAction.InRecovering = true;
