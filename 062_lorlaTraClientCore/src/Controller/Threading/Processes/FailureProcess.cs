@@ -118,7 +118,7 @@ namespace lorlaTra.Client.Core.Controller.Threading.Processes
                                 // goes on to the next Id.
                                 break;
                             }
-                            catch (Interface.Exceptions.EDocsApplicationException)
+                            catch (Exception)
                             {
                             }
                         }
