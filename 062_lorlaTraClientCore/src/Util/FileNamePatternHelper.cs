@@ -76,7 +76,7 @@ namespace lorlaTra.Client.Core.Util
 
 				// Removing the handled token from the working copy lets Split('|')[1] reach the
 				// next expression on the next pass.
-				namePatternAux = namePatternAux.Replace(patternXPath, "");
+				namePatternAux = Regex.Replace(namePatternAux, Regex.Escape(patternXPath), "", RegexOptions.IgnoreCase);
 				selectedPattern = selectedPattern.Replace(patternXPath.ToLower(), TransformerHelper.Instance.GetValueByXPathComplete(content, xPath, true));
 			}
 
