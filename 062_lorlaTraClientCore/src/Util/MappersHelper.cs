@@ -205,10 +205,10 @@ namespace lorlaTra.Client.Core.Util
                 var mapped = string.Empty;
                 try
                 {
-                    // Unlike the other methods, this also rewrites documents that already begin
-                    // with a declaration. InsertDeclaration strips the spellings it knows first,
+                    // Like the other methods, this leaves documents that already begin with a
+                    // declaration as they are. InsertDeclaration strips the spellings it knows first,
                     // so a known declaration is not duplicated.
-                    if (document.Trim().StartsWith("<") && document.Trim().EndsWith(">"))
+                    if (document.Trim().StartsWith("<") && document.Trim().EndsWith(">") && !document.Trim().StartsWith("<?xml"))
                         document = InsertDeclaration(document);
 
                     LogHelper.Info("Iniciando mapeamento - {0}", mapper.IdentifierGuid);
@@ -278,6 +278,8 @@ namespace lorlaTra.Client.Core.Util
                 var inicio = DateTime.Now;
 
                 LoadApiManager(package, globalFolder);
+
+                document = RemoveCDataTag(document, removeCdata);
 
                 if (document.Trim().StartsWith("<") && document.Trim().EndsWith(">") && !document.Trim().StartsWith("<?xml"))
                     document = InsertDeclaration(document);
