@@ -32,11 +32,12 @@ namespace lorlaTra.Client.Core.Util
         private Guid _transportActionGuid;
         private bool _sendUnprocessed = true;
         /// <summary>
-        /// Static, so every OutputHelper instance and thread shares one error list; ValidatorSchema
-        /// clears it at the start of each validation, and callers read Count right after the call,
-        /// so concurrent validations can see each other's errors.
+        /// Static per thread, so every OutputHelper instance on one thread shares one error list;
+        /// ValidatorSchema clears it at the start of each validation, and callers read Count right
+        /// after the call.
         /// </summary>
-        private static readonly List<string> _errorMessages = new List<string>();
+        [ThreadStatic]
+        private static List<string> _errorMessages;
 
         /// <summary>
         /// packageMappers and globalFolder are accepted but not read here; only server is checked,
@@ -169,16 +170,14 @@ namespace lorlaTra.Client.Core.Util
                 else if (outputDetail.AssemblyInfo != null)
                 {
                     LogHelper.Info("Iniciando o roteamento do arquivo '{0}' utilizando Assembly", identifier);
-                    // Content at this point is a string; re-encoding with Encoding.Default only
-                    // gives back the original zip bytes when the caller produced it with the same
-                    // code page, since the byte overload turns zips into Base64 instead.
+                    // Zip content at this point is the Base64 text produced by the byte overload.
                     if (identifier.EndsWith(".zip"))
                     {
                         LogHelper.Info("O arquivo '{0}' será descompactado para aplicar a regra de Assembly", identifier);
-                        var filesExtract = CompressFileHelper.Decompress(Encoding.Default.GetBytes(contents));
+                        var filesExtract = CompressFileHelper.Decompress(Convert.FromBase64String(contents));
                         if (filesExtract != null)
                             foreach (var fileExtract in filesExtract)
-                                ProcessAssembly(fileExtract.Key, outputDetail, RemoveBOM(encoding.GetString(fileExtract.Value)), encoding);
+                                ProcessAssembly(fileExtract.Key, outputDetail, RemoveBOM(encoding.GetString(fileExtract.Value)), encoding, fileInfo);
                     }
                     else ProcessAssembly(identifier, outputDetail, contents, encoding, fileInfo);
                 }
@@ -188,7 +187,7 @@ namespace lorlaTra.Client.Core.Util
                     if (identifier.EndsWith(".zip"))
                     {
                         LogHelper.Info("O arquivo '{0}' será descompactado para aplicar a regra de Mapper", identifier);
-                        var filesExtract = CompressFileHelper.Decompress(Encoding.Default.GetBytes(contents));
+                        var filesExtract = CompressFileHelper.Decompress(Convert.FromBase64String(contents));
                         if (filesExtract != null)
                         {
                             // Per-entry try/catch: one bad entry goes to unprocessed and the rest
@@ -403,7 +402,7 @@ namespace lorlaTra.Client.Core.Util
         private string ValidationMapperTransformContent(OutputDirectory outputDirectory, Encoding encoding, ValidationMapperVO validationMapperVO, FileInfo fileInfo, string mapperTransformation, MapperException mapperException, string transformationAssemblyName)
         {
             var arrayByteContentOriginal = System.IO.File.ReadAllBytes(fileInfo.FullName);
-            var contentOriginal = File.ReadAllText(fileInfo.FullName, EncodingHelper.GetUdeEncoding(arrayByteContentOriginal));
+            var contentOriginal = File.ReadAllText(fileInfo.FullName, EncodingHelper.GetUdeEncoding(arrayByteContentOriginal) ?? Encoding.Default);
 
             // Padding runs before the assembly and mapper, so they see the padded lines.
             if (outputDirectory.LinePadLeft != 0 || outputDirectory.LinePadRight != 0)
@@ -1774,6 +1773,7 @@ namespace lorlaTra.Client.Core.Util
             try
             {
                 // Clears the shared static list, which callers then read through Count.
+                if (_errorMessages == null) _errorMessages = new List<string>();
                 _errorMessages.Clear();
                 var directory = Path.Combine(ConnectorApplicationManager.Instance.DataDirectory, "Xsd");
 
