@@ -117,7 +117,7 @@ namespace lorlaTra.Client.Core.Util
                 if (port.Equals(0))
                     remoteCache.Initialize(server);
                 else
-                    remoteCache.Initialize(server, port);
+                    remoteCache.Initialize(split[0], port);
 
                 remoteCache.Load();
                 return remoteCache;
@@ -136,10 +136,9 @@ namespace lorlaTra.Client.Core.Util
             lock (_lockObj)
             {
                 document = IndentXMLString(document);
-                // A declaration is only inserted when the trimmed text looks like markup; any
-                // declaration it already had is stripped by InsertDeclaration, so the result
-                // starts with exactly one UTF-8 declaration.
-                if (document.Trim().StartsWith("<") && document.Trim().EndsWith(">"))
+                // A declaration is only inserted when the trimmed text looks like markup and does
+                // not already begin with one, so the result never carries two declarations.
+                if (document.Trim().StartsWith("<") && document.Trim().EndsWith(">") && !document.Trim().StartsWith("<?xml"))
                     document = InsertDeclaration(document);
                 // The order matters: namespaces go first so the unprefixed XPath paths in the
                 // later steps can match, and CDATA is removed before the infAdProd pass.
