@@ -178,7 +178,8 @@ namespace ObvoNo.Map4Connect.Parser.Controller.Base
             int elementNameToSearchIndex = GetIndex(parserContext, elementNameToSearch, false) +
                 elementNameToSearch.Length;
 
-            if ((elementNameToSearchIndex + 1) < parserContext.CurrentXPathElement.Length)
+            if (elementNameToSearchIndex >= elementNameToSearch.Length &&
+                (elementNameToSearchIndex + 1) < parserContext.CurrentXPathElement.Length)
             {
                 int endOccurrenceIndex = parserContext.CurrentXPathElement.IndexOf("]",
                     elementNameToSearchIndex + 1, StringComparison.Ordinal);
@@ -212,7 +213,8 @@ namespace ObvoNo.Map4Connect.Parser.Controller.Base
             int elementNameToSearchIndex = GetIndex(parserContext, elementNameToSearch, false) +
                                            elementNameToSearch.Length;
 
-            if ((elementNameToSearchIndex + 1) < parserContext.CurrentXPathElement.Length)
+            if (elementNameToSearchIndex >= elementNameToSearch.Length &&
+                (elementNameToSearchIndex + 1) < parserContext.CurrentXPathElement.Length)
             {
                 int endOccurrenceIndex = parserContext.CurrentXPathElement.IndexOf("]",
                     elementNameToSearchIndex + 1, StringComparison.Ordinal);
