@@ -163,7 +163,7 @@ namespace ObvoNo.Map4Connect.Parser.Controller.TextParser
             // Only the first call sets the context and hands its ResultMessage to the validator
             // helper. Nested calls pass null and keep using the stored context, so ClearObjects
             // must run before a new document is parsed.
-            if (_parserContext == null)
+            if (_parserContext == null && parserContext != null)
             {
                 _parserContext = parserContext;
                 _valuedTagsValidatorHelper.SetRequiredParameters(_parserContext.ResultMessage, _dataTypes);
@@ -604,11 +604,11 @@ namespace ObvoNo.Map4Connect.Parser.Controller.TextParser
                 }
             }
 
-            // Reports a required group in which no child matched. The method still returns true,
-            // so a parent counts the group as found.
+            // Reports a required group in which no child matched. The method returns true only
+            // when at least one child matched, so a parent counts the group as found only then.
             VerifyGroupWithoutOrderIsRequired(_parserContext, groupWithoutOrderElement, lineInitialValue);
 
-            return true;
+            return groupWithoutOrderElement.CountOfFoundValue > 0;
         }
 
         /// <summary>
@@ -1612,7 +1612,7 @@ namespace ObvoNo.Map4Connect.Parser.Controller.TextParser
                 case LayoutTypeEnum.Delimited:
                     // The delimited initial value is the first token after the initializer and the
                     // ignored prefix. Example: initializer "<", no prefix and "<HD;1" give "HD".
-                    var initialValueDelimitedPosition = textLayout.InitializerLine.Length + numbersCharactersToIgnore;
+                    var initialValueDelimitedPosition = (textLayout.InitializerLine?.Length ?? 0) + numbersCharactersToIgnore;
                     if (initialValueDelimitedPosition < currentValue.Length)
                     {
                         currentInitialValue = currentValue.Remove(0, initialValueDelimitedPosition).Split(textLayout.Delimiter)[0];
