@@ -426,8 +426,8 @@ namespace ObvoNo.Map4Connect.Parser.Controller.XmlParser
         }
 
         /// <summary>
-        /// Child nodes include text, whitespace and comment nodes. Each child gets a path built
-        /// from its position inside the document, which the adjustment below then joins onto
+        /// Child nodes include text, whitespace and comment nodes. Each child gets its own name as
+        /// a path, which the adjustment below then joins onto
         /// parentXPath.
         /// </summary>
         public List<ElementNodeVO> GetChildNodesByXPath(string parentXPath)
@@ -440,7 +440,7 @@ namespace ObvoNo.Map4Connect.Parser.Controller.XmlParser
                 {
                     var elementNodeVo = new ElementNodeVO
                     {
-                        XPath             = GetXPathToNode(node),
+                        XPath             = node.Name,
                         Name              = node.Name,
                         CompleteNodeValue = node.OuterXml,
                         ChildNodeValue    = node.InnerXml
@@ -503,7 +503,7 @@ namespace ObvoNo.Map4Connect.Parser.Controller.XmlParser
                         {
                             var elementNodeVo = new ElementNodeVO
                             {
-                                XPath             = GetXPathToNode(node),
+                                XPath             = node.Name,
                                 Name              = node.Name,
                                 CompleteNodeValue = node.OuterXml,
                                 ChildNodeValue    = node.InnerXml
@@ -522,12 +522,12 @@ namespace ObvoNo.Map4Connect.Parser.Controller.XmlParser
         }
 
         /// <summary>
-        /// FirstChild is the first node of the document. When the text starts with an XML
-        /// declaration or a comment, that node is returned instead of the root element.
+        /// DocumentElement is the root element of the document, so a leading XML declaration or
+        /// comment is skipped.
         /// </summary>
         public ElementNodeVO GetRootElementNode()
         {
-            var rootElement = _xmlDocument.FirstChild;
+            var rootElement = _xmlDocument.DocumentElement;
             if (rootElement != null)
             {
                 return new ElementNodeVO
@@ -645,7 +645,7 @@ namespace ObvoNo.Map4Connect.Parser.Controller.XmlParser
         }
 
         /// <summary>
-        /// With no parent path, the attributes come from a copy of the first document node. When
+        /// With no parent path, the attributes come from a copy of the root element. When
         /// the document is empty, GetRootElementNode returns null, the copy step throws, and the
         /// catch yields null.
         /// </summary>
