@@ -29,10 +29,9 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Parent.MapControl {
             IDictionary<String, Object> columnValues = PopulateMapControlParameters(mapControlTable);
 
             if (columnValues.ContainsKey("MapControlGuid")) {
-                // Unlike mappers, the ProjectId is compared with "=". A control whose ProjectId is
-                // null never matches and is not updated.
-                var where = String.Format("WHERE \"MapControlGuid\" = '{0}' AND \"ProjectId\" = {1}",
-                    EscapeSqlValue(mapControlTable.MapControlGuid), columnValues["ProjectId"]);
+                // As for mappers, a null ProjectId is matched with IS NULL.
+                var where = String.Format("WHERE \"MapControlGuid\" = '{0}' AND \"ProjectId\" {1}",
+                    EscapeSqlValue(mapControlTable.MapControlGuid), columnValues["ProjectId"] == null ? "IS NULL" : "= " + columnValues["ProjectId"]);
                 // The guid only selects the row, so it is taken out of the SET columns.
                 columnValues.Remove("MapControlGuid");
 
