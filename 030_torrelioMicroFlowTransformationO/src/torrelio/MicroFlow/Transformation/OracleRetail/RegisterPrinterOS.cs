@@ -17,6 +17,9 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
         [DllImport("winspool.drv", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern bool AddPrinterConnection(string name);
 
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool CloseHandle(IntPtr handle);
+
         public void RegisterOSPrinter(string printerKey, string user, string password)
         {
             var printer = printerKey.StartsWith("@TCP:") ? @"\\" + printerKey.Substring(5).Replace('@', '\\') : printerKey;
@@ -25,10 +28,17 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
             // LOGON32_LOGON_NEW_CREDENTIALS (9), LOGON32_PROVIDER_WINNT50 (3)
             if (!LogonUser(user, null, password, 9, 3, out token))
                 throw new Win32Exception(Marshal.GetLastWin32Error());
-            using (WindowsIdentity.Impersonate(token))
+            try
             {
-                if (!AddPrinterConnection(printer))
-                    throw new Win32Exception(Marshal.GetLastWin32Error());
+                using (WindowsIdentity.Impersonate(token))
+                {
+                    if (!AddPrinterConnection(printer))
+                        throw new Win32Exception(Marshal.GetLastWin32Error());
+                }
+            }
+            finally
+            {
+                CloseHandle(token);
             }
         }
     }
