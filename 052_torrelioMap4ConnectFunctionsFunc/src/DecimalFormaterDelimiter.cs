@@ -70,7 +70,7 @@ namespace torrelio.Map4Connect.Functions.Functions
                 // With no fractional part, rvalue stays "0" and is padded. For example, "7" with 2
                 // places becomes "7.00" under option "1".
                 if (vsplit.Length > 1)
-                    rvalue = vsplit[1];
+                    rvalue = vsplit[vsplit.Length - 1];
 
                 // Extra digits are cut, not rounded, so "1.239" with 2 places gives "1.23".
                 if (rvalue.Length > decimalPlaces)
@@ -78,7 +78,7 @@ namespace torrelio.Map4Connect.Functions.Functions
                 else
                     rvalue = rvalue.PadRight(decimalPlaces, '0');
 
-                return string.Format("{0}{1}{2}", vsplit[0], incomingDelimiter, rvalue);
+                return string.Format("{0}{1}{2}", string.Join("", vsplit, 0, Math.Max(1, vsplit.Length - 1)), incomingDelimiter, rvalue);
             }
             catch (Exception)
             {

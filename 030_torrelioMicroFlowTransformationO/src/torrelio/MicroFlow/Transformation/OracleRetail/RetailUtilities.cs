@@ -30,9 +30,9 @@ namespace torrelio.MicroFlow.Transformation.OracleRetail
             var separator = pars[2].ToString() == "1" ? "," : ".";
             var outSeparator = pars[2].ToString() == "1" ? "." : ",";
             var parts = value.Replace(outSeparator, separator).Split(new[] { separator }, StringSplitOptions.None);
-            var fraction = parts.Length > 1 ? parts[1] : "0";
+            var fraction = parts.Length > 1 ? parts[parts.Length - 1] : "0";
             fraction = fraction.Length > places ? fraction.Substring(0, places) : fraction.PadRight(places, '0');
-            return parts[0] + outSeparator + fraction;
+            return string.Join("", parts, 0, Math.Max(1, parts.Length - 1)) + outSeparator + fraction;
         }
 
         /// <summary>
