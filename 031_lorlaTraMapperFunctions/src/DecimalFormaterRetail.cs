@@ -36,9 +36,9 @@ namespace lorlaTra.Mapper.Functions
 
         public override object Execute(object[] pars)
         {
-            // Parsing uses the current culture, so "1.5" and "1,5" read differently across
-            // locales; bad input throws.
-            double valor = Convert.ToDouble(pars[0].ToString());
+            // Parsing uses the invariant culture, so the point is always the decimal separator;
+            // bad input throws.
+            double valor = Convert.ToDouble(pars[0].ToString(), System.Globalization.CultureInfo.InvariantCulture);
             // Zero short-circuits to the fixed text "0.00".
             if (valor == 0)
                 return "0.00";
