@@ -50,6 +50,9 @@ namespace lorlaTra.Mapper.Functions
         public override object Execute(object[] pars)
         {
             var xml = pars[0].ToString();
+            var trimmedXml = xml.TrimStart();
+            if (trimmedXml.StartsWith("<?xml", System.StringComparison.Ordinal) && trimmedXml.Length > 5 && char.IsWhiteSpace(trimmedXml[5]))
+                xml = trimmedXml.Substring(trimmedXml.IndexOf("?>", System.StringComparison.Ordinal) + 2);
             var tagName = pars[1].ToString();
             var newTag = pars[2].ToString();
 
