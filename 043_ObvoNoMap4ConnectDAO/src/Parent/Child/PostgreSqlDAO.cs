@@ -17,6 +17,7 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
         private NpgsqlTransaction _transaction;
         private readonly int _commandTimeoutExecution;
         private bool _isTransactionContext;
+        private Exception _lastOpenError;
 
         public PostgreSqlDAO(string connectionString, int commandTimeoutExecution, bool isTransactionContext = false)
         {
@@ -53,8 +54,10 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
                     if (_isTransactionContext)
                         _transaction = _connection.BeginTransaction();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    _lastOpenError = ex;
+                    _connection.Close();
                     return false;
                 }
             }
@@ -68,14 +71,18 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
 
         public void CloseConnection(bool isTransactionContext)
         {
+            // A commit that fails is rolled back and its error is thrown after the connection is
+            // closed.
+            Exception commitError = null;
             if (_connection?.State == ConnectionState.Open && isTransactionContext && _transaction != null)
             {
                 try
                 {
                     _transaction.Commit();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    commitError = ex;
                     _transaction.Rollback();
                 }
                 finally
@@ -97,6 +104,9 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
                     _connection = null;
                 }
             }
+
+            if (commitError != null)
+                throw new InvalidOperationException("The transaction could not be committed.", commitError);
         }
 
         public void RollBackConnection(bool isTransactionContext)
@@ -187,8 +197,8 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
 
         private NpgsqlCommand LoadCommand(string commandText, Dictionary<string, Parameter> parameters)
         {
-            if (Connection.State == ConnectionState.Closed)
-                OpenConnection(_isTransactionContext);
+            if (Connection.State == ConnectionState.Closed && !OpenConnection(_isTransactionContext))
+                throw new InvalidOperationException("The connection could not be opened.", _lastOpenError);
 
             var command = new NpgsqlCommand(commandText, _connection) { CommandTimeout = _commandTimeoutExecution };
 
