@@ -61,8 +61,8 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.DateTime {
             if (pars.Length == 0) {
                 result = System.DateTime.Now.Month;
             } else if (pars.Length == 2
-                       && !string.IsNullOrEmpty(pars[0].ToString())
-                       && !string.IsNullOrEmpty(pars[1].ToString())) {
+                       && !string.IsNullOrEmpty(DateTimeConvert.ToString(pars[0]))
+                       && !string.IsNullOrEmpty(DateTimeConvert.ToString(pars[1]))) {
                 var value = DateTimeConvert.ToString(pars[0]);
                 var format = DateTimeConvert.ToString(pars[1]);
 
