@@ -47,7 +47,9 @@ namespace torrelio.Map4Connect.Functions.Functions
             if (!value.Contains("."))
             {
                 // Left-pads so at least one integer digit precedes the point. For example, "5"
-                // with 2 places becomes "005" and then "0.05".
+                // with 2 places becomes "005" and then "0.05". A minus sign is set aside first.
+                var negative = value[0] == '-';
+                if (negative) value = value.Substring(1);
                 if (value.Length <= (decimalPlaces + 1)) value = value.PadLeft(decimalPlaces + 1, '0');
 
                 var valueLength = value.Length;
@@ -82,7 +84,7 @@ namespace torrelio.Map4Connect.Functions.Functions
                 // The integer part goes through Convert.ToInt32 to drop leading zeros. For
                 // example, "00123" with 2 places gives "1.23". Values beyond Int32 or with a sign
                 // elsewhere throw.
-                var rvalue = string.Format("{0}{1}", Convert.ToInt32(decimalPart), finalValue);
+                var rvalue = string.Format("{0}{1}{2}", negative ? "-" : string.Empty, Convert.ToInt32(decimalPart), finalValue);
 
                 return rvalue;
             }
