@@ -55,9 +55,8 @@ namespace lorlaTra.Client.Core.Util
         private static APIExecutor _apiManager;
 
         /// <summary>
-        /// Returns only once the executor is loaded, retrying every 50 ms, so a package that never
-        /// loads keeps the caller blocked here. After the first success later calls return at once,
-        /// whatever package is passed.
+        /// Throws when the executor does not load, so the caller fails and the next call tries
+        /// again. After the first success later calls return at once, whatever package is passed.
         /// </summary>
         public void LoadApiManager(string package, string globalFolder)
         {
@@ -72,7 +71,7 @@ namespace lorlaTra.Client.Core.Util
                     if (_apiManager == null)
                     {
                         LogHelper.Info("Tentando carregar API - {0}-{1}", package, globalFolder);
-                        Thread.Sleep(50);
+                        throw new InvalidOperationException("Falha ao carregar API");
                     }
                 }
             }
@@ -80,7 +79,7 @@ namespace lorlaTra.Client.Core.Util
         }
 
         /// <summary>
-        /// Returns null rather than throwing, so LoadApiManager can keep retrying.
+        /// Returns null rather than throwing, so LoadApiManager reports the failure.
         /// </summary>
         private APIExecutor LoadApiExecutor(string package, string globalFolder)
         {
@@ -274,7 +273,7 @@ namespace lorlaTra.Client.Core.Util
             try
             {
                 // DateTime.Now is taken before and after the load and mapping, so the logged time
-                // includes any waiting in LoadApiManager.
+                // includes the load in LoadApiManager.
                 var inicio = DateTime.Now;
 
                 LoadApiManager(package, globalFolder);
