@@ -54,7 +54,7 @@ namespace UpdateConfigVersion2200
 
         /// <summary>
         /// Expects the config folder as the first argument. A missing argument throws here and ends
-        /// in the catch below with only the message printed.
+        /// in the catch below, which reports it with a failure exit code.
         /// </summary>
         private static void Main(string[] args)
         {
@@ -114,7 +114,8 @@ namespace UpdateConfigVersion2200
             {
                 // Any exception escaping a step lands here. The steps that ran before it have
                 // already saved, so the file can be partly upgraded.
-                Console.WriteLine("Path: {0}", ex.Message);
+                Console.Error.WriteLine("Error: {0}", ex.Message);
+                Environment.ExitCode = 1;
             }
         }
 
