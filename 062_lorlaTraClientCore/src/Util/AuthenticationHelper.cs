@@ -52,7 +52,12 @@ namespace lorlaTra.Client.Core.Util
             {
                 LogHelper.Error("Ocorreu um erro conectar ao servidor utilizando o usuário \"{0}\", será utilizado a identidade atual \"{1}\"", credentialsUserName, WindowsIdentity.GetCurrent().Name);
                 return WindowsIdentity.GetCurrent().Impersonate();
-            }           
+            }
+            finally
+            {
+                if (tokenHandle != IntPtr.Zero)
+                    CloseHandle(tokenHandle);
+            }
         }
 
         /// <summary>
