@@ -495,6 +495,19 @@ namespace ObvoNo.ConnectUs.Core.Helper.General
 
                         break;
                     }
+                    case ElementTypeEnum.RepeaterGroup:
+                    {
+                        // Get current element with correct type.
+                        if (!(element is RepeaterGroupElementVO repeaterGroupElement))
+                        {
+                            continue;
+                        }
+
+                        // Recursive.
+                        GetCompleteFullXPaths(repeaterGroupElement.Elements, fullXPaths);
+
+                        break;
+                    }
                     case ElementTypeEnum.Tag:
                     {
                         // Verify if is already added.
