@@ -200,7 +200,7 @@ namespace ObvoNo.ConnectUs.Core.DAO.Implementation.Parent.Layout
         /// </summary>
         public LayoutTableVO GetLayoutByGuidAndUndefiedProjectId(string layoutGuid, long projectId)
         {
-            var query = string.Format("SELECT * FROM {0} WHERE \"LayoutGuid\" = '{1}' AND (\"ProjectId\" = {2} OR \"ProjectId\" IS NULL)", Table, EscapeSqlLiteral(layoutGuid), projectId);
+            var query = string.Format("SELECT * FROM {0} WHERE \"LayoutGuid\" = '{1}' AND (\"ProjectId\" = {2} OR \"ProjectId\" IS NULL) ORDER BY CASE WHEN \"ProjectId\" IS NULL THEN 1 ELSE 0 END", Table, EscapeSqlLiteral(layoutGuid), projectId);
 
             query = CommandAdjust(query);
             var dsOut = Select(query);
