@@ -22,7 +22,7 @@ namespace ObvoNo.MapControl.Interface.Extensions
             if (obj == null)
                 return 0;
 
-            return obj.GetHashCode();
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(obj);
         }
     }
 }
