@@ -69,6 +69,8 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.String.Returns.String
             // Text that already holds a dot, or a count of zero or less, is returned unchanged.
             if (!value.Contains(".") && decimalNumber > 0)
             {
+                bool negativo = value.StartsWith("-");
+                if (negativo) value = value.Substring(1);
                 value = value.PadLeft(decimalNumber, '0');
                 int number = value.Length - decimalNumber;
                 // For "12345" with 2 places the dot goes at index 3, giving "123.45".
@@ -98,7 +100,7 @@ namespace ObvoNo.Map4Connect.Functions.Manipulations.String.Returns.String
 
                 // The integer part is parsed to drop leading zeros, e.g. "00123.45" gives
                 // "123.45"; an empty integer part gives 0.
-                return string.Format("{0}{1}", Convert.ToInt32(posDecimals == string.Empty ? "0" : posDecimals), pre);
+                return string.Format("{0}{1}{2}", negativo ? "-" : string.Empty, Convert.ToInt32(posDecimals == string.Empty ? "0" : posDecimals), pre);
             }
 
             return value;
