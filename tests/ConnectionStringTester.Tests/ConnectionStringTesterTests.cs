@@ -54,5 +54,13 @@ namespace ConnectionStringTester.Tests
             Assert.Equal(1, Run(out output, "SQLServer§Server=127.0.0.1,1;Database=x;User Id=sa;Password=x;Connect Timeout=2"));
             Assert.Contains("Erro de conexão. Erro '", output);
         }
+
+        [Fact]
+        public void UnknownProvider_ExitsOne()
+        {
+            string output;
+            Assert.Equal(1, Run(out output, "Oracel§" + OracleConnection));
+            Assert.Contains("Provedor desconhecido 'Oracel'", output);
+        }
     }
 }

@@ -31,6 +31,8 @@ namespace Map4ConnectServices.Tests
 
             var error = Assert.Throws<RuleLoaderException>(() => CheckSyntax("%beginRuleContent;\nT.Out/Code = 'X';\nif(I.A == 'x'\nbegin\nend\n%endRuleContent;"));
             Assert.Equal(2, error.CurrentLineNumber);
+
+            Assert.Equal("'x=y'", CheckSyntax("%beginRuleContent;\n#.a = 'x=y';\n%endRuleContent;").Single().ChildElements.Single().FullName);
         }
 
         private static List<RuleItemVO> CheckSyntax(string rule)

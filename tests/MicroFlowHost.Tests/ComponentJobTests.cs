@@ -177,16 +177,16 @@ namespace MicroFlowHost.Tests
         public void EditMicroFlowConfigThenRestartEndpoints_ReloadsTheSavedConfig()
         {
             _f.Steps(14, "<Component Kind=\"1\" Name=\"EDITMICROFLOWCONFIG\" Next=\"2\"><EditMicroFlowConfigVO><EditMicroFlowConfigInfos><EditMicroFlowConfigInfo>" +
-                "<Action>EDITVALUE</Action><XpathToSearch>//ConfigParameter[Name='P']/Value</XpathToSearch><NewValue>novo</NewValue>" +
+                "<Action>EDITVALUE</Action><XpathToSearch>//ConfigParameter[Name='P']/Value</XpathToSearch><NewValue>novo &lt;1&gt;</NewValue>" +
                 "</EditMicroFlowConfigInfo></EditMicroFlowConfigInfos></EditMicroFlowConfigVO></Component>" +
                 "<Component Kind=\"2\" Name=\"RESTARTENDPOINTSTHREADS\" Next=\"3\"><RestartEndpointsThreadsVO /></Component>" + _f.Writer(3, "out14"));
             _f.Send(14, "doc");
             Assert.Equal(new[] { "Threads dos Endpoinsts reiniciadas com sucesso" }, _f.Results("out14", 1));
             var watch = Stopwatch.StartNew();
-            while ((_f.Host.Session == null || ApplicationManager.Config.Owners[0].ConfigParameters.Find(p => p.Name == "P").Value != "novo") && watch.Elapsed < TimeSpan.FromSeconds(20))
+            while ((_f.Host.Session == null || ApplicationManager.Config.Owners[0].ConfigParameters.Find(p => p.Name == "P").Value != "novo <1>") && watch.Elapsed < TimeSpan.FromSeconds(20))
                 System.Threading.Thread.Sleep(100);
-            Assert.Equal("novo", ApplicationManager.Config.Owners[0].ConfigParameters.Find(p => p.Name == "P").Value);
-            Assert.Contains("<Value>novo</Value>", File.ReadAllText(Path.Combine(_f.Dir, "Config", "MicroFlowConfig.xml")));
+            Assert.Equal("novo <1>", ApplicationManager.Config.Owners[0].ConfigParameters.Find(p => p.Name == "P").Value);
+            Assert.Contains("<Value>novo &lt;1&gt;</Value>", File.ReadAllText(Path.Combine(_f.Dir, "Config", "MicroFlowConfig.xml")));
 
             // the restarted endpoint runs workflows again
             _f.Steps(18, "<Component Kind=\"1\" Name=\"FORK\" Next=\"2\" />" + _f.Writer(2, "out18"));
