@@ -33,7 +33,7 @@ namespace MicroFlowWebService.Tests
             Root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(Root, "serve-site.sh")))
                 Root = Path.GetDirectoryName(Root.TrimEnd('/'));
-            Site = Path.Combine(Root, "048_torrelioMicroFlowWebService");
+            Site = Path.Combine(Root, "torrelio.MicroFlow.WebService");
             Queue = Path.Combine(Path.GetTempPath(), "mfws-" + Guid.NewGuid().ToString("N"));
 
             var dbPath = Path.Combine(Site, "App_Data", "MicroFlow.db");
