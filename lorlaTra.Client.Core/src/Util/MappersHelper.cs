@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using System.Threading;
 using System.Xml;
 using lorlaTra.Client.Core.Controller.Logger;
 using torrelio.Heartbeat;

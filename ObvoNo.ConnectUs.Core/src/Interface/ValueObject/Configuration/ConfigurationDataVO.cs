@@ -260,21 +260,6 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.Configuration
         }
 
         /// <summary>
-        /// Moves every item with ProjectId equal to oldProject to newProject. Items of other
-        /// projects are left alone.
-        /// </summary>
-        private static void SetProjectId<T>(IList<T> source, int oldProject, int newProject)
-            where T: ObjectWithProjectVO
-        {
-            for (int i = 0; i < source.Count; i++)
-            {
-                T item = source[i];
-                if (item.ProjectId == oldProject)
-                    item.ProjectId = newProject;
-            }
-        }
-
-        /// <summary>
         /// Builds a map from each project's IdentifierGuid to its final Id. The cached target's
         /// projects keep their ids. An incoming project with a new guid keeps its own Id if that Id
         /// is free, and otherwise takes the current maximum plus one. For example, with cached ids
@@ -321,6 +306,10 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.Configuration
             SetProjectIds(source.Packages, projectIds);
         }
 
+        /// <summary>
+        /// Moves every item whose ProjectId is a key of projectIds to the id it maps to. Items of
+        /// other projects are left alone.
+        /// </summary>
         private static void SetProjectIds<T>(IList<T> source, Dictionary<long, int> projectIds)
             where T : ObjectWithProjectVO
         {
