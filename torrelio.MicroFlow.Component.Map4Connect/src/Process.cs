@@ -83,9 +83,9 @@ namespace torrelio.MicroFlow.Component.Map4Connect
 
                 {
 
-                    // Tries to load the executor while it is missing; a failed load ends this
+                    // Tries to load the executor when it is missing; a failed load ends this
                     // step with an error and the next call tries again.
-                    while (_apiManager == null)
+                    if (_apiManager == null)
 
                     {
 

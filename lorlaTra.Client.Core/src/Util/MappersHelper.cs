@@ -64,7 +64,7 @@ namespace lorlaTra.Client.Core.Util
             // elsewhere could deadlock.
             lock (_lockObj2)
             {
-                while (_apiManager == null)
+                if (_apiManager == null)
                 {
                     _apiManager = LoadApiExecutor(package, globalFolder);
                     if (_apiManager == null)
