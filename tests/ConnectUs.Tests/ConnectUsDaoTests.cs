@@ -86,6 +86,15 @@ namespace ConnectUs.Tests
         }
 
         [Fact]
+        public void MapControlSettingsAssignedAreStoredEncrypted()
+        {
+            var mapControl = new MapControlTableVO { ObjectValueContent = new MapControlValueContentVO { AlertEmails = "a@x.com" } };
+
+            Assert.StartsWith("M4C", mapControl.ValueContent);
+            Assert.Equal("a@x.com", mapControl.ObjectValueContent.AlertEmails);
+        }
+
+        [Fact]
         public void ValidateConnectionStringOpensTheEnginesThatRunHere()
         {
             Assert.True(UtilHelper.ValidateConnectionString(DbProviderTypeEnum.PostgreSQL, PostgreSqlConnectionString));

@@ -50,10 +50,10 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Parent
 
                 return _objectValueContent;
             }
-            // The assigned value is ignored: the setter only rebuilds the cache from ValueContent
-            // and never updates ValueContent itself.
+            // The assigned value is stored encrypted in ValueContent, then the cache is rebuilt from it.
             set
             {
+                ValueContent = value == null ? null : UtilHelper.EncryptValue(SerializerHelper.Instance.XmlSerialize<MapControlValueContentVO>(value));
                 if (ValueContent != null && ValueContent.StartsWith("M4C"))
                 {
                     var xMapControlValueContent = UtilHelper.DecryptValue(ValueContent);
