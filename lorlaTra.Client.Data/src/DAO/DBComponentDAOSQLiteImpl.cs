@@ -19,24 +19,24 @@ namespace lorlaTra.Client.Data.DAO
 
 		/// <summary>
 		/// Connections are cached per full connection string, so each SQLite file reuses one
-		/// connection object; the list itself is created and searched outside the lock.
+		/// connection object; the list is created and searched under the lock.
 		/// </summary>
 		public static void CheckConnection(string connectionString, out SQLiteConnection sqlConnection)
 		{
-			if (_sqLiteConnections == null)
-				_sqLiteConnections = new List<SQLiteConnection>();
-
 			connectionString = string.Format("Data Source={0};Version=3;", connectionString);
-
-			if (!_sqLiteConnections.Exists(c => c.ConnectionString == connectionString))
-				_sqLiteConnections.Add(new SQLiteConnection(connectionString));
-
-			sqlConnection = _sqLiteConnections.Find(c => c.ConnectionString == connectionString);
 
 			// Callers wait here until the shared connection is closed by its current user, so
 			// every caller must Close it or the next one spins forever.
 			lock (Lock)
 			{
+				if (_sqLiteConnections == null)
+					_sqLiteConnections = new List<SQLiteConnection>();
+
+				if (!_sqLiteConnections.Exists(c => c.ConnectionString == connectionString))
+					_sqLiteConnections.Add(new SQLiteConnection(connectionString));
+
+				sqlConnection = _sqLiteConnections.Find(c => c.ConnectionString == connectionString);
+
 				while (sqlConnection.State != ConnectionState.Closed)
 				{
 					Thread.Sleep(1);
