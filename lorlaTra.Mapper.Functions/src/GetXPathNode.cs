@@ -56,6 +56,7 @@ namespace lorlaTra.Mapper.Functions
                 xmlResultado.LoadXml(content);
 
                 var xmlNodeList = xmlResultado.GetElementsByTagName(xPathFind);
+                if (xmlNodeList.Count < 1) xmlNodeList = xmlResultado.SelectNodes(xPathFind);
 
                 if (xmlNodeList.Count < 1)
                 {
