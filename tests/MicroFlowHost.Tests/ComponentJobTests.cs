@@ -130,10 +130,11 @@ namespace MicroFlowHost.Tests
         [Fact]
         public void BagExtractor_OneDocumentPerChosenParameter()
         {
-            _f.Steps(10, "<Component Kind=\"1\" Name=\"BAGPARAMETERS\" Next=\"2\"><BagParametersVO>" +
+            var parameters = "<Component Kind=\"1\" Name=\"BAGPARAMETERS\" Next=\"2\"><BagParametersVO>" +
                 "<BagParameterInfo><Name>NF_1</Name><Type>STATIC</Type><Rule>a</Rule></BagParameterInfo>" +
                 "<BagParameterInfo><Name>NF_2</Name><Type>STATIC</Type><Rule>b</Rule></BagParameterInfo>" +
-                "<BagParameterInfo><Name>OUTRO</Name><Type>STATIC</Type><Rule>c</Rule></BagParameterInfo></BagParametersVO></Component>" +
+                "<BagParameterInfo><Name>OUTRO</Name><Type>STATIC</Type><Rule>b</Rule></BagParameterInfo></BagParametersVO></Component>";
+            _f.Steps(10, parameters +
                 "<Component Kind=\"2\" Name=\"BAGEXTRACTOR\" Next=\"3\"><BagExtractorVO><BagNameValidation>NF_</BagNameValidation><BagNameRule>CONTAINS</BagNameRule><OperatorCondition>-</OperatorCondition></BagExtractorVO></Component>" +
                 _f.Writer(3, "out10"));
             _f.Send(10, "doc");
@@ -141,6 +142,12 @@ namespace MicroFlowHost.Tests
             Assert.Equal(2, results.Length);
             Assert.Contains("<Name>NF_1</Name>", results[0]);
             Assert.Contains("<Value>b</Value>", results[1]);
+
+            // With no operator, a name and a value rule both narrow the list.
+            _f.Steps(39, parameters + "<Component Kind=\"2\" Name=\"BAGEXTRACTOR\" Next=\"3\"><BagExtractorVO><BagNameValidation>NF_</BagNameValidation><BagNameRule>CONTAINS</BagNameRule>" +
+                "<BagValueValidation>b</BagValueValidation><BagValueRule>CONTAINS</BagValueRule><OperatorCondition>-</OperatorCondition></BagExtractorVO></Component>" + _f.Writer(3, "out39"));
+            _f.Send(39, "doc");
+            Assert.Contains("<Name>NF_2</Name>", Assert.Single(_f.Results("out39", 1)));
         }
 
         [Fact]

@@ -61,7 +61,7 @@ namespace torrelio.MicroFlow.Component.BagExtractor
                         );
 
                     if (!string.IsNullOrEmpty(config.BagValueValidation))
-                        filteredParameters = bag.Parameters.FindAll(x =>
+                        filteredParameters = (string.IsNullOrEmpty(config.BagNameValidation) ? bag.Parameters : filteredParameters).FindAll(x =>
                             nameSearcherChain.Solve(x.Value, config.BagValueValidation, config.BagValueRule)
                         );
                 }
