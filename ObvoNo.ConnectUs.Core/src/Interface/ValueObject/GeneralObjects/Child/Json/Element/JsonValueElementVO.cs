@@ -114,12 +114,12 @@ namespace ObvoNo.ConnectUs.Core.Interface.ValueObject.GeneralObjects.Child.Json.
 
         private DataTypeVO _dataType;
         /// <summary>
-        /// The result is cached on first lookup, so a different types array passed later is
-        /// ignored. When nothing matches, null is not cached and the lookup runs again next time.
+        /// The result is cached until DataTypeGuid changes, so a different types array passed later
+        /// is ignored. When nothing matches, null is not cached and the lookup runs again next time.
         /// </summary>
         public DataTypeVO DataType(DataTypeVO[] types)
         {
-            if (_dataType != null)
+            if (_dataType != null && string.Equals(_dataType.DataTypeGuid, DataTypeGuid, StringComparison.Ordinal))
             {
                 return _dataType;
             }
