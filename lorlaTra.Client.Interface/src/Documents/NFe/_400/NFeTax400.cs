@@ -219,15 +219,12 @@ namespace lorlaTra.Client.Interface.Model.Documents.NFe._400
     }
 
     /// <summary>
-    /// Here vICMSDeson and motDesICMS come right after CST. In ICMS20, ICMS30 and ICMS70 they come
-    /// last, so the output order differs between variants.
+    /// Here vICMSDeson and motDesICMS come last, as in ICMS20, ICMS30 and ICMS70.
     /// </summary>
     public class NFeICMS90400VO : lorlaTra.Client.Interface.Model.Documents.NFe._310.XmlDataBaseClass
     {
         public string orig;
         public string CST;
-        public string vICMSDeson;
-        public string motDesICMS;
         public string modBC;
         public string vBC;
         public string pRedBC;
@@ -245,6 +242,8 @@ namespace lorlaTra.Client.Interface.Model.Documents.NFe._400
         public string vBCFCPST;
         public string pFCPST;
         public string vFCPST;
+        public string vICMSDeson;
+        public string motDesICMS;
     }
 
     public class NFeICMSPart400VO : lorlaTra.Client.Interface.Model.Documents.NFe._310.XmlDataBaseClass
@@ -340,16 +339,16 @@ namespace lorlaTra.Client.Interface.Model.Documents.NFe._400
     }
 
     /// <summary>
-    /// In this variant vICMSSTRet comes before pST, unlike ICMS60 and ICMSST.
+    /// In this variant vICMSSTRet comes after pST and vICMSSubstituto, as in ICMS60 and ICMSST.
     /// </summary>
     public class NFeICMSSN500400VO : lorlaTra.Client.Interface.Model.Documents.NFe._310.XmlDataBaseClass
     {
         public string orig;
         public string CSOSN;
         public string vBCSTRet;
-        public string vICMSSTRet;
         public string pST;
         public string vICMSSubstituto;
+        public string vICMSSTRet;
         public string vBCFCPSTRet;
         public string pFCPSTRet;
         public string vFCPSTRet;

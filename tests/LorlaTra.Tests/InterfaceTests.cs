@@ -1,0 +1,21 @@
+using System.IO;
+using System.Xml.Serialization;
+using lorlaTra.Client.Interface.Model.Documents.NFe._400;
+using Xunit;
+
+namespace LorlaTra.Tests
+{
+    // lorlaTra.Client.Interface (018): the NF-e 4.00 documents as XmlSerializer writes them.
+    public class InterfaceTests
+    {
+        [Fact]
+        public void NFe400WritesTheLayoutOrder()
+        {
+            var icms = new NFeICMS400VO { ICMS90 = new NFeICMS90400VO { vICMSDeson = "1", modBC = "3" },
+                ICMSSN500 = new NFeICMSSN500400VO { pST = "18", vICMSSubstituto = "5", vICMSSTRet = "2" } };
+            var writer = new StringWriter();
+            new XmlSerializer(typeof(NFeICMS400VO)).Serialize(writer, icms);
+            Assert.Matches("(?s)<modBC>.*<vICMSDeson>.*<pST>.*<vICMSSubstituto>.*<vICMSSTRet>", writer.ToString());
+        }
+    }
+}
