@@ -5,8 +5,10 @@ using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Xml.Serialization;
 using Oracle.ManagedDataAccess.Client;
 using torrelio.MicroFlow.Core.Manager;
+using torrelio.MicroFlow.CustomUtil.Model.NFe._400;
 using Xunit;
 
 namespace MicroFlowHost.Tests
@@ -233,6 +235,26 @@ namespace MicroFlowHost.Tests
                 connection.Open();
                 Assert.Equal("77 0", new OracleCommand("SELECT FISCAL_DOC_ID || ' ' || IS_CONTINGENCY FROM NFE_CONTROL_DOCUMENTS", connection).ExecuteScalar());
             }
+        }
+
+        private static string Xml(object vo)
+        {
+            var writer = new StringWriter();
+            new XmlSerializer(vo.GetType()).Serialize(writer, vo);
+            return writer.ToString();
+        }
+
+        [Fact]
+        public void OracleRetailModel_WritesTheLayoutOrder()
+        {
+            var ide = new NFeIDE400VO { natOp = "Venda", verProc = "1" };
+            ide.NFref.Add(new NFRef400VO { refNFe = "1" });
+            var cana = new NFeCana400VO { qTotGer = "3", vFor = "4" };
+            cana.deduc.Add(new NFeCanaDeduc400VO { xDed = "d" });
+            Assert.Matches("(?s)<verProc>.*<NFref>", Xml(ide));
+            Assert.Matches("(?s)<qTotGer>.*<deduc>.*<vFor>", Xml(cana));
+            Assert.Matches("(?s)<modBC>.*<vICMSDeson>.*<pST>.*<vICMSSTRet>", Xml(new NFeICMS400VO {
+                ICMS90 = new NFeICMS90400VO { vICMSDeson = "1", modBC = "3" }, ICMSSN500 = new NFeICMSSN500400VO { pST = "18", vICMSSTRet = "2" } }));
         }
     }
 }

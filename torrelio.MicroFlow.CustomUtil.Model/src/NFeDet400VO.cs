@@ -208,8 +208,6 @@ namespace torrelio.MicroFlow.CustomUtil.Model.NFe._400
     {
         public string orig;
         public string CST;
-        public string vICMSDeson;
-        public string motDesICMS;
         public string modBC;
         public string vBC;
         public string pRedBC;
@@ -227,6 +225,8 @@ namespace torrelio.MicroFlow.CustomUtil.Model.NFe._400
         public string vBCFCPST;
         public string pFCPST;
         public string vFCPST;
+        public string vICMSDeson;
+        public string motDesICMS;
     }
     public class NFeICMSPart400VO : CustomClonable
     {
@@ -302,8 +302,8 @@ namespace torrelio.MicroFlow.CustomUtil.Model.NFe._400
         public string orig;
         public string CSOSN;
         public string vBCSTRet;
-        public string vICMSSTRet;
         public string pST;
+        public string vICMSSTRet;
         public string vBCFCPSTRet;
         public string pFCPSTRet;
         public string vFCPSTRet;

@@ -97,19 +97,13 @@ namespace torrelio.MicroFlow.CustomUtil.Model.NFe._400
     }
 
     /// <summary>
-    /// NFref is declared between natOp and mod, so refs are written in that position within ide.
+    /// NFref is declared after xJust, so refs are written at the end of ide.
     /// </summary>
     public class NFeIDE400VO : CustomClonable
     {
         public string cUF;
         public string cNF;
         public string natOp;
-
-        /// <summary>
-        /// Repeated NFref elements, one per NFRef400VO, with no wrapping element.
-        /// </summary>
-        [XmlElement(ElementName = "NFref", Type = typeof(NFRef400VO))]
-        public ArrayList NFref = new ArrayList();
         public string mod;
         public string serie;
         public string nNF;
@@ -137,6 +131,11 @@ namespace torrelio.MicroFlow.CustomUtil.Model.NFe._400
         public string dhCont;
         public string xJust;
 
+        /// <summary>
+        /// Repeated NFref elements, one per NFRef400VO, with no wrapping element.
+        /// </summary>
+        [XmlElement(ElementName = "NFref", Type = typeof(NFRef400VO))]
+        public ArrayList NFref = new ArrayList();
     }
 
     /// <summary>
@@ -494,12 +493,12 @@ namespace torrelio.MicroFlow.CustomUtil.Model.NFe._400
         /// </summary>
         [XmlElement(ElementName = "forDia", Type = typeof(NFeCanaForDia400VO))]
         public ArrayList forDia = new ArrayList();
-
-        [XmlElement(ElementName = "deduc", Type = typeof(NFeCanaDeduc400VO))]
-        public ArrayList deduc = new ArrayList();
         public string qTotMes;
         public string qTotAnt;
         public string qTotGer;
+
+        [XmlElement(ElementName = "deduc", Type = typeof(NFeCanaDeduc400VO))]
+        public ArrayList deduc = new ArrayList();
         public string vFor;
         public string vTotDed;
         public string vLiqFor;
