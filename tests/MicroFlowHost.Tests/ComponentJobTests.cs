@@ -245,7 +245,7 @@ namespace MicroFlowHost.Tests
         }
 
         [Fact]
-        public void OracleRetailModel_WritesTheLayoutOrder()
+        public void OracleRetailModel_WritesTheLayoutOrderAndReadsNfeProc()
         {
             var ide = new NFeIDE400VO { natOp = "Venda", verProc = "1" };
             ide.NFref.Add(new NFRef400VO { refNFe = "1" });
@@ -255,6 +255,8 @@ namespace MicroFlowHost.Tests
             Assert.Matches("(?s)<qTotGer>.*<deduc>.*<vFor>", Xml(cana));
             Assert.Matches("(?s)<modBC>.*<vICMSDeson>.*<pST>.*<vICMSSTRet>", Xml(new NFeICMS400VO {
                 ICMS90 = new NFeICMS90400VO { vICMSDeson = "1", modBC = "3" }, ICMSSN500 = new NFeICMSSN500400VO { pST = "18", vICMSSTRet = "2" } }));
+            var proc = (NFeProcNFe400VO)new XmlSerializer(typeof(NFeProcNFe400VO)).Deserialize(new StringReader("<nfeProc versao=\"4.00\"><protNFe><infProt><nProt>1</nProt></infProt></protNFe></nfeProc>"));
+            Assert.Equal("1", proc.protNFe.infProt.nProt);
         }
     }
 }

@@ -4,10 +4,10 @@ using System.Xml.Serialization;
 namespace torrelio.MicroFlow.CustomUtil.Model.NFe._400
 {
     /// <summary>
-    /// The root element name is nfeProc400, so XML whose root is named anything else will not
+    /// The root element name is nfeProc, so XML whose root is named anything else will not
     /// deserialize into this class.
     /// </summary>
-    [XmlRoot(ElementName = "nfeProc400")]
+    [XmlRoot(ElementName = "nfeProc")]
     public class NFeProcNFe400VO : CustomClonable
     {
         /// <summary>

@@ -502,7 +502,7 @@ namespace lorlaTra.Client.Interface.Model.Documents.NFe._400
     /// <summary>
     /// NFeProcNFe - 400
     /// </summary>
-    [System.Xml.Serialization.XmlRoot(ElementName = "nfeProc400")]
+    [System.Xml.Serialization.XmlRoot(ElementName = "nfeProc")]
     public class NFeProcNFe400VO : lorlaTra.Client.Interface.Model.Documents.NFe._310.XmlDataBaseClass
     {
         /// <summary>
