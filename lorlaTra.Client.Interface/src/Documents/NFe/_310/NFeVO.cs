@@ -618,14 +618,6 @@ namespace lorlaTra.Client.Interface.Model.Documents.NFe._310
         /// </summary>
         public string CST;
         /// <summary>
-        /// vICMSDeson
-        /// </summary>
-        public string vICMSDeson;
-        /// <summary>
-        /// motDesICMS
-        /// </summary>
-        public string motDesICMS;
-        /// <summary>
         /// modBC
         /// </summary>
         public string modBC;
@@ -669,6 +661,14 @@ namespace lorlaTra.Client.Interface.Model.Documents.NFe._310
         /// vICMSST
         /// </summary>
         public string vICMSST;
+        /// <summary>
+        /// vICMSDeson
+        /// </summary>
+        public string vICMSDeson;
+        /// <summary>
+        /// motDesICMS
+        /// </summary>
+        public string motDesICMS;
     }
     /// <summary>
     /// NFeICMSPart - 310
