@@ -2840,10 +2840,9 @@ namespace ObvoNo.Map4Connect.Parser.Service
                                 {
                                     if (!string.IsNullOrEmpty(valueExit))
                                     {
-                                        var initialIndex = beginExitValue - initialTagToFind.Length;
+                                        var initialIndex = beginExitValue;
 
-                                        var countChars = endExitValue - beginExitValue + finalTagToFind.Length +
-                                                         initialTagToFind.Length;
+                                        var countChars = endExitValue - beginExitValue + finalTagToFind.Length;
 
                                         _parserContext.CurrentDocument = document.Remove(initialIndex, countChars);
 
@@ -3107,7 +3106,7 @@ namespace ObvoNo.Map4Connect.Parser.Service
             // is then cleared and true is returned.
             if (document.IndexOf("<", (initialIndex) + 1, StringComparison.Ordinal) >= finalIndex)
             {
-                var initialTagIndex = initialIndex - initalTagToFind.Length;
+                var initialTagIndex = initialIndex;
 
                 if (initialTagIndex < 0) initialTagIndex = 0;
 
