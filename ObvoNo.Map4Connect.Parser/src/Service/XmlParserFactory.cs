@@ -286,8 +286,8 @@ namespace ObvoNo.Map4Connect.Parser.Service
         }
 
         /// <summary>
-        /// Replaces "&amp;lt;" with "&lt;" and then "&amp;gt;" with "&gt;" through recursion. The
-        /// first pass recurses with verifierOpenTag = false once no "&amp;lt;" is left, so the
+        /// Replaces "&amp;lt;" with "&lt;" and then "&amp;gt;" with "&gt;" in a loop. The first
+        /// pass calls itself with verifierOpenTag = false once no "&amp;lt;" is left, so the
         /// "&amp;gt;" pass always runs after the "&amp;lt;" pass. Each replacement removes four
         /// characters and inserts one, so "a&amp;lt;b" becomes "a&lt;b" and every later index moves
         /// left by three.
@@ -299,7 +299,7 @@ namespace ObvoNo.Map4Connect.Parser.Service
             var indexOf = document.IndexOf(verifierOpenTag ? "&lt;" : "&gt;",
                 lastIndex == 0 ? 0 : lastIndex + 1, StringComparison.Ordinal);
 
-            if (indexOf > -1)
+            while (indexOf > -1)
             {
                 //verifica se o conteúdo está dentro da tag CDATA
                 var indexOfCData = document.IndexOf("<![CDATA[", lastIndex, StringComparison.Ordinal);
@@ -333,9 +333,11 @@ namespace ObvoNo.Map4Connect.Parser.Service
 
                 lastIndex = indexOf;
 
-                document = ConvertLtAndGtCharacters(document, verifierOpenTag, lastIndex);
+                indexOf = document.IndexOf(verifierOpenTag ? "&lt;" : "&gt;",
+                    lastIndex == 0 ? 0 : lastIndex + 1, StringComparison.Ordinal);
             }
-            else if (verifierOpenTag)
+
+            if (verifierOpenTag)
             {
                 // Starts the "&gt;" pass from the beginning of the document, with lastIndex reset
                 // to zero.

@@ -335,7 +335,7 @@ namespace ObvoNo.Map4Connect.Parser.Service
             // found again; lastIndex 0 means a fresh pass from the start of the document.
             var index = document.IndexOf(verifierOpenTag ? "&lt;" : "&gt;", lastIndex == 0 ? 0 : lastIndex + 1, StringComparison.Ordinal);
 
-            if (index > -1)
+            while (index > -1)
             {
                 var indexCdata = document.IndexOf("<![CDATA[", lastIndex, StringComparison.Ordinal);
 
@@ -364,11 +364,11 @@ namespace ObvoNo.Map4Connect.Parser.Service
                 }
 
                 lastIndex = index;
-                // Recursion depth grows with the number of matching entities, one call per entity
-                // found.
-                document = ConvertLtAndGtCharacters(document, verifierOpenTag, lastIndex);
+                // The next entity is searched from just past this one.
+                index = document.IndexOf(verifierOpenTag ? "&lt;" : "&gt;", lastIndex == 0 ? 0 : lastIndex + 1, StringComparison.Ordinal);
             }
-            else if (verifierOpenTag)
+
+            if (verifierOpenTag)
             {
                 // After the "&lt;" pass runs out of matches, a second pass starting from index 0
                 // handles "&gt;".
