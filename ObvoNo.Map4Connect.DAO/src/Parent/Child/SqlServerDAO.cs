@@ -312,9 +312,17 @@ namespace ObvoNo.Map4Connect.DAO.Parent.Child
                 {
                     switch (parameter.Value.DbType)
                     {
-                        // A Double parameter keeps Value null, so the check at the end always
-                        // throws for it.
+                        case DbType.Double
+                            when parameter.Value.Value != null &&
+                                 !string.IsNullOrEmpty((parameter.Value.Value).ToString()):
+                            if (double.TryParse(parameter.Value.Value.ToString(), out double doubleResult))
+                                currentSqlParameter.Value = doubleResult;
+                            else
+                                ThrowParameterErrorMessage(parameter);
+                            break;
+
                         case DbType.Double:
+                            currentSqlParameter.Value = DBNull.Value;
                             break;
 
                         // Booleans also accept "0" and "1", after trimming, besides "true" and
