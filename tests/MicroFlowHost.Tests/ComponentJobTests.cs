@@ -5,10 +5,10 @@ using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using System.Xml.Serialization;
 using Oracle.ManagedDataAccess.Client;
 using torrelio.MicroFlow.Core.Manager;
 using torrelio.MicroFlow.CustomUtil.Model.NFe._400;
+using torrelio.MicroFlow.Util;
 using Xunit;
 
 namespace MicroFlowHost.Tests
@@ -237,13 +237,6 @@ namespace MicroFlowHost.Tests
             }
         }
 
-        private static string Xml(object vo)
-        {
-            var writer = new StringWriter();
-            new XmlSerializer(vo.GetType()).Serialize(writer, vo);
-            return writer.ToString();
-        }
-
         [Fact]
         public void OracleRetailModel_WritesTheLayoutOrderAndReadsNfeProc()
         {
@@ -251,11 +244,11 @@ namespace MicroFlowHost.Tests
             ide.NFref.Add(new NFRef400VO { refNFe = "1" });
             var cana = new NFeCana400VO { qTotGer = "3", vFor = "4" };
             cana.deduc.Add(new NFeCanaDeduc400VO { xDed = "d" });
-            Assert.Matches("(?s)<verProc>.*<NFref>", Xml(ide));
-            Assert.Matches("(?s)<qTotGer>.*<deduc>.*<vFor>", Xml(cana));
-            Assert.Matches("(?s)<modBC>.*<vICMSDeson>.*<pST>.*<vICMSSTRet>", Xml(new NFeICMS400VO {
+            Assert.Matches("(?s)<verProc>.*<NFref>", XmlHelper.XmlSerialize(ide));
+            Assert.Matches("(?s)<qTotGer>.*<deduc>.*<vFor>", XmlHelper.XmlSerialize(cana));
+            Assert.Matches("(?s)<modBC>.*<vICMSDeson>.*<pST>.*<vICMSSTRet>", XmlHelper.XmlSerialize(new NFeICMS400VO {
                 ICMS90 = new NFeICMS90400VO { vICMSDeson = "1", modBC = "3" }, ICMSSN500 = new NFeICMSSN500400VO { pST = "18", vICMSSTRet = "2" } }));
-            var proc = (NFeProcNFe400VO)new XmlSerializer(typeof(NFeProcNFe400VO)).Deserialize(new StringReader("<nfeProc versao=\"4.00\"><protNFe><infProt><nProt>1</nProt></infProt></protNFe></nfeProc>"));
+            var proc = "<nfeProc versao=\"4.00\"><protNFe><infProt><nProt>1</nProt></infProt></protNFe></nfeProc>".XmlDeserialize<NFeProcNFe400VO>();
             Assert.Equal("1", proc.protNFe.infProt.nProt);
         }
     }
