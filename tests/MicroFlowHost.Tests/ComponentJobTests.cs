@@ -246,6 +246,9 @@ namespace MicroFlowHost.Tests
             cana.deduc.Add(new NFeCanaDeduc400VO { xDed = "d" });
             Assert.Matches("(?s)<verProc>.*<NFref>", XmlHelper.XmlSerialize(ide));
             Assert.Matches("(?s)<qTotGer>.*<deduc>.*<vFor>", XmlHelper.XmlSerialize(cana));
+            var transp = new NFeTransp400VO { modFrete = "0", vagao = "V1" };
+            transp.vol.Add(new NFeVolume400VO { qVol = "1" });
+            Assert.Matches("(?s)<vagao>.*<vol>", XmlHelper.XmlSerialize(transp));
             Assert.Matches("(?s)<modBC>.*<vICMSDeson>.*<pST>.*<vICMSSTRet>", XmlHelper.XmlSerialize(new NFeICMS400VO {
                 ICMS90 = new NFeICMS90400VO { vICMSDeson = "1", modBC = "3" }, ICMSSN500 = new NFeICMSSN500400VO { pST = "18", vICMSSTRet = "2" } }));
             var proc = "<nfeProc versao=\"4.00\"><protNFe><infProt><nProt>1</nProt></infProt></protNFe></nfeProc>".XmlDeserialize<NFeProcNFe400VO>();

@@ -316,11 +316,11 @@ namespace torrelio.MicroFlow.CustomUtil.Model.NFe._400
         /// </summary>
         [XmlElement(ElementName = "reboque", Type = typeof(NFeReboque400VO))]
         public ArrayList reboque = new ArrayList();
+        public string vagao;
+        public string balsa;
 
         [XmlElement(ElementName = "vol", Type = typeof(NFeVolume400VO))]
         public ArrayList vol = new ArrayList();
-        public string vagao;
-        public string balsa;
 
     }
     public class NFeTransporta400VO : CustomClonable
