@@ -63,7 +63,8 @@ namespace torrelio.MicroFlow.Component.WebServiceRest
         /// <summary>
         /// Flow: send the batch, poll its status, then decide the outcome from the send response. A
         /// send without a protocol is reported as an error carrying the rejection reason, even
-        /// though the poll result was already computed.
+        /// though the poll result was already computed. A batch that polling marks rejected (gateway
+        /// timeout or attempt limit) keeps the error flag set there, with the last poll answer.
         /// </summary>
         public void Execute(ComponentBag bag)
         {
@@ -389,8 +390,8 @@ namespace torrelio.MicroFlow.Component.WebServiceRest
                     string response = await ConsultAsyncEventInProcess(config, actionParams, sendResponse, bag, tentativaAtual);
 
                     // A gateway HTML page is not XML, so it must be caught before GetStatusConsult
-                    // parses it. The batch is marked rejected and the loop stops, leaving result
-                    // as the first response.
+                    // parses it. The batch is marked rejected, the step is flagged as an error and
+                    // the loop stops, returning the gateway page.
                     if (response.Contains("<html><body><h1>504 Gateway Time-out</h1>The server didn't respond in time.</body></html>") || response.StartsWith("<html><body>"))
                     {
                         _log.Debug("Erro de Time-Out com API da receita federal. o Evento sera Rejeito! Nessecario Renvio via Portal!");
@@ -403,6 +404,8 @@ namespace torrelio.MicroFlow.Component.WebServiceRest
                         _updateToDataBase.UpdateStatusForForTbProcess(protocolProces, bag);
                         _updateToDataBase.UpdateStatusForTbDocuments(protocolProces, bag, iDevento);
 
+                        result = response;
+                        bag.HasErrors = true;
                         break;
 
                     }
@@ -451,6 +454,7 @@ namespace torrelio.MicroFlow.Component.WebServiceRest
                         _updateToDataBase.UpdateStatusForForTbProcess(protocolProces, bag);
                         _updateToDataBase.UpdateStatusForTbDocuments(protocolProces, bag, iDevento);
 
+                        bag.HasErrors = true;
                         break;
                     }
                     tentativaAtual++;
