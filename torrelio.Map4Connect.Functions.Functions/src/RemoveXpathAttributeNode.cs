@@ -106,8 +106,8 @@ namespace torrelio.Map4Connect.Functions.Functions
         }
 
         /// <summary>
-        /// Rebuilds the tree with local names only; attributes are copied only on leaf elements, so
-        /// attributes of elements that have children are dropped.
+        /// Rebuilds the tree with local names only; every element keeps its attributes (bar namespace
+        /// declarations), and an element with children keeps its text nodes too.
         /// </summary>
         private static XElement RemoveAllNamespaces(XElement xmlDocument)
         {
@@ -126,7 +126,9 @@ namespace torrelio.Map4Connect.Functions.Functions
                 return xmlDocumentWithoutNs;
             }
             else
-                xmlDocumentWithoutNs = new XElement(xmlDocument.Name.LocalName, xmlDocument.Elements().Select(el => RemoveAllNamespaces(el)));
+                xmlDocumentWithoutNs = new XElement(xmlDocument.Name.LocalName,
+                    xmlDocument.Attributes().Where(a => !a.IsNamespaceDeclaration),
+                    xmlDocument.Nodes().Select(n => n is XElement ? (object)RemoveAllNamespaces((XElement)n) : n));
 
             return xmlDocumentWithoutNs;
         }
