@@ -787,7 +787,8 @@ namespace UpdateConfigVersion2200
 
         /// <summary>
         /// Adds or refreshes the asynchronous submission address for each owner that has a
-        /// parameter whose name contains "URL_REINF". Owners without one are left unchanged.
+        /// reception parameter, one whose name contains "URL_REINF" but not "URL_REINF_RETORNO".
+        /// Owners without one are left unchanged.
         /// </summary>
         private static void VerifyExistingUrlsApiAssincronaInConfig()
         {
@@ -797,9 +798,9 @@ namespace UpdateConfigVersion2200
             var urlHomologacao = "https://pre-reinf.receita.economia.gov.br/recepcao/lotes";
             foreach (Owner owner in _config.Owners)
             {
-                // Matching is by substring, so the first parameter whose name contains this text
-                // is taken, whatever else its name holds.
-                var configParameter = owner.ConfigParameters.FirstOrDefault(m => m.Name.Contains("URL_REINF"));
+                // Matching is by substring; the return-service parameter also holds this text, so
+                // it is skipped and the reception parameter is taken wherever it is listed.
+                var configParameter = owner.ConfigParameters.FirstOrDefault(m => m.Name.Contains("URL_REINF") && !m.Name.Contains("URL_REINF_RETORNO"));
                 if (configParameter != null)
                 {
                     // True when the current value contains the pre-production WSDL address. In

@@ -73,6 +73,10 @@ namespace MicroFlowCore.Tests
             string dir = CopyConfig("Config2150");
             Upgrade2150(dir);
             File.Copy(Path.Combine(BaseDir, "Config2200", "MicroFlowConfigTemplate.xml"), Path.Combine(dir, "MicroFlowConfigTemplate.xml"), true);
+            // The homologation owner lists its return-service URL before the reception URL.
+            MicroFlowConfig upgraded = Read(dir, "MicroFlowConfig.xml");
+            upgraded.GetOwnerById(1).ConfigParameters.Reverse(0, 2);
+            File.WriteAllText(Path.Combine(dir, "MicroFlowConfig.xml"), XmlHelper.XmlSerialize(upgraded, false, false));
 
             RunMain(typeof(UpdateConfigVersion2200.Program).Assembly, dir);
 
