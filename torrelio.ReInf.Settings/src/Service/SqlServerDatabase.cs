@@ -128,7 +128,7 @@ namespace torrelio.ReInf.Settings.Service
 			{
 				new SqlParameter("OwnerId", owner.Id),
 				new SqlParameter("Name", owner.Name),
-				new SqlParameter("Description", owner.Description)
+				new SqlParameter("Description", (object)owner.Description ?? DBNull.Value)
 			};
 
 			_daoSqlServer.ExecuteNonQuery(query, parameters);
