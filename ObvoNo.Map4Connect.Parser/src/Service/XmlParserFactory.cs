@@ -861,9 +861,10 @@ namespace ObvoNo.Map4Connect.Parser.Service
                                 else
                                 {
                                     // An attribute later in the text: only the text from its name
-                                    // to the next "<" is removed.
+                                    // to the next "<" is removed. When no "<" follows, as in a tag
+                                    // with a plain text value, only name="value" is removed.
                                     _parserContext.CurrentDocument =
-                                        document.Remove(indexBeginExit, nextOpeningTag - indexBeginExit);
+                                        document.Remove(indexBeginExit, (nextOpeningTag > -1 ? nextOpeningTag : nextMark + 1) - indexBeginExit);
                                 }
                             }
                             else
