@@ -1342,10 +1342,11 @@ namespace ObvoNo.Map4Connect.Parser.Service
                         continue;
                     }
                     // A missing occurrence ends the group with false. The parent's group element
-                    // is restored first.
+                    // and the group's configured IsRequired are restored first.
                     if (extractorValue == null || string.IsNullOrEmpty(extractorValue) && _xmlHelper == null)
                     {
                         _parserContext.CurrentWithChildrenElement = groupTagElement.ParentWithChildrenElement;
+                        groupTagElement.IsRequired = originalTagRequired;
                         return false;
                     }
 
