@@ -478,9 +478,9 @@ namespace ObvoNo.Map4Connect.Parser.Service
                             index++;
                             if (groupTagCurrent != null)
                             {
-                                // NumberOfOccurrences is set after the increment, so after two
-                                // nodes it holds 3.
-                                groupTagCurrent.NumberOfOccurrences = index;
+                                // NumberOfOccurrences counts the nodes handled so far; index
+                                // already points at the next one, so after two nodes it holds 2.
+                                groupTagCurrent.NumberOfOccurrences = index - 1;
                             }
                         }
                     }
