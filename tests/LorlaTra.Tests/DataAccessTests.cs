@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SQLite;
 using System.IO;
+using System.Threading.Tasks;
 using JalvaTec.Core.Application;
 using lorlaTra.Client.Data.DAO;
 using lorlaTra.Client.Data.Model;
@@ -92,6 +94,16 @@ namespace LorlaTra.Tests
             DataTable table = DBComponentDAOSQLiteImpl.ExecuteQuery("SELECT code, qty FROM item", null, _db).Tables[0];
             Assert.Equal("A1", table.Rows[0]["code"]);
             Assert.Equal("3", table.Rows[0]["qty"]);
+
+            // A failing statement still closes the file's shared connection, so the next call gets it.
+            foreach (Action failing in new Action[] {
+                () => DBComponentDAOSQLiteImpl.ExecuteNonQuery("INSERT INTO nothing VALUES (1)", none, _db),
+                () => DBComponentDAOSQLiteImpl.ExecuteScalarQuery("SELECT nothing FROM item", none, _db),
+                () => DBComponentDAOSQLiteImpl.ExecuteQuery("SELECT nothing FROM item", null, _db) })
+            {
+                Assert.ThrowsAny<SQLiteException>(failing);
+                Assert.True(Task.Run(() => DBComponentDAOSQLiteImpl.ExecuteScalarQuery("SELECT COUNT(*) FROM item", none, _db)).Wait(10000));
+            }
         }
 
         [Fact]

@@ -25,8 +25,8 @@ namespace lorlaTra.Client.Data.DAO
 		{
 			connectionString = string.Format("Data Source={0};Version=3;", connectionString);
 
-			// Callers wait here until the shared connection is closed by its current user, so
-			// every caller must Close it or the next one spins forever.
+			// Callers wait here until the shared connection is closed by its current user; every
+			// caller closes it in a finally block, so a failing command does not block the next one.
 			lock (Lock)
 			{
 				if (_sqLiteConnections == null)
@@ -52,20 +52,24 @@ namespace lorlaTra.Client.Data.DAO
 			CheckConnection(connectionstring, out sqlConnection);
 
 			var instance = sqlConnection.CreateCommand();
+			try
+			{
+				// parameters must be non-null here, unlike ExecuteQuery.
+				foreach (var param in parameters.DBParams)
+					instance.Parameters.Add(new SQLiteParameter(param.Name, param.Value));
 
-			// parameters must be non-null here, unlike ExecuteQuery.
-			foreach (var param in parameters.DBParams)
-				instance.Parameters.Add(new SQLiteParameter(param.Name, param.Value));
+				instance.CommandText = query;
 
-			instance.CommandText = query;
+				var resp = instance.ExecuteScalar();
 
-			var resp = instance.ExecuteScalar();
-
-			// An exception before Close leaves the connection open and blocks later callers in
-			// CheckConnection.
-			sqlConnection.Close();
-
-			return resp;
+				return resp;
+			}
+			finally
+			{
+				// Closed even when the command throws, so later callers in CheckConnection get it.
+				instance.Dispose();
+				sqlConnection.Close();
+			}
 		}
 
 
@@ -76,15 +80,20 @@ namespace lorlaTra.Client.Data.DAO
 			CheckConnection(connectionstring, out sqlConnection);
 
 			var instance = sqlConnection.CreateCommand();
+			try
+			{
+				foreach (var param in parameters.DBParams)
+					instance.Parameters.Add(new SQLiteParameter(param.Name, param.Value));
 
-			foreach (var param in parameters.DBParams)
-				instance.Parameters.Add(new SQLiteParameter(param.Name, param.Value));
+				instance.CommandText = query;
 
-			instance.CommandText = query;
-
-			instance.ExecuteNonQuery();
-
-			sqlConnection.Close();
+				instance.ExecuteNonQuery();
+			}
+			finally
+			{
+				instance.Dispose();
+				sqlConnection.Close();
+			}
 		}
 
 		public static DataSet ExecuteQuery(string query, DBParamsVO parameters, string connectionstring)
@@ -94,45 +103,53 @@ namespace lorlaTra.Client.Data.DAO
 			CheckConnection(connectionstring, out sqlConnection);
 
 			var instance = sqlConnection.CreateCommand();
-
-			if (parameters != null)
+			SQLiteDataReader dtReader = null;
+			try
 			{
-				foreach (var param in parameters.DBParams)
-					instance.Parameters.Add(new SQLiteParameter(param.Name, param.Value));
-			}
-
-			instance.CommandText = query;
-
-			var dtReader = instance.ExecuteReader();
-
-			var rows = new List<string[]>();
-			List<string> columnsNames = null;
-			// Every value is turned into text, so the DataTable has only string columns.
-			while (dtReader.Read())
-			{
-				var values = new string[dtReader.FieldCount];
-				if (columnsNames == null)
+				if (parameters != null)
 				{
-					columnsNames = new List<string>();
-
-					for (var i = 0; i < dtReader.FieldCount; i++)
-						columnsNames.Add(Convert.ToString(dtReader.GetName(i)));
+					foreach (var param in parameters.DBParams)
+						instance.Parameters.Add(new SQLiteParameter(param.Name, param.Value));
 				}
 
-				for (var i = 0; i < dtReader.FieldCount; i++)
-					values[i] = Convert.ToString(dtReader.GetValue(i));
+				instance.CommandText = query;
 
-				rows.Add(values);
+				dtReader = instance.ExecuteReader();
+
+				var rows = new List<string[]>();
+				List<string> columnsNames = null;
+				// Every value is turned into text, so the DataTable has only string columns.
+				while (dtReader.Read())
+				{
+					var values = new string[dtReader.FieldCount];
+					if (columnsNames == null)
+					{
+						columnsNames = new List<string>();
+
+						for (var i = 0; i < dtReader.FieldCount; i++)
+							columnsNames.Add(Convert.ToString(dtReader.GetName(i)));
+					}
+
+					for (var i = 0; i < dtReader.FieldCount; i++)
+						values[i] = Convert.ToString(dtReader.GetValue(i));
+
+					rows.Add(values);
+				}
+				// With no rows columnsNames stays null, and the resulting table has no columns.
+				var dt = ConvertListToDataTable(rows, columnsNames);
+
+				var ds = new DataSet();
+				ds.Tables.Add(dt);
+
+				return ds;
 			}
-			// With no rows columnsNames stays null, and the resulting table has no columns.
-			var dt = ConvertListToDataTable(rows, columnsNames);
-
-			var ds = new DataSet();
-			ds.Tables.Add(dt);
-
-			sqlConnection.Close();
-
-			return ds;
+			finally
+			{
+				if (dtReader != null)
+					dtReader.Dispose();
+				instance.Dispose();
+				sqlConnection.Close();
+			}
 		}
 
 
