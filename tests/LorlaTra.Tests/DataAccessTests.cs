@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
 using JalvaTec.Core.Application;
@@ -78,6 +79,19 @@ namespace LorlaTra.Tests
                 { "@amount", new ParameterDBVO { Value = "3", ParamType = "DECIMAL" } },
                 { "@issued", new ParameterDBVO { Value = "2026-12-14 10:00:00", ParamType = "DATETIME" } }
             }));
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("pt-BR");   // a fixed number of places is written with a decimal comma
+            try
+            {
+                Assert.Equal(1234.56m, dao.ExecuteScalar("SELECT @amount", new Dictionary<string, ParameterDBVO>
+                {
+                    { "@amount", new ParameterDBVO { Value = "1.234,56", ParamType = "DECIMAL", NumberOfDecimalPlaces = "2" } }
+                }));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -524,9 +524,9 @@ namespace lorlaTra.Client.Data.DAO
 			try
 			{
 				var valueReturn = valueContent;
-				// Text with a dot is split on the dot, otherwise on the comma; a value holding
-				// both, like "1.234,5", splits on the dot and gives "1,234".
-				var delimeter = valueContent.Contains(".") ? '.' : ',';
+				// Text is split on the last dot or comma, the decimal separator; the other one is a
+				// thousands separator and is dropped, so "1.234,5" gives "1234,5".
+				var delimeter = valueContent.LastIndexOf('.') > valueContent.LastIndexOf(',') ? '.' : ',';
 
 				const string delimeterNew = ",";
 				var valueDecimals = "0";
@@ -544,7 +544,7 @@ namespace lorlaTra.Client.Data.DAO
 					if (valueDecimals.Length > numberDecimal)
 						valueDecimals = valueDecimals.Substring(0, numberDecimal);
 
-					var resultado = string.Format("{0}{1}{2}", (valores[0]), delimeterNew, valueDecimals);
+					var resultado = string.Format("{0}{1}{2}", valores[0].Replace(delimeter == '.' ? "," : ".", ""), delimeterNew, valueDecimals);
 
 					return resultado;
 				}
