@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using Xunit;
 
@@ -101,6 +102,16 @@ namespace LorlaTra.Tests
             Assert.Single(signals, signal => signal.Contains(";1;100;"));   // restored
             Assert.All(signals, signal => Assert.InRange(DateTime.Now - DateTime.ParseExact(signal.Split(';')[2], "yyyy-MM-dd HH:mm:ss", null), TimeSpan.Zero, TimeSpan.FromMinutes(5)));
             Assert.Contains("Arquivo: 'a.xml' será enviado", File.ReadAllText(Path.Combine(connector, "Log", "logdefault.txt")));
+        }
+
+        [Fact]
+        public void XsltOutputWithoutNamespacesKeepsCDataContent()
+        {
+            Directory.CreateDirectory(_root);
+            string xml = Path.Combine(_root, "n.xml"), xslt = Path.Combine(_root, "n.xslt");
+            File.WriteAllText(xml, "<nfeProc><NFe><infNFe><det nItem=\"1\"><infAdProd><![CDATA[lote 7 & caixa]]></infAdProd></det></infNFe></NFe></nfeProc>");
+            File.WriteAllText(xslt, "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:output method=\"text\"/><xsl:template match=\"/\"><xsl:value-of select=\"//infAdProd\"/></xsl:template></xsl:stylesheet>");
+            Assert.Equal("lote 7 & caixa", lorlaTra.Client.Core.Util.TransformerHelper.TransformXmlToXslt(xslt, xml, Encoding.UTF8, true).TrimStart('\uFEFF'));   // the output step removes the BOM
         }
 
         [Fact]

@@ -609,8 +609,8 @@ namespace lorlaTra.Client.Core.Util
         }
 
         /// <summary>
-        /// This removes each whole CDATA section, including its content. For "&lt;![CDATA[ab]]&gt;"
-        /// at index 0, "]]&gt;" is at 11, so 11 - 0 + 3 = 14 characters are removed.
+        /// This replaces each CDATA section with its content, escaped as element text, so only the
+        /// markers go: "&lt;![CDATA[a&lt;b]]&gt;" becomes "a&amp;lt;b".
         /// </summary>
         private string RemoveCDataTag(string document, bool execute = true)
         {
@@ -625,12 +625,12 @@ namespace lorlaTra.Client.Core.Util
                 {
                     var endIndex = document.IndexOf("]]>", startIndex, StringComparison.Ordinal);
                     var amount = (endIndex - startIndex) + 3;
+                    var content = document.Substring(startIndex + 9, amount - 12).Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
 
-                    document = document.Remove(startIndex, amount);
+                    document = document.Remove(startIndex, amount).Insert(startIndex, content);
 
-                    // The search resumes at the same index, because the text after the removed
-                    // section has shifted there.
-                    seachIndex = startIndex;
+                    // The search resumes after the inserted content.
+                    seachIndex = startIndex + content.Length;
                 }
                 else
                     break;

@@ -141,7 +141,7 @@ namespace lorlaTra.Client.Core.Util
                 if (document.Trim().StartsWith("<") && document.Trim().EndsWith(">") && !document.Trim().StartsWith("<?xml"))
                     document = InsertDeclaration(document);
                 // The order matters: namespaces go first so the unprefixed XPath paths in the
-                // later steps can match, and CDATA is removed before the infAdProd pass.
+                // later steps can match, and CDATA markers are removed before the infAdProd pass.
                 document = RemoveNamespaces(document);
                 document = ChangeInfCplValues(document);
                 document = RemoveCDataTag(document);
@@ -525,18 +525,18 @@ namespace lorlaTra.Client.Core.Util
             var hasCDataTag = true;
             while (hasCDataTag)
             {
-                // Removes each whole CDATA section, content included, not just its markers. With
-                // no closing "]]>", endIndex is -1 and Remove throws, and the exception reaches
-                // the caller.
+                // Replaces each CDATA section with its content, escaped as element text, so only
+                // the markers go. With no closing "]]>", endIndex is -1 and Substring throws, and
+                // the exception reaches the caller.
                 var startIndex = document.IndexOf("<![CDATA[", selectedIndex, StringComparison.Ordinal);
                 if (startIndex > -1)
                 {
                     var endIndex = document.IndexOf("]]>", startIndex, StringComparison.Ordinal);
                     var totalChars = endIndex - startIndex + 3;
-                    document = document.Remove(startIndex, totalChars);
-                    // Searching resumes at the removal point, because the text after it has
-                    // shifted left.
-                    selectedIndex = startIndex;
+                    var content = document.Substring(startIndex + 9, totalChars - 12).Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
+                    document = document.Remove(startIndex, totalChars).Insert(startIndex, content);
+                    // Searching resumes after the inserted content.
+                    selectedIndex = startIndex + content.Length;
                 }
                 else
                     hasCDataTag = false;
