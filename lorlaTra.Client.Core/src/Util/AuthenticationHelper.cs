@@ -709,8 +709,8 @@ namespace lorlaTra.Client.Core.Util
         }
 
         /// <summary>
-        /// Moves CurrentFileInfo to DestinyFile. Errors under impersonation are logged, not
-        /// rethrown.
+        /// Moves CurrentFileInfo to DestinyFile. Errors under impersonation are logged and
+        /// rethrown, as they reach the caller without credentials.
         /// </summary>
         public static void MoveFile(DirectoryInformationVO directoryInformationVO)
         {
@@ -729,6 +729,7 @@ namespace lorlaTra.Client.Core.Util
                     catch (Exception ex)
                     {
                         LogHelper.Error("Ocorreu um erro ao autenticar o usuário. Mensagem: {0}", ex.Message);
+                        throw;
                     }
                     finally
                     {
@@ -911,7 +912,7 @@ namespace lorlaTra.Client.Core.Util
 
         /// <summary>
         /// Moves the current file into DataDirectory\tra_{guid}\Unprocessed\dd-MM-yy as the given
-        /// account.
+        /// account. A failed move reaches the caller as an exception, with or without credentials.
         /// </summary>
         public static void SendFileToUnprocessed(DirectoryInformationVO directoryInformationVO, Guid transportActionGuid)
         {
@@ -930,6 +931,7 @@ namespace lorlaTra.Client.Core.Util
                     catch (Exception ex)
                     {
                         LogHelper.Error("Ocorreu um erro ao autenticar o usuário. Mensagem: {0}", ex.Message);
+                        throw;
                     }
                     finally
                     {
@@ -952,7 +954,7 @@ namespace lorlaTra.Client.Core.Util
             if (!DirectoryExists(directoryInformationVO.Credentials, pathDirectory))
                 CreateDirectory(directoryInformationVO.Credentials, pathDirectory);
             // DestinyFile is set before the move, so it is left pointing at the target even if the
-            // move fails.
+            // move fails; that failure is thrown to the caller.
             directoryInformationVO.DestinyFile = Path.Combine(pathDirectory, directoryInformationVO.CurrentFileInfo.Name);
             directoryInformationVO.DestinyFile = new OutputHelper("", "", "").RegularizeFileNameSender(directoryInformationVO.DestinyFile);
             // MoveFile starts a new logon of its own, so this runs nested inside the caller's
