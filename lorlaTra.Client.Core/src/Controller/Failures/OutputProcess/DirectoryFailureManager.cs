@@ -37,8 +37,8 @@ namespace lorlaTra.Client.Core.Controller.Failures.OutputProcess
                             {
                                 try
                                 {
-                                    // Written as <name>.tmp first; MoveFile then finishes delivery
-                                    // using the output's credentials.
+                                    // Written as <name>.tmp first; MoveFile then renames it to
+                                    // <name> in the target using the output's credentials.
                                     var fileNameSender = Path.Combine(outputDirectory.TargetDirectory, string.Format("{0}.tmp", fileInfo.Name));
 
                                     this.VerifyDirectory(fileNameSender);
@@ -46,7 +46,8 @@ namespace lorlaTra.Client.Core.Controller.Failures.OutputProcess
                                     File.WriteAllText(fileNameSender, fileContent);
                                     // A success does not add to the count.
                                     attempts = 0;
-                                    var directoryInformationVO = this.PopulateDirectoryInformationVO(fileInfo, outputDirectory);
+                                    var directoryInformationVO = this.PopulateDirectoryInformationVO(new FileInfo(fileNameSender), outputDirectory);
+                                    directoryInformationVO.DestinyFile = Path.Combine(outputDirectory.TargetDirectory, fileInfo.Name);
                                     AuthenticationHelper.MoveFile(directoryInformationVO);
                                     AuthenticationHelper.DeleteFile(directoryInformationVO.Credentials, fileInfo.FullName);
                                     LogHelper.Debug("Arquivo : {0} movido com sucesso para a pasta : {1}", fileInfo.Name, outputDirectory.TargetDirectory);
