@@ -65,6 +65,8 @@ namespace LorlaTra.Tests
             string processing = Path.Combine(connector, "Data", "WorkFolder", outputId, "Processing");
             Directory.CreateDirectory(processing);
             File.WriteAllText(Path.Combine(processing, "r.xml"), "<doc>7</doc>");
+            File.WriteAllText(Path.Combine(processing, "s.xml"), "<doc>8</doc>");
+            Directory.CreateDirectory(Path.Combine(output, "s.xml"));   // a folder holds s.xml's name in the target
             File.WriteAllText(Path.Combine(connector, "Conf", "Config.xml"), $@"<Connector id=""7a1f3c2e-0000-4000-8000-000000000001"" name=""Test"">
   <ActionManagers><ActionManager id=""7a1f3c2e-0000-4000-8000-000000000002"" name=""Main""><Active>true</Active><Timer>1000</Timer>
     <TransportActionIds><Id>7a1f3c2e-0000-4000-8000-000000000003</Id><Id>7a1f3c2e-0000-4000-8000-000000000005</Id></TransportActionIds></ActionManager></ActionManagers>
@@ -87,19 +89,20 @@ namespace LorlaTra.Tests
             string invalid = Path.Combine(Path.GetDirectoryName(unprocessed), "d.xml");
             string transfer = Path.Combine(_root, "Agent", "Transfer");
             string blocker = Path.Combine(_root, "blocker");
-            string recovered = Path.Combine(output, "r.xml");
+            string recovered = Path.Combine(output, "r.xml"), unrecovered = Path.Combine(connector, "Data", "WorkFolder", outputId, "Unprocessed", "s.xml");
             RunHost(Path.Combine(connector, "Bin"), "connector", () =>
             {
                 var signals = Directory.Exists(transfer) ? Directory.GetFiles(transfer, "*.err") : new string[0];
                 if (signals.Length == 1 && File.Exists(blocker))
                     File.Delete(blocker);   // the failing action recovers on a later pass
-                return File.Exists(routed) && File.Exists(unprocessed) && File.Exists(invalid) && signals.Length == 2 && File.Exists(recovered);
+                return File.Exists(routed) && File.Exists(unprocessed) && File.Exists(invalid) && signals.Length == 2 && File.Exists(recovered) && File.Exists(unrecovered);
             });
 
             Assert.Contains("<doc>42</doc>", File.ReadAllText(routed));
             Assert.Equal(new[] { routed, recovered }, Directory.GetFiles(output, "*.xml").OrderBy(f => f, StringComparer.Ordinal));   // b.xml fails the output's regex, d.xml the XSD
             Assert.Equal("<doc>7</doc>", File.ReadAllText(recovered));
             Assert.False(File.Exists(recovered + ".tmp"));
+            Assert.Equal("<doc>8</doc>", File.ReadAllText(unrecovered));      // each attempt failed, so it went to Unprocessed
             Assert.Empty(Directory.GetFiles(processing));
             Assert.Equal("<nota><n>no number</n></nota>", File.ReadAllText(invalid));
             Assert.Equal("<nota><n>broken", File.ReadAllText(unprocessed));  // the XSLT could not read it

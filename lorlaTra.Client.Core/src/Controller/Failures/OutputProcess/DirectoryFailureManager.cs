@@ -44,12 +44,13 @@ namespace lorlaTra.Client.Core.Controller.Failures.OutputProcess
                                     this.VerifyDirectory(fileNameSender);
                                     var fileContent = File.ReadAllText(fileInfo.FullName);
                                     File.WriteAllText(fileNameSender, fileContent);
-                                    // A success does not add to the count.
-                                    attempts = 0;
                                     var directoryInformationVO = this.PopulateDirectoryInformationVO(new FileInfo(fileNameSender), outputDirectory);
                                     directoryInformationVO.DestinyFile = Path.Combine(outputDirectory.TargetDirectory, fileInfo.Name);
                                     AuthenticationHelper.MoveFile(directoryInformationVO);
                                     AuthenticationHelper.DeleteFile(directoryInformationVO.Credentials, fileInfo.FullName);
+                                    // A success does not add to the count; a failed move above
+                                    // does, so a move that keeps failing ends the loop.
+                                    attempts = 0;
                                     LogHelper.Debug("Arquivo : {0} movido com sucesso para a pasta : {1}", fileInfo.Name, outputDirectory.TargetDirectory);
                                     break;
                                 }
@@ -73,7 +74,7 @@ namespace lorlaTra.Client.Core.Controller.Failures.OutputProcess
                                         // DestinyFile gives the move its target; the later change
                                         // to processingDirectory does not affect the delete that
                                         // follows.
-                                        directoryInformationVO.DestinyFile = unprocessedDirectory;
+                                        directoryInformationVO.DestinyFile = Path.Combine(unprocessedDirectory, fileInfo.Name);
                                         AuthenticationHelper.MoveFile(directoryInformationVO);
                                         directoryInformationVO.DestinyFile = processingDirectory;
                                         AuthenticationHelper.DeleteFile(directoryInformationVO.Credentials, fileInfo.FullName);
